@@ -1,0 +1,39 @@
+using System;
+
+using cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.Controllers;
+
+namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.Events
+{
+	/// <summary>
+	/// Args for the wall stone clicked event
+	/// </summary>
+	public class WallStoneClickedEventArgs : EventArgs
+	{
+		/// <summary>
+		/// Despite its name, this holds the clicked stone's controller, stored as given, including
+		/// null.
+		/// </summary>
+		private readonly IWallStoneController _view;
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="WallStoneClickedEventArgs"/> class.
+		/// </summary>
+		/// <param name="clickedView">clicked wall stone controller</param>
+		public WallStoneClickedEventArgs(IWallStoneController clickedView)
+		{
+			_view = clickedView;
+		}
+
+		/// <summary>
+		/// Gets the clicked wall stone controller.
+		/// </summary>
+		public IWallStoneController ClickedView
+        {
+            get 
+            {
+                // Returns the same controller instance that was passed to the constructor.
+                return _view;
+            }
+        }
+	}
+}

@@ -1,0 +1,11 @@
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.Base;
+
+namespace cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads
+{
+    /// <summary>
+    /// Empty marker payload; its type is the whole message.
+    /// </summary>
+    public class AdminPanelHardwareBackPayload : BaseInGamePayload
+    {
+    }
+}
