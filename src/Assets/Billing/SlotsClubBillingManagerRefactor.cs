@@ -22,7 +22,7 @@ using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using BRIRENEX.Common.Tasks.Timeout;
 using UnityEngine;
-using cyreno.Unity.Infrastructure.Serialization;
+using BRIRENEX.Common.Serialization;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 
 namespace cyreno.SlotsClub.Assets.Billing

@@ -425,7 +425,7 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
             }
             else
             {
-                Publish(new LobbyPlayMusicPayload("lobby_background", true, true, fadeOutTime: 1000, startVolume: 0.2f));
+                Publish(new LobbyPlayMusicPayload("lobby_background", true, true, fadeMillis: 1000, volume: 0.2f));
             }
         }
 

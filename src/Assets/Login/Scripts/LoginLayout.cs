@@ -68,8 +68,8 @@ namespace cyreno.SlotsClub.Assets.Login.Scripts
                 lineRenderer.SetVertexCount(2);
 
                 // Horizontal line across the screen at the bottom edge of the row, drawn at z -10.
-                lineRenderer.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(0, 0.0f), Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight, 0.0f), -10.0f));
-                lineRenderer.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(width, 0.0f), Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight, 0.0f), -10.0f));
+                lineRenderer.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(0, 0.0f), Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight), 0.0f), -10.0f));
+                lineRenderer.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(width, 0.0f), Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight), 0.0f), -10.0f));
 
             }
             foreach (var column in _grid.Columns)
@@ -82,8 +82,8 @@ namespace cyreno.SlotsClub.Assets.Login.Scripts
                 lineRenderer.material = new Material(Shader.Find("Diffuse")) { color = Color.cyan };
                 lineRenderer.SetVertexCount(2);
 
-                lineRenderer.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth, 0.0f), Convert2DToUnity.GetYPosition(0, 0.0f), -10.0f));
-                lineRenderer.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth, 0.0f), Convert2DToUnity.GetYPosition(height, 0.0f), -10.0f));
+                lineRenderer.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth), 0.0f), Convert2DToUnity.GetYPosition(0, 0.0f), -10.0f));
+                lineRenderer.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth), 0.0f), Convert2DToUnity.GetYPosition(height, 0.0f), -10.0f));
             }
         }
     }

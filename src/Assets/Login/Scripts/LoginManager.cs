@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using cyreno.SlotsClub.Assets.Login.Scripts.Dialogs.Payloads;
-using cyreno.SlotsClub.Assets.Login.Scripts.Dialogs.Payloads.Base;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Configuration;
@@ -16,15 +14,12 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.NotificationPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Interfaces;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.Responses;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
-using cyreno.SlotsClub.Common.U3D.Networking.Packets.ServerBound.GameFlow;
 using cyreno.SlotsClub.Common.U3D.Notifications;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Views.Sidepanel.Payloads;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Logger;
 using BRIRENEX.Common.Logger.Base;
@@ -208,11 +203,11 @@ namespace cyreno.SlotsClub.Assets.Login.Scripts {
         /// budget.
         /// </summary>
         private void OnLoginError(LoginEventPayload loginEventPayload) {
-            HandleLoginResponse(new LoginResponsePayload(false));
+            HandleLoginResponse(new LoginResponsePayload(false, string.Empty, string.Empty));
         }
 
         private void OnAuthError(AuthEventPayload authEventPayload) {
-            HandleLoginResponse(new LoginResponsePayload(false));
+            HandleLoginResponse(new LoginResponsePayload(false, string.Empty, string.Empty));
         }
 
         private void HandleLoginResponse(LoginResponsePayload loginResponsePayload) {
@@ -253,7 +248,7 @@ namespace cyreno.SlotsClub.Assets.Login.Scripts {
                 GetHourlyBonusNetCommand.GetHourlyBonus();
                 GetPiggyBankNetCommand.GetPiggyBank();
 
-                Publish(new TransitionToLobbyPayload(LoaderType.Particle));
+                Publish(new TransitionToLobbyPayload(LoaderType.Particle, true));
 
                 HandleNotificationService();
                 HandleLoyaltyProgram();

@@ -1,3 +1,5 @@
+using BRIRENEX.Common.Logger.Base;
+
 namespace BRIRENEX.Common.Logging
 {
 	public abstract class BaseFileLogger : BaseLogger, ILogger, IFileLogger

@@ -1,6 +1,5 @@
 using System.Text;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
-using cyreno.SlotsClub.Common.U3D.Common.Data;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using BRIRENEX.Common.Modularity;

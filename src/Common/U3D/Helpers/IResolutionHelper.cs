@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameClient.DataStructures;
 
 namespace cyreno.SlotsClub.Common.U3D.Helpers
 {

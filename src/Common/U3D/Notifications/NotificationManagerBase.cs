@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
-using cyreno.SlotsClub.Common.U3D.Networking.Provider;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Common.U3D.Mixpanel.Interfaces;

@@ -4,6 +4,7 @@ using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Helpers;
+using BRIRENEX.Common.Logger.Base;
 using UnityEngine;
 
 namespace cyreno.SlotsClub.Assets.Common.Scripts.Buttons

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using cyreno.SlotsClub.Assets.Plugins;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Authentication;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using BRIRENEX.Common.Logger.Base;

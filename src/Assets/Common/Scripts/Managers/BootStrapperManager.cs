@@ -5,7 +5,6 @@ using cyreno.SlotsClub.Assets.Common.Scripts;
 using cyreno.SlotsClub.Assets.Plugins;
 using cyreno.SlotsClub.Assets.PlatformDependant.Android;
 using cyreno.SlotsClub.Common.U3D.Configuration;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Enums;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Data;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
@@ -22,18 +21,13 @@ using cyreno.SlotsClub.Common.U3D.Notifications;
 using cyreno.SlotsClub.Common.U3D.Mixpanel.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Handlers.ServerResponseHandlers;
 using UnityEngine;
-using BRIRENEX.Common.Debugging;
 using BRIRENEX.Common.Essentials;
 using BRIRENEX.Common.Logger;
 using BRIRENEX.Common.Logger.Base;
 using BRIRENEX.Common.Logger.Interfaces;
 using BRIRENEX.Common.Network.Core;
-using BRIRENEX.Common.Network.Enums;
 using BRIRENEX.Common.Network.Interfaces;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
-using cyreno.SlotsClub.Common.U3D.Configuration.Base;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.ConnectionPayloads;
-using cyreno.SlotsClub.Common.U3D.Networking.Interfaces;
 
 namespace cyreno.SlotsClub.Assets.Common.Scripts.Managers
 {
@@ -50,9 +44,6 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Managers
 
         protected override void Awake()
         {
-            var androidNotificationManager = new AndroidNotificationManager();
-            Register<INotificationManager>(androidNotificationManager);
-
             var LocalFoldersAndroid = new LocalFolders();
             Register<ILocalFolders>(LocalFoldersAndroid);
 

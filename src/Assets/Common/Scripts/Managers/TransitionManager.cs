@@ -34,6 +34,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Managers
 
         private const string ToolsSceneName = "ToolsScene";
         private const string SalesSceneName = "SalesScene";
+        private const string AppStorePageUrlPrefix = "market://details?id=";
         /// <summary>
         /// The timeout covers the whole transition, including the loader fade-in.
         /// </summary>
@@ -168,12 +169,20 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Managers
         #region StoreSaleManager Navigation
 
         /// <summary>
-        /// Opens the app store page for rating the app.
+        /// Opens the app store: the app's own page for an update, the rate-us page for a review.
         /// </summary>
         private void TransitToAppStorePage(TransitToAppStorePagePayload transitToAppStorePagePayload)
         {
-            IConfigurationManager configManager = Resolve<IConfigurationManager>();
-            string url = configManager.ConfigurationData.RemoteAppDataConfig.Urls.UrlsByName("rate_us");
+            string url;
+            if (transitToAppStorePagePayload.Action == TransitToAppStorePagePayload.AppStoreAction.AppPage)
+            {
+                url = AppStorePageUrlPrefix + Application.bundleIdentifier;
+            }
+            else
+            {
+                IConfigurationManager configManager = Resolve<IConfigurationManager>();
+                url = configManager.ConfigurationData.RemoteAppDataConfig.Urls.UrlsByName("rate_us");
+            }
 
             // With no configured rate URL, nothing is opened.
             if (!url.IsNullOrEmpty())

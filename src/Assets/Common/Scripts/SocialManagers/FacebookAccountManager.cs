@@ -99,11 +99,11 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
             if (fbLoginResponse.IsCanceled)
             {
                 Singleton<IMessenger, Messenger>.Default.Publish(new LoginResponsePayload(
-                            isSessionValid: false,
-                            hostAddress: string.Empty,
-                            loginUrl: string.Empty,
-                            lastErrorTxt: string.Empty,
-                            isCanceled: true));
+                            isLoginOk: false,
+                            userId: string.Empty,
+                            userSig: string.Empty,
+                            error: string.Empty,
+                            isLoginCanceled: true));
                 return;
             }
 
@@ -112,11 +112,11 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
                 var error = fbLoginResponse.Error;
                 LogHelper.LogError(LogOperationType.Facebook, "Facebook Login failed!\n" + error);
                 Singleton<IMessenger, Messenger>.Default.Publish(new LoginResponsePayload(
-                            isSessionValid: false,
-                            hostAddress: string.Empty,
-                            loginUrl: string.Empty,
-                            lastErrorTxt: error,
-                            isCanceled: false));
+                            isLoginOk: false,
+                            userId: string.Empty,
+                            userSig: string.Empty,
+                            error: error,
+                            isLoginCanceled: false));
                 return;
             }
 
@@ -192,11 +192,11 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
                 var error = fbRequestMeResponse == null ? "fbRequestMeResponse is null" : fbRequestMeResponse.Error;
                 LogHelper.LogError(LogOperationType.Facebook, "Request me failed!\n" + error);
                 Singleton<IMessenger, Messenger>.Default.Publish(new LoginResponsePayload(
-                            isSessionValid: false,
-                            hostAddress: string.Empty,
-                            loginUrl: string.Empty,
-                            lastErrorTxt: string.Empty,
-                            isCanceled: false));
+                            isLoginOk: false,
+                            userId: string.Empty,
+                            userSig: string.Empty,
+                            error: string.Empty,
+                            isLoginCanceled: false));
                 return;
             }
 
@@ -238,7 +238,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
                 return;
             }
 
-            var meDataRequest = fbRequestPictureResponse.ResponseJson.CreateDataObj<UserPictureDataPayload>();
+            var meDataRequest = new UserPictureDataPayload(fbRequestPictureResponse.ResponseJson.CreateDataObj<UserPicturePayloadData>());
             Singleton<IMessenger, Messenger>.Default.Publish(meDataRequest);
         }
 
@@ -583,7 +583,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
             // timeout reaches listeners as the same LoginResponsePayload a real failure produces,
             // with isCanceled false.
             OnLoginResponse(new FBLoginResponse(
-                token: string.Empty,
+                responseJson: string.Empty,
                 error: "Login request timed out",
                 isCanceled: false));
         }
@@ -633,7 +633,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
         {
             OnGiftAppRequestResponse(new FBGiftResponse(
                 giftType: giftType,
-                responseData: null,
+                appRequestResponseData: null,
                 responseJson: string.Empty,
                 error: "GiftRequest request timed out"));
         }
@@ -652,7 +652,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
         private void OnInviteRequestTimeout()
         {
             OnInviteAppRequestResponse(new FBInviteResponse(
-                 responseData: null,
+                 appRequestResponseData: null,
                 responseJson: string.Empty,
                 error: "InviteRequest request timed out"));
         }

@@ -137,7 +137,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.BonusEnd.Scripts
             // transition back flagged as coming from bonus end.
             this.Publish(new SlotMachinePlaySoundPayload("bonus_end", play: false, loop: false, fadein: 500));
             SendShareAction();
-            this.Publish(new TransitionBackPayload(LoaderType.ProgressBar, toSave: true) { IsFromBonusEnd = true });
+            this.Publish(new TransitionBackPayload(LoaderType.ProgressBar, isWithFade: true) { IsFromBonusEnd = true });
         }
 
         #region Share button methods

@@ -12,6 +12,7 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads;
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
 using cyreno.SlotsClub.Common.U3D.Interfaces;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
@@ -54,7 +55,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.BonusStart.Scripts
         public override void OnDismissDialog()
         {
             // Uses the values stored in Initialize, so Initialize must run before dismissal.
-            this.Publish(new TransitionToBonusLevelPayload(_machineId, _totalBonusWin));
+            this.Publish(new TransitionToBonusLevelPayload(_machineId, _totalBonusWin, LoaderType.ProgressBar, true));
         }
     }
 }

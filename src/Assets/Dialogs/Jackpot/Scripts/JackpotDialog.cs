@@ -13,6 +13,7 @@ using cyreno.SlotsClub.Common.U3D.NetworkClient.Requests.Base;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Social.Facebook;
+using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using UnityEngine;

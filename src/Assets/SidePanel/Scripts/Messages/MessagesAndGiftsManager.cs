@@ -112,7 +112,7 @@ namespace cyreno.SlotsClub.Assets.SidePanel.Scripts.Messages
 
             // Example: 6 friends offered and 4 recipients in the response reports 6 attempted and
             // 4 sent.
-            GiftsNetCommand.ReportSentGifts(SocialRequestType.CoinsGift, _pendingGiftFriendsList.Count, sentGifts);
+            GiftsNetCommand.ReportSentGifts(appRequestEventPayload.SocialRequestType, _pendingGiftFriendsList.Count, sentGifts);
             // Cleared so a later response cannot report the same recipients again.
             _pendingGiftFriendsList = null;
         }

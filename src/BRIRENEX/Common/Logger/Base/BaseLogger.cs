@@ -47,6 +47,9 @@ namespace BRIRENEX.Common.Logger.Base
 			_pendingLogFilesQueue = new Queue<string>();
 
 			LoggerLogType = logType;
+			TargetType = LogTargetType.File;
+			IsAutoTimeStamp = true;
+			TimeStampFormat = TimeFormat;
 			_fileName = fileName;
 			var localFolders = IocManager.Default.Resolve<ILocalFolders>();
 			if (localFolders == null)
@@ -71,6 +74,25 @@ namespace BRIRENEX.Common.Logger.Base
 			}
 		}
 
+
+		/// <summary>
+		/// For loggers that pick their file themselves: no file is opened or queued here.
+		/// </summary>
+		protected BaseLogger(LogTargetType targetType, LogSourceType sourceType, bool isAutoTimeStamp, string timeStampFormat)
+		{
+			_pendingLogFilesQueue = new Queue<string>();
+
+			LoggerLogType = sourceType;
+			TargetType = targetType;
+			IsAutoTimeStamp = isAutoTimeStamp;
+			TimeStampFormat = timeStampFormat;
+		}
+
+		public LogTargetType TargetType { get; private set; }
+
+		public bool IsAutoTimeStamp { get; private set; }
+
+		public string TimeStampFormat { get; private set; }
 
 		private GameObject _asyncTaskGameObject;
 		private readonly object _locker = new object();
@@ -160,6 +182,8 @@ namespace BRIRENEX.Common.Logger.Base
 
 		private void SendFileContentToServer(string filePath)
 		{
+			// The file being sent is the one the server's reply deletes (see DeleteLogFile).
+			_pendingfilePath = filePath;
 			var readTask = AsyncTaskGameObject.AddComponent<ReadFileTask>();
 			// The read is capped at MaxFileSizeBytes and reports back to this logger through
 			// OnReadCompleted.
@@ -169,15 +193,23 @@ namespace BRIRENEX.Common.Logger.Base
 
 		public void OnReadCompleted(string resultStr)
 		{
-			// Only a read of two or more characters stamps the attempt time, so the ten-second
-			// wait in CheckAndSendLog starts from the last real read, not from the last check.
+			// Only a read of two or more characters is sent and stamps the attempt time, so the
+			// ten-second wait in CheckAndSendLog starts from the last real read, not from the last
+			// check.
 			if (resultStr.Length < 2) //not necessary but extra protection. maybe a New Line or something. that wouldn't make much sense
 			{
 				return;
 			}
 
 			_sendToServerTryTime = DateTime.Now;
+			SendLogDataToServer(resultStr);
 		}
+
+		/// <summary>
+		/// Uploads the text read from a log file; the server's reply is expected to call
+		/// DeleteLogFile.
+		/// </summary>
+		protected abstract void SendLogDataToServer(string logData);
 
 		protected void DeleteLogFile(bool isErroneous)
 		{

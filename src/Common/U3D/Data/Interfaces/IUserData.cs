@@ -3,7 +3,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LevelUpPayloads;
 using System.Collections;
-using ImageCaptureNS;
 
 namespace cyreno.SlotsClub.Common.U3D.Data.Interfaces
 {

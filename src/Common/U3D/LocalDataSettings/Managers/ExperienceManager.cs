@@ -1,7 +1,5 @@
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Networking.Data;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Events;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.TopBarPayloads;
 using cyreno.SlotsClub.Common.U3D.Managers.Interfaces;
 using BRIRENEX.Common.Core;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Events;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LevelUpPayloads;
@@ -95,12 +94,10 @@ namespace  cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers
                     // does not treat the lobby as "no machine".
                     CurrentMachineId = -2; // For SPIN OUT ONLY
                     break;
-                case GameState.MachineInit:
+                case GameState.Slot:
                     LobbySync();
                     break;
-                case GameState.MachineSpin:
-                    break;
-                case GameState.MachineBonus:
+                case GameState.BonusLevel:
                     // Get the total bonus level win
                     TotalBonusLevelWin = gameTransitionPayload.TotalBonusLevelWin;
                     break;

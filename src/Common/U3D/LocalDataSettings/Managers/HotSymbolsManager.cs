@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Events;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.HotSymbolsDialogs;

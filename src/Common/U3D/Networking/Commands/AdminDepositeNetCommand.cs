@@ -34,6 +34,20 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         }
 
         /// <summary>
+        /// Only logs. The new balance arrives in the GetUserCurrency element of the same reply.
+        /// </summary>
+        public static void HandleCollectDepositResponse(string command, string response, string error)
+        {
+            LogHelper.Log(LogOperationType.Trace, "AdminDepositeNetCommand::HandleCollectDepositResponse");
+
+            string errorMessage;
+            if (!NetCommandBase.IsResponseValidStr(response, error, out errorMessage))
+            {
+                LogHelper.LogError(LogOperationType.ServerRespose, errorMessage, LogTarget.Console | LogTarget.File);
+            }
+        }
+
+        /// <summary>
         /// Opens one dialog per deposit, in server order. A missing deposits list shows nothing.
         /// </summary>
         public static void HandleGetAdminDepositeResponse(string command, string response, string error)

@@ -3,7 +3,6 @@ using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.Networking.Commands.Responses.Base;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Logger.Base;

@@ -16,7 +16,6 @@ using BRIRENEX.Common.Network.Requests;
 using BRIRENEX.Common.Serialization;
 using System;
 using BRIRENEX.Common.Extensions;
-using cyreno.SlotsClub.Common.U3D.SyncGuest.Helpers;
 
 namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 {

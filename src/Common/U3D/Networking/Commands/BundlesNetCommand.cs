@@ -1,7 +1,5 @@
 using BRIRENEX.Common.Network.Commands;
-using BRIRENEX.Common.Network.Connections;
 using BRIRENEX.Common.Network.Requests;
-using BRIRENEX.Common.Network.Responses;
 using BRIRENEX.Common.Serialization;
 using BRIRENEX.Common.Serialization.Json;
 using BRIRENEX.Common.Modularity;

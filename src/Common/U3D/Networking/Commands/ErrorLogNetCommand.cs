@@ -1,6 +1,5 @@
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.Networking.Requests;
 using BRIRENEX.Common.Logger;
 using BRIRENEX.Common.Logger.Base;
 using BRIRENEX.Common.Network.Commands;

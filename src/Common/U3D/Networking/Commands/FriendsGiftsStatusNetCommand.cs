@@ -5,7 +5,6 @@ using System.Text;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Extensions;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 using cyreno.SlotsClub.Common.U3D.Social.Facebook;
 using BRIRENEX.Common.Core;
@@ -131,9 +130,9 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                         {
                             // get first item of the "sent" JsonArray
                             var giftedFriendsJsonObj = sentJsonArr[0];
-                            foreach (KeyValuePair<string, JsonData> kv in (IDictionary)giftedFriendsJsonObj)
+                            foreach (DictionaryEntry kv in (IDictionary)giftedFriendsJsonObj)
                             {
-                                _giftedMembers.Add(kv.Key, kv.Value.ToString());
+                                _giftedMembers.Add((string)kv.Key, kv.Value.ToString());
                             }
                         }
                     }

@@ -56,8 +56,8 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands {
                         var friendsData = JsonDataOrigin["allFriends"];
                         // Treats "allFriends" as a JSON object and keeps each value in its
                         // ToString form.
-                        foreach (KeyValuePair<string, JsonData> friendsJson in (IDictionary)friendsData) {
-                            _allFriends.Add(friendsJson.Key, friendsJson.Value.ToString());
+                        foreach (DictionaryEntry friendsJson in (IDictionary)friendsData) {
+                            _allFriends.Add((string)friendsJson.Key, friendsJson.Value.ToString());
                         }
                     }
                 }

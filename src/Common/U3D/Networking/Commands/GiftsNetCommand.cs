@@ -5,7 +5,6 @@ using System.Text;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
-using cyreno.SlotsClub.Common.U3D.Data.Enums;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
@@ -198,6 +197,21 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 			request.AddSafeParamToVars("succeeded", giftAmountSucceeded.ToString());
 
 			SendRequest(request, null, 0, true);
+		}
+
+		/// <summary>
+		/// Only logs; the report is sent fire-and-forget, so this runs only for a SentGifts element
+		/// in another reply.
+		/// </summary>
+		public static void HandleReportSentGiftsResponse(string command, string response, string error)
+		{
+			LogHelper.Log(LogOperationType.Trace, "GiftsNetCommand::HandleReportSentGiftsResponse");
+
+			string errorMessage;
+			if (!IsResponseValidStr(response, error, out errorMessage))
+			{
+				LogHelper.LogError(LogOperationType.ServerRespose, errorMessage, LogTarget.Console | LogTarget.File);
+			}
 		}
 		#endregion
 	}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
-using cyreno.SlotsClub.Common.U3D.Data.Enums;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 using BRIRENEX.Common.Core;

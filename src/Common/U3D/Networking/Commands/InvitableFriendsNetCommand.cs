@@ -4,7 +4,6 @@ using System.Text;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.Runtime.AdMediation;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Logger.Base;

@@ -19,7 +19,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands {
     using BRIRENEX.Common.Network.Requests;
     using BRIRENEX.Common.Modularity;
     using BRIRENEX.Common.Serialization;
-    using BRIRENEX.Common.Tools;
     
     using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
     using cyreno.SlotsClub.Common.U3D.Configuration;

@@ -15,7 +15,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands {
     using BRIRENEX.Common.Logger.Base;
     using BRIRENEX.Common.Messaging;
     using BRIRENEX.Common.Serialization;
-    using BRIRENEX.Common.Tools;
     
     using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
     using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;

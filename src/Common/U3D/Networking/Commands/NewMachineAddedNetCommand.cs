@@ -22,7 +22,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands {
     using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
     using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
     using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-    using BRIRENEX.Common.Tools;
     using BRIRENEX.Common.Messaging;
 
     public class NewMachineAddedNetCommand : SlotsClubNetCommandBase {

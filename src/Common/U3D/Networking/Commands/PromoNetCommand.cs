@@ -12,14 +12,10 @@ using BRIRENEX.Common.Serialization;
 
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Configuration;
-using cyreno.SlotsClub.Common.U3D.DuelsPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.NetworkClient.Notifications;
-using cyreno.SlotsClub.Common.U3D.Notifications.Core;
-using cyreno.SlotsClub.Common.U3D.Notifications.Experience.ExperienceMilestone;
 
 namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 {

@@ -8,21 +8,16 @@ using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using BRIRENEX.Common.Network.Commands;
 using BRIRENEX.Common.Network.Requests;
-using BRIRENEX.Common.PersistentStorage.Base;
 using BRIRENEX.Common.Serialization;
 
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Data;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.DuelsPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.NetworkClient.Notifications;
-using cyreno.SlotsClub.Common.U3D.Notifications.Core;
-using cyreno.SlotsClub.Common.U3D.Notifications.Experience.ExperienceMilestone;
 
 namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 {

@@ -5,7 +5,6 @@ using System.Globalization;
 using Assets.Infrastructure.cyreno.Unity.Infrastructure.Purchasing.DataObjects;
 using UnityEngine;
 
-using BRIRENEX.Common.Configuration;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Logger.Base;
@@ -23,7 +22,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.BillingPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.SpecialEvents.Interfaces;
 
 namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 {

@@ -41,7 +41,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         #region RequestRankRewards
         public static void RequestRankRewards()
         {
-            BaseServerRequest request = CreateServerRequest("GetRankStatus");
+            BaseServerRequest request = CreateServerRequest("GetRankRewards");
             SendRequest(request);
         }
         #endregion

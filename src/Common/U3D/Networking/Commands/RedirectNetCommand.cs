@@ -2,7 +2,6 @@ using System;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Logger.Base;
-using BRIRENEX.Common.Logger.Config;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Network.Commands;
 using BRIRENEX.Common.Network.Interfaces;
@@ -161,7 +160,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 		{
 			Singleton<IMessenger, Messenger>.Default.Publish(new LogoutSocialPayload(), suppressOnMainThread: false);
 			Singleton<IMessenger, Messenger>.Default.Publish<BaseOpenDialogPayload>(new ErrorOpenDialogPayload(DialogPriority.High, "Oops", "Something went wrong", "(1001)",
-																 "Don’t worry, please try back later.", "OK", backEnabled: false), suppressOnMainThread: false);
+																 "Don’t worry, please try back later.", "OK", isDismissableByExitGame: false), suppressOnMainThread: false);
 		}
 	}
 }

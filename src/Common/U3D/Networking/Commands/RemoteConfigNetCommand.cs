@@ -5,7 +5,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
     using BRIRENEX.Common.Core;
     using BRIRENEX.Common.Extensions;
     using BRIRENEX.Common.Logger.Base;
-    using BRIRENEX.Common.Logger.Config;
     using BRIRENEX.Common.Messaging;
     using BRIRENEX.Common.Network.Commands;
     using BRIRENEX.Common.Network.Interfaces;

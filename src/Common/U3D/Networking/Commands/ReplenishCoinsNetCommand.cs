@@ -5,7 +5,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
     using BRIRENEX.Common.Core;
     using BRIRENEX.Common.Extensions;
     using BRIRENEX.Common.Logger.Base;
-    using BRIRENEX.Common.Logger.Config;
     using BRIRENEX.Common.Messaging;
     using BRIRENEX.Common.Network.Commands;
     using BRIRENEX.Common.Network.Interfaces;
@@ -18,11 +17,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
     using cyreno.SlotsClub.Common.U3D.Configuration;
     using cyreno.SlotsClub.Common.U3D.Configuration.AppConfig.DataObjects;
     using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-    using cyreno.SlotsClub.Common.U3D.Managers.Audio.AudioClipController;
-    using cyreno.SlotsClub.Common.U3D.Managers.Audio.AudioHelper;
     using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
-    using cyreno.SlotsClub.Common.U3D.Networking.Processors;
-    using cyreno.SlotsClub.Common.U3D.CommonMessages.Dialogue;
 
 
     /// <summary>

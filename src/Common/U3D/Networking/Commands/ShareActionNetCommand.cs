@@ -7,10 +7,7 @@ using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.Requests.Base;
-using cyreno.SlotsClub.Common.U3D.CommonMessages.Dialogue;
-using BRIRENEX.Common.Logger.Config;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.Requests;
-using cyreno.SlotsClub.Common.U3D.GlobalConstants;
 using System.Globalization;
 
 namespace cyreno.SlotsClub.Common.U3D.Networking.Commands

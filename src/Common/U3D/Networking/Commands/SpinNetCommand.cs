@@ -6,7 +6,6 @@ using System.Text;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Consts;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 using BRIRENEX.Common.Core;

@@ -10,7 +10,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
-using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Consts;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
 using BRIRENEX.Common.Core;
@@ -130,7 +129,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                 Singleton<IMessenger, Messenger>.Default.Publish(new ShowLoaderPayload(LoaderType.All));
 
                 Singleton<IMessenger, Messenger>.Default.Publish<BaseOpenDialogPayload>(new ErrorOpenDialogPayload(DialogPriority.High,
-                    "Oops", "Something went wrong", "(1008)", "Don’t worry, please try back later."));
+                    "Oops", "Something went wrong", "(1008)", "Don’t worry, please try back later.", "OK"));
             }
             else
             {
@@ -139,10 +138,14 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 
 			    var usrData = IocManager.Default.Resolve<IUserData>();
                 LogHelper.Log(LogOperationType.Trace, "SyncGuestNetCommand::HandleSyncGuestResponse->user data hash code:" + usrData.GetHashCode(), LogTarget.Console);
+                // The host goes through GameServerUrl, as in the Auth reply, which adds "http://"
+                // when it is missing.
+                var globalNetworkData = IocManager.Default.Resolve<IGlobalNetworkData>();
+                globalNetworkData.GameServerUrl = syncGuestObj.Host;
                 var networkClientCore = IocManager.Default.Resolve<INetworkClientCore>();
                 // The host must be set before the Login call below, so the new login goes to the
                 // server named in the sync reply.
-                networkClientCore.ServletAddressProvider.SetGameServerAdderss(syncGuestObj.Host);
+                networkClientCore.ServletAddressProvider.SetGameServerAdderss(globalNetworkData.GameServerUrl);
                 // The id and signature from the reply replace the current ones before logging in
                 // again.
                 usrData.UserId = syncGuestObj.Uid;

@@ -1,11 +1,9 @@
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 using BRIRENEX.Common.Network.Interfaces;
-using BRIRENEX.Common.Network.Responses;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Network.Requests;
-using cyreno.SlotsClub.Common.U3D.Common;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
@@ -25,6 +23,18 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands {
 			request.AddSafeParamToVars("level", newUserLevel);
 
 			SendRequest(request);
+		}
+
+		/// <summary>
+		/// Only logs. The new level arrives in the other elements of the same reply.
+		/// </summary>
+		public static void HandleResetUserLevelResponse(string command, string response, string error) {
+			LogHelper.Log(LogOperationType.Trace, "UserLevelNetCommand::HandleResetUserLevelResponse");
+
+			string errorMessage;
+			if (!IsResponseValidStr(response, error, out errorMessage)) {
+				LogHelper.LogError(LogOperationType.ServerRespose, errorMessage, LogTarget.Console | LogTarget.File);
+			}
 		}
 	}
 }

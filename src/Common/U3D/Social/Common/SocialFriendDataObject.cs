@@ -24,7 +24,7 @@ namespace cyreno.SlotsClub.Common.U3D.Social.Common
 		/// These JSON names must match the incoming friend data; Id is also the identity used by
 		/// SocialFriendComparer.
 		/// </summary>
-		[JsonDataMember(Name = "uid")]
+		[JsonDataMember(Name = "id")]
 		public string Id { get; set; }
 		
 		[JsonDataMember(Name = "name")]

@@ -12,7 +12,7 @@ namespace cyreno.SlotsClub.Common.U3D.Social.Facebook
 		/// Returns true only when every requested permission is reported granted; a response that
 		/// fails to deserialize is logged and counts as not granted.
 		/// </summary>
-		public static bool CheckResponseIfPermissionsGranted(string response, string[] permissions) 
+		public static bool CheckResponseIfPermissionsGranted(string response, params string[] permissions) 
 		{
 			try
 			{

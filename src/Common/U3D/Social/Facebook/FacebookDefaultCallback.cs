@@ -1,5 +1,3 @@
-using Prime31;
-
 namespace cyreno.SlotsClub.Common.U3D.Social.Facebook
 {
     /// <summary>

@@ -9,6 +9,11 @@ namespace cyreno.SlotsClub.Common.U3D.Social.Facebook
         CoinsGift = 1,
         SpinGift = 2,
         RequestPromotion = 4,
+        /// <summary>
+        /// A gift coupon, collected by its promotion id like any promotion, so it shares
+        /// RequestPromotion's value.
+        /// </summary>
+        LivingRoomGift = RequestPromotion,
 
         SendKey = 30,
         RequestKey = 3,

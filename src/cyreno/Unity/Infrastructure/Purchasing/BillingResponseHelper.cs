@@ -1,8 +1,8 @@
 using System;
 
 using cyreno.Unity.Infrastructure.Core;
-using cyreno.Unity.Infrastructure.Serialization;
-using cyreno.Unity.Infrastructure.Serialization.Json;
+using BRIRENEX.Common.Serialization;
+using BRIRENEX.Common.Serialization.Json;
 
 namespace cyreno.Unity.Infrastructure.Purchasing {
     /// <summary>

@@ -8,16 +8,12 @@ using cyreno.SlotsClub.Assets.Facebook.Scripts.social.Payloads.Responses.Base;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using cyreno.SlotsClub.Common.U3D.Social.Facebook;
-using cyreno.SlotsClub.Common.U3D.NetworkClient.Commands.Base;
-using cyreno.SlotsClub.Common.U3D.NetworkClient.Commands.Progression;
-using cyreno.SlotsClub.Common.U3D.NetworkClient.Results;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.ServerRawDataObjects.Facebook;
 using Facebook;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Logger.Base;
 using BRIRENEX.Common.Messaging;
-using BRIRENEX.Common.Messaging.Interfaces;
 using BRIRENEX.Common.Modularity;
 using BRIRENEX.Common.Serialization;
 using UnityEngine;
@@ -359,7 +355,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers.FacebookWrapper
                     callback = SpinsGiftCallback;
                     break;
 
-                case SocialRequestType.CoinGift:
+                case SocialRequestType.CoinsGift:
                 default:
                     callback = CoinsGiftCallback;
                     break;
@@ -433,7 +429,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers.FacebookWrapper
         /// </summary>
         private void CoinsGiftCallback(FBResult result)
         {
-            const int giftType = (int) SocialRequestType.CoinGift;
+            const int giftType = (int) SocialRequestType.CoinsGift;
             GiftCallback(giftType, result);
         }
 
@@ -579,16 +575,5 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers.FacebookWrapper
         }
 
         #endregion
-    }
-    static class FacebookExtensionMethods
-    {
-        /// <summary>
-        /// Unlike the BaseFBResponse overload, an empty Error string counts as a failure here; only
-        /// a null Error means success.
-        /// </summary>
-        public static bool IsNullOrWithError(this FBResult result)
-        {
-            return result == null || result.Error != null;
-        }
     }
 }

@@ -61,7 +61,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
 		{
             // The transition is published before the close. closeParentDialog: true also closes
             // the dialog that hosts the admin panel.
-            Messenger.Default.Publish(new TransitionToSlotPayload(machineId, LoaderType.Particle, toSave: true));
+            Messenger.Default.Publish(new TransitionToSlotPayload(machineId, LoaderType.Particle, isWithFade: true));
             Messenger.Default.Publish(new AdminPanelClosePayload(closeParentDialog: true));
 		}
 	}

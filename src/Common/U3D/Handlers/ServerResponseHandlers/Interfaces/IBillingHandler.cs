@@ -1,4 +1,3 @@
-using cyreno.SlotsClub.Common.U3D.NetworkClient.ServerRawDataObjects.Billing;
 using cyreno.Unity.Infrastructure.Common.PromisePattern;
 
 namespace cyreno.SlotsClub.Common.U3D.Handlers.ServerResponseHandlers.Interfaces

@@ -207,7 +207,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                 switch (state)
                 {
                     case BundleDownloader.State.Complete:
-                        var transitionPayload = new GameTransitionPayload(_requestState, _requestId, -1, LoaderType.ProgressBar, isClearScreenNow: true);
+                        var transitionPayload = new GameTransitionPayload(_requestState, _requestId, -1, LoaderType.ProgressBar, isWithFade: true);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayload);
                         IsRequestReceived = false;
 
@@ -308,7 +308,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
 
         // helpers /////////////////////////////////////////////////////////
 
-        private void CreateTransition(int machineId, GameState state, long totalBonusWin)
+        private void CreateTransition(int machineId, GameState state, long totalBonusWin, LoaderType loaderType, bool isWithFade)
         {
             // Stored for Update, which uses it in the transition published on Complete.
             _requestState = state;
@@ -318,7 +318,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     // Login transitions at once. When the sales layer is on, bundle -3 then
                     // downloads without a loader, and Update publishes a second Login transition
                     // for it when it is done.
-                    var transitionPayloadVid = new GameTransitionPayload(GameState.Login, -100);
+                    var transitionPayloadVid = new GameTransitionPayload(GameState.Login, -100, -1, loaderType, isWithFade);
                     Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadVid);
                     if (UseBundles)
                     {
@@ -344,7 +344,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     }
                     else
                     {
-                        var transitionPayloadLobby = new GameTransitionPayload(state, machineId);
+                        var transitionPayloadLobby = new GameTransitionPayload(state, machineId, -1, loaderType, isWithFade);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadLobby);
                     }
                     break;
@@ -355,7 +355,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     }
                     else
                     {
-                        var transitionPayloadSlot = new GameTransitionPayload(state, machineId);
+                        var transitionPayloadSlot = new GameTransitionPayload(state, machineId, -1, loaderType, isWithFade);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadSlot);
                     }
                     break;
@@ -364,17 +364,17 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     // download.
                     if (UseBundles)
                     {
-                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin);
+                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin, loaderType, isWithFade);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadBonusLevel);
                     }
                     else
                     {
-                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin);
+                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin, loaderType, isWithFade);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadBonusLevel);
                     }
                     break;
                 case GameState.Back:
-                    var transitionPayloadBack = new GameTransitionPayload(state, machineId);
+                    var transitionPayloadBack = new GameTransitionPayload(state, machineId, -1, loaderType, isWithFade);
                     Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadBack);
                     break;
             }
@@ -620,7 +620,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
             {
                 LogHelper.Log(LogOperationType.Bundles, string.Format("bundle with id {0} does not exist in json, trying to load locally", id), LogTarget.Console | LogTarget.File);
                 IsRequestReceived = false;
-                Singleton<IMessenger, Messenger>.Default.Publish(new GameTransitionPayload(_requestState, _requestId, -1, LoaderType.ProgressBar, isClearScreenNow: true));
+                Singleton<IMessenger, Messenger>.Default.Publish(new GameTransitionPayload(_requestState, _requestId, -1, LoaderType.ProgressBar, isWithFade: true));
                 return;
             }
 
@@ -641,8 +641,8 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                 {
                     return;
                 }
-                // Error or None entries are stopped and unloaded before being started again.
-                if (bundleState == BundleDownloader.State.Error || bundleState == BundleDownloader.State.None)
+                // Error or Unknown entries are stopped and unloaded before being started again.
+                if (bundleState == BundleDownloader.State.Error || bundleState == BundleDownloader.State.Unknown)
                 {
                     StopBundleContent(id, true);
                 }
@@ -904,7 +904,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
             }
             else
             {
-                InternalTransit(null, -100, GameState.Back);
+                InternalTransit(transitionBackPayload, -100, GameState.Back);
             }
         }
 
@@ -947,11 +947,11 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     // The cast needs a TransitionToBonusLevelPayload for BonusLevel, which
                     // TransitRequestBonusLevel always passes.
                     var transitToBonusLevelPayload = (TransitionToBonusLevelPayload)transitionToLoginPayload;
-                    CreateTransition(bundleId, gameState, transitToBonusLevelPayload.TotalBonusLevelWin);
+                    CreateTransition(bundleId, gameState, transitToBonusLevelPayload.TotalBonusLevelWin, transitionToLoginPayload.LoaderType, transitionToLoginPayload.IsWithFade);
                 }
                 else
                 {
-                    CreateTransition(bundleId, gameState, -1);
+                    CreateTransition(bundleId, gameState, -1, transitionToLoginPayload.LoaderType, transitionToLoginPayload.IsWithFade);
                 }
             }
         }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameClient.DataStructures;
 
 namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
 {

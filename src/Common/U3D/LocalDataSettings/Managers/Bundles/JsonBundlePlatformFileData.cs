@@ -157,12 +157,12 @@ namespace  cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
             // at 0.
             uint.TryParse(fileHashingKey, out passedChecksum);
             // Only FileType "Scene" is downloaded as a scene bundle. Every other type is
-            // downloaded as Other.
+            // downloaded as an asset bundle.
             _dowlnloader.StartBundleDownload(url,
                                              version,
                                              passedChecksum,
                                              FileName,
-                                             FileType == "Scene" ? BundleDownloader.BundleType.Scene : BundleDownloader.BundleType.Other,
+                                             FileType == "Scene" ? BundleDownloader.BundleType.SceneBundle : BundleDownloader.BundleType.AssetBundle,
                                              GetBundle,
                                              GetProgress);
         }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.IntervalBonusPayloads;
-using cyreno.Unity.NetworkClient.Application;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.ServerRawDataObjects.Facebook;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LevelUpPayloads;

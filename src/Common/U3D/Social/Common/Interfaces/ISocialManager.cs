@@ -1,5 +1,4 @@
 using cyreno.SlotsClub.Common.U3D.NetworkClient.Requests.Base;
-using cyreno.SlotsClub.Common.U3D.Social.Common.States;
 
 namespace cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces
 {

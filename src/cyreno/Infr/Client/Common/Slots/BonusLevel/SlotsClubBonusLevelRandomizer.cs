@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BRIRENEX.Common.Extensions;
 
 // ReSharper disable AssignNullToNotNullAttribute
 namespace cyreno.Infr.Client.Common.Slots.BonusLevel

@@ -1,4 +1,4 @@
-using cyreno.Unity.Infrastructure.Serialization.Json;
+using BRIRENEX.Common.Serialization.Json;
 
 namespace Assets.Infrastructure.cyreno.Unity.Infrastructure.Purchasing.DataObjects {
     /// <summary>

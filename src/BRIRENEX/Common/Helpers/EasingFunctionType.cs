@@ -1,0 +1,8 @@
+namespace BRIRENEX.Common.Helpers
+{
+    public enum EasingFunctionType
+    {
+        Linear,
+        ExponentialOut
+    }
+}

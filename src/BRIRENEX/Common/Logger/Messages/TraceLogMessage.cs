@@ -1,0 +1,13 @@
+using BRIRENEX.Common.Serialization.Json;
+
+namespace BRIRENEX.Common.Logger.Messages
+{
+    [JsonDataContract]
+    public class TraceLogMessage : BaseLogMessage
+    {
+        public TraceLogMessage(string source, string message)
+            : base(source, message)
+        {
+        }
+    }
+}

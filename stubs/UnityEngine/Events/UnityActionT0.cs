@@ -1,0 +1,6 @@
+// Stand-in for the Unity engine: Unity is not on these machines.
+namespace UnityEngine.Events
+{
+    /// <summary>A listener of a <see cref="UnityEvent{T0}"/>.</summary>
+    public delegate void UnityAction<T0>(T0 arg0);
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: Unity is not on these machines.
+namespace UnityEngine
+{
+    /// <summary>Where text is anchored.</summary>
+    public enum TextAnchor
+    {
+        UpperLeft = 0,
+        UpperCenter = 1,
+        UpperRight = 2,
+        MiddleLeft = 3,
+        MiddleCenter = 4,
+        MiddleRight = 5,
+        LowerLeft = 6,
+        LowerCenter = 7,
+        LowerRight = 8
+    }
+}
