@@ -61,6 +61,12 @@ public static class FB
     public static TestLoginAnswer LoginAnswer { get; set; }
 
     /// <summary>
+    /// The link the app was opened from, as the platform hands it over (the player's --link); null
+    /// when it was not opened from a link.
+    /// </summary>
+    public static string DeepLink { get; set; }
+
+    /// <summary>
     /// The app requests sent so far, oldest first.
     /// </summary>
     public static IList<AppRequestRecord> AppRequests
@@ -221,11 +227,12 @@ public static class FB
     }
 
     /// <summary>
-    /// The game was not opened from a link, so the deep link is empty.
+    /// The link the game was opened from; empty when it was not opened from a link.
     /// </summary>
     public static void GetDeepLink(FacebookDelegate callback)
     {
-        Answer(() => Reply(callback, new FBResult(string.Empty)));
+        var link = DeepLink ?? string.Empty;
+        Answer(() => Reply(callback, new FBResult(link)));
     }
 
     #endregion

@@ -101,9 +101,16 @@ namespace GameServer
         #region Machines
 
         /// <summary>
-        /// Server machine ids 1..MachineCount (the client's SlotServerId).
+        /// The server's machines in lobby order (order n is MachineIds[n - 1]): the machines the
+        /// client's app config lists (SlotServerId), named as its InternalName.
         /// </summary>
-        public const int MachineCount = 24;
+        public static readonly int[] MachineIds = { 1, 2, 3, 18 };
+        public static readonly string[] MachineNames = { "MedievalCrown", "PiratesJackpot", "GoldenDynasty", "DiamondRush" };
+
+        public static bool IsMachine(int machineId)
+        {
+            return Array.IndexOf(MachineIds, machineId) >= 0;
+        }
 
         /// <summary>
         /// Bet steps ("bst"); the client's bet is step value × the machine's base bet.
@@ -118,9 +125,12 @@ namespace GameServer
         public const int ReelCountLimit = 10;
         public const long ReelPotSeed = 20000;
 
+        /// <summary>
+        /// Every machine is open from level 1.
+        /// </summary>
         public static int UnlockLevelOf(int machineId)
         {
-            return machineId <= 4 ? 1 : (machineId - 3) * 2;
+            return 1;
         }
 
         #endregion

@@ -101,14 +101,15 @@ namespace GameServer
         public static JsonObject Machines(ServerState state, UserAccount user)
         {
             var machines = new JsonArray();
-            for (var id = 1; id <= Catalog.MachineCount; id++)
+            for (var i = 0; i < Catalog.MachineIds.Length; i++)
             {
+                var id = Catalog.MachineIds[i];
                 machines.Add(new JsonObject
                 {
                     ["id"] = id,
-                    ["order"] = id,
-                    ["name"] = "Slot" + id,
-                    ["type"] = "Slot" + id,
+                    ["order"] = i + 1,
+                    ["name"] = Catalog.MachineNames[i],
+                    ["type"] = Catalog.MachineNames[i],
                     ["active"] = true,
                     ["shown"] = true,
                     ["unlockLvl"] = Catalog.UnlockLevelOf(id),
@@ -130,7 +131,7 @@ namespace GameServer
         public static JsonObject Jackpots(ServerState state, UserAccount user)
         {
             var jackpots = new JsonArray();
-            for (var id = 1; id <= Catalog.MachineCount; id++)
+            foreach (var id in Catalog.MachineIds)
             {
                 jackpots.Add(new JsonObject
                 {

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Unity is not on these machines.
 namespace UnityEngine
 {
-    /// <summary>What OnCollisionEnter receives: the collider that was hit. No physics is simulated, so the engine sends none.</summary>
+    /// <summary>What OnCollisionEnter receives: the collider that was hit (sent by the physics step, PhysicsWorld).</summary>
     public class Collision
     {
         public Collision(Collider collider)

@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// Physics settings and ray tests. Bodies are not simulated. A ray test is real: it checks the ray against the
+    /// Physics settings and ray tests. Bodies move in the physics step of each fixed update (PhysicsWorld). A ray test is real: it checks the ray against the
     /// boxes of the enabled colliders of active scene objects on the masked layers and gives the nearest hit.
     /// </summary>
     public static class Physics

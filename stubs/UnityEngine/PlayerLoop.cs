@@ -36,7 +36,7 @@ namespace UnityEngine
         }
 
         private const double Epsilon = 1e-7;
-        private static readonly TimeSpan DownloadWaitLimit = TimeSpan.FromSeconds(30);
+        private static readonly TimeSpan DefaultDownloadWaitLimit = TimeSpan.FromSeconds(30);
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -96,6 +96,12 @@ namespace UnityEngine
             get { return s_FrameStep; }
             set { s_FrameStep = value; }
         }
+
+        /// <summary>
+        /// How long (wall-clock) a frame waits for the oldest request in flight before game time moves on; 30 s unless a
+        /// test of a server that does not answer sets it lower.
+        /// </summary>
+        public static TimeSpan DownloadWaitLimit { get; set; } = DefaultDownloadWaitLimit;
 
         /// <summary>What Application.internetReachability answers.</summary>
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -250,8 +256,10 @@ namespace UnityEngine
             s_AssetDepth = 0;
             s_InFrame = false;
             Ticked = null;
+            PhysicsWorld.Reset();
             QuitRequested = false;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            DownloadWaitLimit = DefaultDownloadWaitLimit;
             Time.Reset();
             Input.Reset();
             Resources.ClearCache();
@@ -310,6 +318,7 @@ namespace UnityEngine
                 {
                     Broadcast("FixedUpdate");
                     RunCoroutines(Coroutine.WaitKind.FixedUpdate);
+                    PhysicsWorld.Step((float)step);
                 }
                 finally
                 {

@@ -1,13 +1,19 @@
 // Stand-in for the Unity engine: Unity is not on these machines.
 namespace UnityEngine
 {
-    /// <summary>A physics body. Its settings are kept; it is not simulated, so it moves only where scripts put it.</summary>
+    /// <summary>
+    /// A physics body. A kinematic body moves only where scripts put it; any other falls, moves by its velocity and lands on
+    /// colliders in the physics step (see PhysicsWorld).
+    /// </summary>
     public class Rigidbody : Component
     {
         public Rigidbody()
         {
             mass = 1f;
+            useGravity = true;
         }
+
+        public bool useGravity { get; set; }
 
         public bool isKinematic { get; set; }
 

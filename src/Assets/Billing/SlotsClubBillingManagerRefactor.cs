@@ -8,7 +8,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.BillingPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.MainPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.TopBarPayloads;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using cyreno.Unity.Infrastructure.Purchasing;
@@ -16,7 +15,6 @@ using cyreno.Unity.Infrastructure.Purchasing.Verification;
 using cyreno.Unity.Infrastructure.Purchasing.Verification.Interfaces;
 using BRIRENEX.Common.Logger;
 using BRIRENEX.Common.Logger.Base;
-using cyreno.SlotsClub.Common.U3D.Networking.Progress.Base;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
@@ -102,6 +100,7 @@ namespace cyreno.SlotsClub.Assets.Billing
             if (!string.IsNullOrEmpty(packages.Error))
             {
                 OnPurchasePackagesError();
+                return;
             }
 
             Log("SlotsClubBillingManager: OnPurchasePackagesReceived: updating products list...");
@@ -340,6 +339,7 @@ namespace cyreno.SlotsClub.Assets.Billing
                         break;
                     case "SuccessCollected":
                         ConsumePackageInStore(item.ProductId, item.Receipt);
+                        Messenger.Default.Publish(new ShowLoaderPayload(LoaderType.Boxes, false));
                         break;
                     default:
                         break;
@@ -361,6 +361,7 @@ namespace cyreno.SlotsClub.Assets.Billing
             public override void OnPurchaseVerificationError(string errorMessage, VerificationError errorType)
             {
                 Messenger.Default.Publish(new ShowLoaderPayload(LoaderType.Boxes, false));
+                Messenger.Default.Publish(new PurchaseProgressPayload(PurchaseProgressState.VerificationError, null, null, errorMessage));
                 Log("Verification errpr: " + errorMessage);
 
                 TraceLogger.Default.SendLogToServer();
@@ -388,6 +389,7 @@ namespace cyreno.SlotsClub.Assets.Billing
             private void HandleVerificationFailed(string response)
             {
                 Messenger.Default.Publish(new ShowLoaderPayload(LoaderType.Boxes, false));
+                Messenger.Default.Publish(new PurchaseProgressPayload(PurchaseProgressState.VerificationFailed, null, null, response));
                 Log(">>> Verification failed: " + response);
 
                 TraceLogger.Default.SendLogToServer();
@@ -553,6 +555,7 @@ namespace cyreno.SlotsClub.Assets.Billing
                 base.OnPurchaseFailed(productId);
 
                 Messenger.Default.Publish(new ShowLoaderPayload(LoaderType.Boxes, false));
+                Messenger.Default.Publish(new PurchaseProgressPayload(PurchaseProgressState.PurchaseError, productId));
                 Log("Failed for product: " + productId);
 
                 TraceLogger.Default.SendLogToServer();
@@ -581,6 +584,7 @@ namespace cyreno.SlotsClub.Assets.Billing
 
                 // A cancel hides the loader and sends logs but shows no dialog.
                 Messenger.Default.Publish(new ShowLoaderPayload(LoaderType.Boxes, false));
+                Messenger.Default.Publish(new PurchaseProgressPayload(PurchaseProgressState.PurchaseCanceled, productId));
 
                 TraceLogger.Default.SendLogToServer();
                 ErrorLogger.Default.SendLogToServer();

@@ -377,7 +377,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The client has no handler for this command; the new currency is the whole answer.
+        /// An empty CollectAdminDeposit element (the client's handler only reads that it came),
+        /// then the new currency.
         /// </summary>
         private ServerReply CollectAdminDeposit(ServerRequest request, UserAccount user)
         {
@@ -393,7 +394,7 @@ namespace GameServer
             }
             deposit.Collected = true;
             Credit(user, deposit.Amount);
-            return Elements(ReplyElements.UserCurrency(user));
+            return Elements(Element("CollectAdminDeposit"), ReplyElements.UserCurrency(user));
         }
 
         private ServerReply SetGiftSpin(ServerRequest request, UserAccount user)

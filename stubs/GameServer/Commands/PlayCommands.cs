@@ -47,7 +47,7 @@ namespace GameServer
             {
                 return ServerReply.CommandError(cmd, "bad bet");
             }
-            if (!request.TryGetInt("machine", out machine) || machine < 1 || machine > Catalog.MachineCount)
+            if (!request.TryGetInt("machine", out machine) || !Catalog.IsMachine(machine))
             {
                 return ServerReply.CommandError(cmd, "bad machine");
             }

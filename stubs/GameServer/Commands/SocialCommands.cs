@@ -308,12 +308,12 @@ namespace GameServer
         {
             var reply = Element("GetNewMachineDialogStatus");
             var machine = Options.NewMachineId;
-            if (machine >= 1 && machine <= Catalog.MachineCount && !user.SeenNewMachines.Contains(machine))
+            if (Catalog.IsMachine(machine) && !user.SeenNewMachines.Contains(machine))
             {
                 reply["newMachineDialog"] = new JsonObject
                 {
                     ["mId"] = machine,
-                    ["mN"] = "Slot" + machine,
+                    ["mN"] = Catalog.MachineNames[Array.IndexOf(Catalog.MachineIds, machine)],
                     ["imageURL"] = Host.BaseUrl + "/images/machine" + machine + ".png",
                 };
             }

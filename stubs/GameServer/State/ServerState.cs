@@ -22,7 +22,7 @@ namespace GameServer
         public ServerState(int? seed)
         {
             Random = seed.HasValue ? new Random(seed.Value) : new Random();
-            for (var id = 1; id <= Catalog.MachineCount; id++)
+            foreach (var id in Catalog.MachineIds)
             {
                 Jackpots[id] = JackpotSeedOf(id);
             }

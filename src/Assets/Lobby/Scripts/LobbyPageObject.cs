@@ -172,7 +172,7 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
                     {
                         SetMachineDefaultIcon(currentLobbyBtn);
                     }
-                    currentLobbyBtn.transform.parent = SlotThemeObjects[i].transform;
+                    currentLobbyBtn.transform.parent = transform;
                 }
             }
 

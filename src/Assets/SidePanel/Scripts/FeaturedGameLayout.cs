@@ -78,12 +78,12 @@ namespace cyreno.SlotsClub.Assets.SidePanel.Scripts
 				lineRenderer.SetPosition(0,
 					new Vector3(
 						Convert2DToUnity.GetXPosition(0.0f), 
-						Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight),
+						Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight)),
 						-1000.0f));
 				lineRenderer.SetPosition(1,
 					new Vector3(
 						Convert2DToUnity.GetXPosition(width), 
-						Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight),
+						Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight)),
 						-1000.0f));
 			}
 
@@ -98,12 +98,12 @@ namespace cyreno.SlotsClub.Assets.SidePanel.Scripts
 				lineRenderer.SetVertexCount(2);
 				lineRenderer.SetPosition(0,
 					new Vector3(
-						Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth),
+						Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth)),
 						Convert2DToUnity.GetYPosition(0.0f),
 						-1000.0f));
 				lineRenderer.SetPosition(1,
 					new Vector3(
-						Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth),
+						Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth)),
 						Convert2DToUnity.GetYPosition(height),
 						-1000.0f));
 			}

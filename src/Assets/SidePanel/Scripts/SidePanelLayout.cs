@@ -123,11 +123,11 @@ namespace cyreno.SlotsClub.Assets.SidePanel.Scripts
                 line.SetVertexCount(2);
                 line.SetPosition
                     (0, new Vector3(Convert2DToUnity.GetXPosition(0, 0), 
-                    Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight, 0),
+                    Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight), 0),
                     -1000));
                 line.SetPosition
                     (1, new Vector3(Convert2DToUnity.GetXPosition(gameWidth, 0),
-                    Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight, 0),
+                    Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight), 0),
                     -1000));
             }
             foreach (var column in _grid.Columns)
@@ -139,11 +139,11 @@ namespace cyreno.SlotsClub.Assets.SidePanel.Scripts
                 line.material = new Material(Shader.Find("Diffuse")) {color = Color.cyan};
                 line.SetVertexCount(2);
                 line.SetPosition
-                    (0, new Vector3(Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth, 0), 
+                    (0, new Vector3(Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth), 0), 
                     Convert2DToUnity.GetYPosition(0, 0),
                     -1000));
                 line.SetPosition
-                    (1, new Vector3(Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth, 0),
+                    (1, new Vector3(Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth), 0),
                     Convert2DToUnity.GetYPosition(gameHeight, 0),
                     -1000));
             }

@@ -3,7 +3,6 @@ using System.Collections;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.Common.Scripts.Gestures;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Sound;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Configuration.AppConfig.DataObjects;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
@@ -366,9 +365,9 @@ namespace cyreno.SlotsClub.Assets.SlotBottomBar.Scripts
 			_maxLinesButtonCommand =
 				MaxLinesButton.CreateButtonCommand(OnMaxLines, SceneTextureContainers.SlotsPanel);
 			_spinButtonCommand =
-				SpinButton.CreateToggleButtonCommand(OnSpin, SceneTextureContainers.SlotsPanel);
+				(ToggleButtonCommand)SpinButton.CreateToggleButtonCommand(OnSpin, SceneTextureContainers.SlotsPanel);
 			_giftSpinButtonCommand =
-				GiftSpinButton.CreateToggleButtonCommand(OnSpin, SceneTextureContainers.GeneralGraphics);
+				(ToggleButtonCommand)GiftSpinButton.CreateToggleButtonCommand(OnSpin, SceneTextureContainers.GeneralGraphics);
 			_paytableButtonCommand =
 				PayTableButton.CreateButtonCommand(OnPaytablePressed, SceneTextureContainers.SlotsPanel);
 		}
@@ -719,8 +718,8 @@ namespace cyreno.SlotsClub.Assets.SlotBottomBar.Scripts
 
 			if (isDisplayLines)
 			{
-				Publish(new DisplayLinesUpToSlotPayload(currentBet));
-				Publish(new DisplayLineAminationSlotPayload(currentBet));
+				Publish(new DisplayLinesUpToSlotPayload(_currentLines));
+				Publish(new DisplayLineAminationSlotPayload(_currentLines));
 			}
 
 			if (isWithSound)

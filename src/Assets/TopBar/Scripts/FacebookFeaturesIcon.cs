@@ -5,7 +5,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
 using BRIRENEX.Common.Core;
-using BRIRENEX.Common.Interfaces;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using UnityEngine;

@@ -70,8 +70,8 @@ namespace cyreno.SlotsClub.Assets.TopBar.Scripts
                     color = Color.cyan
                 };
                 lr.SetVertexCount(2);
-                lr.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(0f, 0f), Convert2DToUnity.GetYPosition(rowDefinition.RowPosition + rowDefinition.RowHeight, 0f), 0f));
-                lr.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(width, 0f), Convert2DToUnity.GetYPosition(rowDefinition.RowPosition + rowDefinition.RowHeight, 0f), 0f));
+                lr.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(0f, 0f), Convert2DToUnity.GetYPosition((float)(rowDefinition.RowPosition + rowDefinition.RowHeight), 0f), 0f));
+                lr.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(width, 0f), Convert2DToUnity.GetYPosition((float)(rowDefinition.RowPosition + rowDefinition.RowHeight), 0f), 0f));
             }
 
             foreach (ColumnDefinition columnDefinition in _grid.Columns)
@@ -86,8 +86,8 @@ namespace cyreno.SlotsClub.Assets.TopBar.Scripts
                     color = Color.cyan
                 };
                 lr.SetVertexCount(2);
-                lr.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(columnDefinition.ColumnPosition + columnDefinition.ColumnWidth, 0f), Convert2DToUnity.GetYPosition(0f, 0f), 0f));
-                lr.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(columnDefinition.ColumnPosition + columnDefinition.ColumnWidth, 0f), Convert2DToUnity.GetYPosition(height, 0f), 0f));
+                lr.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition((float)(columnDefinition.ColumnPosition + columnDefinition.ColumnWidth), 0f), Convert2DToUnity.GetYPosition(0f, 0f), 0f));
+                lr.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition((float)(columnDefinition.ColumnPosition + columnDefinition.ColumnWidth), 0f), Convert2DToUnity.GetYPosition(height, 0f), 0f));
             }
         }
     }

@@ -1,9 +1,11 @@
 using System;
 using UnityEngine;
+using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.Mixpanel.Interfaces;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Messaging;
+using BRIRENEX.Common.Modularity;
 using BRIRENEX.Common.Serialization.Json;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using String = System.String;
@@ -15,8 +17,9 @@ namespace cyreno.SlotsClub.Common.U3D.Mixpanel
   {
     #region Ctor
 
-    private const string EventsMixpanelEndPoint = "http://api.mixpanel.com/track/";
-    private const string ProfileUpdatesMixpanelEndPoint = "http://api.mixpanel.com/engage/";
+    // names of the end points in the remote config's urls (Mixpanel's /track/ and /engage/)
+    private const string EventsMixpanelEndPoint = "MixpanelTrack";
+    private const string ProfileUpdatesMixpanelEndPoint = "MixpanelEngage";
 
     // player prefs keys
     private const string DeviceIdKey = "MixpanelManager.DeviceId";
@@ -186,7 +189,8 @@ namespace cyreno.SlotsClub.Common.U3D.Mixpanel
     private void SendRequest(JsonData requestData, string endPoint)
     {
       string base64Json = EncryptionHelper.Base64Encode(requestData.ToJson());
-      MixpanelNetCommand.SendMixpanelRequest(base64Json, endPoint);
+      var configurationManager = IocManager.Default.Resolve<IConfigurationManager>();
+      MixpanelNetCommand.SendMixpanelRequest(base64Json, configurationManager.ConfigurationData.RemoteAppDataConfig.Urls.UrlsByName(endPoint));
     }
 
     public void TestTrackEventSpin(string eventName, int totalBet)

@@ -69,6 +69,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking
                 {"Login", LoginNetCommand.HandleLoginResponse},
                 {"GetUnconsumedPurchases", PurchasesNetCommand.HandleGetUnconsumedPurchasesResponse},
                 {"ConsumeMobilePurchase", PurchasesNetCommand.HandleConsumePurchaseOnSlotsClubServerResponse},
+                {"CollectPurchase", PurchasesNetCommand.HandleCollectPurchaseResponse},
                 {"CollectHourlyBonus", CollectHourlyBonusNetCommand.HandleCollectHourlyBonusResponse},
                 {"GetHourlyBonus", GetHourlyBonusNetCommand.HandleGetHourlyBonusResponse},
                 {"GivePurchaseBonus", PurchasesNetCommand.HandleGivePurchaseBonusResponse}

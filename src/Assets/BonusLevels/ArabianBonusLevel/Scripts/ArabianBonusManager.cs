@@ -96,7 +96,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.ArabianBonusLevel.Scripts
                 }
 			for (int i = 0; i < AmountOfVases; ++i) 
             {
-                int random = UnityEngine.Random.Range(0, this.VasePrefabs.Length - 1);
+                int random = UnityEngine.Random.Range(0, this.VasePrefabs.Length);
                 this._vases[i] = (GameObject)Instantiate(this.VasePrefabs[random], Vector3.zero, this.VaseTransforms[i].rotation);
 				// Setting transform.parent keeps the world position, so localPosition is zeroed
 				// afterwards to seat the vase on its slot.
@@ -108,7 +108,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.ArabianBonusLevel.Scripts
 				c.CommandParameter = this._vaseManagers [i];
             }
             if (this._door) Destroy(this._door);
-            int indexRandom = UnityEngine.Random.Range(0, this.DoorPrefabs.Length - 1);
+            int indexRandom = UnityEngine.Random.Range(0, this.DoorPrefabs.Length);
             this._door = (GameObject)Instantiate(this.DoorPrefabs[indexRandom], this.DoorTransfrom.position, this.DoorTransfrom.rotation);
             this._door.transform.parent = this.gameObject.transform;
             // Each door prefab needs a child named "Door" with an Animation. Without it, Find
@@ -116,7 +116,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.ArabianBonusLevel.Scripts
             this._doorAnimation = this._door.transform.Find("Door").gameObject.GetComponent<Animation>();
         }
         /// <summary>
-        /// Reveals every vase still in state None and makes all vases unclickable. When showKey is
+        /// Reveals every vase still in state Normal and makes all vases unclickable. When showKey is
         /// true, the first unopened vase shows the key and the rest show a random win or loss.
         /// </summary>
         private void ShowRemaining(bool showKey)
@@ -125,7 +125,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.ArabianBonusLevel.Scripts
             {
                 switch (v.State) 
                 {
-                    case VazeManager.VazeState.None:
+                    case VazeManager.VazeState.Normal:
                         if (showKey)
 						{
 							v.State = VazeManager.VazeState.ShowKey;

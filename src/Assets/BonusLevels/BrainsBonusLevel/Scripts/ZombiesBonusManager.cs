@@ -35,6 +35,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.BrainsBonusLevel.Scripts
 
         public override void Initialize()
         {
+            BonusEndMsg = "Out of Ammo!";
             base.Initialize();
             InitGame();
             Dialog.Initialize(MinimumClicks, MaximumClicks, _mGameStepsNum, OnInitialDialogComplete);
@@ -43,8 +44,6 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.BrainsBonusLevel.Scripts
         protected override void Start()
         {
             base.Start();
-
-            BonusEndMsg = "Out of Ammo!";
 
             Publish(new SlotBonusPlaySoundPayload(ZombiesBonusSoundKeys.Background, true, true, true));
 

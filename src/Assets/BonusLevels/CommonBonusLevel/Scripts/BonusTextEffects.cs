@@ -141,7 +141,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts
             }
         }
 
-        public void ShowWinText(bool playAnimation, bool isPersistent)
+        public void ShowWinText(bool playAnimation = true, bool isPersistent = false)
         {
             if (playAnimation)
             {
@@ -154,7 +154,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts
             _isPersistent = isPersistent;
         }
 
-        public void ShowLoseText(bool isPersistent)
+        public void ShowLoseText(bool isPersistent = false)
         {
             _lerpLose = true;
             _lerpUp = true;

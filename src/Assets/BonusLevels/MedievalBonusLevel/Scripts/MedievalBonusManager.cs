@@ -35,6 +35,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.MedievalBonusLevel.Scripts
 
 		public override void Initialize()
         {
+            BonusEndMsg = "Out of Rocks";
             base.Initialize();
             ProjectileCountPanel.Count.text = string.Empty;
 
@@ -52,7 +53,6 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.MedievalBonusLevel.Scripts
         protected override void Start()
         {
             base.Start();
-            BonusEndMsg = "Out of Rocks";
             Publish(new cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads.SlotBonusPlaySoundPayload(MedievalBonusSoundKeys.Background, true, true, true));
         }
 

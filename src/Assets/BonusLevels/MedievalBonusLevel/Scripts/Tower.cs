@@ -3,7 +3,6 @@ using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
-using BRIRENEX.Common.Services;
 using UnityEngine;
 
 namespace cyreno.SlotsClub.Assets.BonusLevels.MedievalBonusLevel.Scripts

@@ -39,16 +39,16 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Buttons
 
         /// <summary>
         /// GenericButtonCommand draws its states through the nine-patch instead of the spritesheet
-        /// lookup.
+        /// lookup; the container defaults to the dialog buttons'.
         /// </summary>
-        public static IDelegateCommand CreateGenericButtonCommand(this GameObject target, Action method, SceneTextureContainers parentTextureContainer, bool cache = true)
+        public static IDelegateCommand CreateGenericButtonCommand(this GameObject target, Action method, SceneTextureContainers parentTextureContainer = SceneTextureContainers.DialogButton, bool cache = true)
         {
             var buttonCommand = target.AddComponent<GenericButtonCommand>();
             buttonCommand.Init(method, parentTextureContainer, cache);
             return buttonCommand;
         }
 
-        public static IDelegateCommand CreateGenericButtonCommand<T>(this GameObject target, Action<T> method, SceneTextureContainers parentTextureContainer, bool cache = true)
+        public static IDelegateCommand CreateGenericButtonCommand<T>(this GameObject target, Action<T> method, SceneTextureContainers parentTextureContainer = SceneTextureContainers.DialogButton, bool cache = true)
         {
             var buttonCommand = target.AddComponent<GenericButtonCommand>();
             buttonCommand.Init(method, parentTextureContainer, cache);

@@ -1,6 +1,5 @@
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Context;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;

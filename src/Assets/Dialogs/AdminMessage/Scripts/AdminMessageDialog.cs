@@ -1,4 +1,3 @@
-using cyreno.SlotsClub.Common.U3D.CommonBase.Context;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;

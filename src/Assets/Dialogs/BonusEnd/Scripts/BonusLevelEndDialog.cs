@@ -8,27 +8,18 @@ using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Assets.Common.Scripts.MoneyCounter;
-using cyreno.SlotsClub.Assets.Common.Scripts.ParticleGlider.Scripts;
 using cyreno.SlotsClub.Assets.Dialogs._Common.Scripts;
-using cyreno.SlotsClub.Common.U3D.GameDefinition;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
-using cyreno.SlotsClub.Common.U3D.Interfaces;
-using cyreno.SlotsClub.Common.Unity.Core;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Networking.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.Requests.Base;
-using cyreno.SlotsClub.Common.U3D.Configuration.Interfaces;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Helpers.Enums;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SlotRoomPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
 using BRIRENEX.Common.EventArguments;
-using cyreno.SlotsClub.Assets.Common.Scripts.MusicControl.Scripts;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 
 namespace cyreno.SlotsClub.Assets.Dialogs.BonusEnd.Scripts
@@ -122,20 +113,20 @@ namespace cyreno.SlotsClub.Assets.Dialogs.BonusEnd.Scripts
             base.BeforeDialogOpen();
             // Disables buttons outside the dialog while it is open. BeforeDismissDialog re-enables
             // them, so the two calls must stay paired.
-            this.Publish(new UpdateButtonsStatePayload(isActive: false));
+            this.Publish(new UpdateButtonsStatePayload(isEnabled: false));
         }
 
         public override void BeforeDismissDialog()
         {
             base.BeforeDismissDialog();
-            this.Publish(new UpdateButtonsStatePayload(isActive: true));
+            this.Publish(new UpdateButtonsStatePayload(isEnabled: true));
         }
 
         public override void OnDismissDialog()
         {
             // Order on dismiss: stop the bonus-end sound, share if the toggle is checked, then
             // transition back flagged as coming from bonus end.
-            this.Publish(new SlotMachinePlaySoundPayload("bonus_end", play: false, loop: false, fadein: 500));
+            this.Publish(new SlotMachinePlaySoundPayload("bonus_end", isPlaySound: false, isLoop: false, fadeMillis: 500));
             SendShareAction();
             this.Publish(new TransitionBackPayload(LoaderType.ProgressBar, isWithFade: true) { IsFromBonusEnd = true });
         }
@@ -178,7 +169,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.BonusEnd.Scripts
                 ShareAction.BonusLevel,
                 accessToken,
                 (int)_bonusLevelEndPayload.TotalBonusWon,
-                machineId: _bonusLevelEndPayload.MachineId)
+                slotMachineId: _bonusLevelEndPayload.MachineId)
             {
                 DialogTrigger = "Bonus Level End",
                 TriggerAction = "Dismiss Dialog",

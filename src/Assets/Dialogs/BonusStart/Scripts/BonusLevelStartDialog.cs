@@ -1,22 +1,17 @@
 using UnityEngine;
-using BRIRENEX.Common.Delegates;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Assets.Dialogs._Common.Scripts;
-using cyreno.SlotsClub.Common.U3D.GameDefinition;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
-using cyreno.SlotsClub.Common.U3D.Interfaces;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
-using cyreno.SlotsClub.Assets.Common.Scripts.ParticleGlider.Scripts;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 
 namespace cyreno.SlotsClub.Assets.Dialogs.BonusStart.Scripts
@@ -41,7 +36,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.BonusStart.Scripts
 
             var startBonusOpenDialogPayload = (StartBonusOpenDialogPayload)openDialogPayload;
 
-            this.Publish(new SlotMachinePlaySoundPayload("enter_bonus", play: true, loop: false, fadein: 0));
+            this.Publish(new SlotMachinePlaySoundPayload("enter_bonus", isPlaySound: true, isLoop: false, fadeMillis: 0));
 
             // The machine id comes from the game manager, not the payload. Only the total bonus is
             // read from the payload.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using BRIRENEX.Common.Messaging;
 using cyreno.SlotsClub.Assets.Dialogs._Common.Scripts;
-using cyreno.SlotsClub.Common.U3D.GameDefinition;
-using cyreno.SlotsClub.Common.U3D.Helpers.Enums;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;

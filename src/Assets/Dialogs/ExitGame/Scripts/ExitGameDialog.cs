@@ -2,7 +2,6 @@ using UnityEngine;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Assets.Dialogs._Common.Scripts;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using BRIRENEX.Common.Logger.Base;

@@ -53,7 +53,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.GenericMessage.Scripts
                 Messsage.text = _genericPayload.Message;
             }
             
-            OkButton.CreateGenericButtonCommand(DismissDialog);
+            OkButton.CreateGenericButtonCommand(DismissDialog, SceneTextureContainers.DialogButton);
         }
 
         public override void OnDismissDialog()

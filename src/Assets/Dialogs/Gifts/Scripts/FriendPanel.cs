@@ -97,6 +97,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
             FriendData = friendData;
             FriendNameLabel.text = friendData.Name;
             IsPanelChecked = friendData.IsChecked;
+            IsPanelEnabled = friendData.IsEnabled;
         }
 
         public void Check()

@@ -127,24 +127,30 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         }
 
         /// <summary>
-        /// Unchecks every panel, the same as Deselect.
+        /// Unchecks every shown panel; the hidden one of a single-friend row holds no friend.
         /// </summary>
         public void UpdateData2()
         {
             foreach (FriendPanel panel in FriendsPanels)
             {
-                panel.Uncheck();
+                if (panel.gameObject.activeSelf)
+                {
+                    panel.Uncheck();
+                }
             }
         }
 
         /// <summary>
-        /// Checks every panel, the same as Select.
+        /// Checks every shown panel; the hidden one of a single-friend row holds no friend.
         /// </summary>
         public void UpdateData3()
         {
             foreach (FriendPanel panel in FriendsPanels)
             {
-                panel.Check();
+                if (panel.gameObject.activeSelf)
+                {
+                    panel.Check();
+                }
             }
         }
 

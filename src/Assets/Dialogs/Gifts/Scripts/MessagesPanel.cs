@@ -74,7 +74,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 
 		private void OnAppRequest(AppRequestEventPayload appRequestEventPayload)
 		{
-			Publish(new ShowLoaderPayload(LoaderType.Boxes, false, unblockUi: true));
+			Publish(new ShowLoaderPayload(LoaderType.Boxes, false, true));
 			var responseData = appRequestEventPayload.AppRequestResponseData;
 			// A cancelled request, or one made for the other panel type, re-enables gift back so
 			// the player can retry. A completed request of this panel's type leaves it disabled.
@@ -87,12 +87,17 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 		private void OnCollectGifts(CollectGiftsObj collectGiftsObj)
 		{
 			// Every panel receives every collect result. Only the panel whose type matches reacts
-			// and clears the loader.
+			// and clears the loader. A failed collect carries no type, so it only clears the loader.
+			if (collectGiftsObj.IsErroneous())
+			{
+				Publish(new ShowLoaderPayload(LoaderType.Boxes, false, true));
+				return;
+			}
 			if (_panelType != (SocialRequestType)collectGiftsObj.Type)
 			{
 				return;
 			}
-			Publish(new ShowLoaderPayload(LoaderType.Boxes, false, unblockUi: true));
+			Publish(new ShowLoaderPayload(LoaderType.Boxes, false, true));
 			switch (_panelType)
 			{
 				case SocialRequestType.CoinsGift:
@@ -138,7 +143,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 				requestIds[i] = giftData.Id;
 			}
 
-			Publish(new ShowLoaderPayload(LoaderType.Boxes, true, unblockUi: true));
+			Publish(new ShowLoaderPayload(LoaderType.Boxes, true, true));
 			GiftsNetCommand.CollectGifts(_panelType, _pendingFriendsIds);
 			DeleteRequestsNetCommand.DeleteFacebookRequests(requestIds);
 		}

@@ -49,7 +49,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.HotSymbol.Scripts
 			// The dialog closes before the loader appears. The loader stays on until the collect
 			// result is handled elsewhere.
 			DismissDialog();
-			Publish(new ShowLoaderPayload(LoaderType.Boxes, true, unblockUi: true));
+			Publish(new ShowLoaderPayload(LoaderType.Boxes, true, true));
 
 			var gameManager = Resolve<IGameManager>();
 			HotSymbolsNetCommand.CollectHotSymbols(gameManager.CurrentMachineId);

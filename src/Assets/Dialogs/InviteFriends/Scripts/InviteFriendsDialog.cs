@@ -259,12 +259,12 @@ namespace cyreno.SlotsClub.Assets.Dialogs.InviteFriends.Scripts
 
         private void OnSelectMax()
         {
-            foreach (SocialFriendDataObject socialFriendData in _invitableFriendsList)
+            // Only the friends the rows show, the first _currentMaxInvites, are checked, so the
+            // count set below is the number checked.
+            for (int index = 0; index < _currentMaxInvites; index++)
             {
-                socialFriendData.IsChecked = true;
+                _invitableFriendsList[index].IsChecked = true;
             }
-            // The count is set to the cap rather than counted, even though every friend in the
-            // list, shown or not, is marked checked.
             TotalFriendsChecked = _currentMaxInvites;
             DynamicScroller.NotifyDataSetChanged();
         }

@@ -1,7 +1,6 @@
 using cyreno.SlotsClub.Assets.Common.Scripts.MoneyCounter;
 using cyreno.SlotsClub.Assets.Dialogs._Common.Scripts;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Generated;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
@@ -150,7 +149,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Jackpot.Scripts
                 ShareAction.Jackpot,
                 token,
                 (int)_totalWonValue,
-                machineId: machineId)
+                slotMachineId: machineId)
             {
                 DialogTrigger = _jackpotKind,
                 TriggerAction = "Dismiss Dialog"

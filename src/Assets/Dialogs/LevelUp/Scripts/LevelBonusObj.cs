@@ -1,6 +1,4 @@
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Managers;
-using cyreno.SlotsClub.Common.U3D.Generated;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Fonts.BitmapFont;

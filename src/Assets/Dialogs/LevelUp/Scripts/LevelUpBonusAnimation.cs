@@ -3,8 +3,6 @@ using cyreno.SlotsClub.Assets.Common.Scripts.ToolTips;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LevelUpPayloads;
-using cyreno.SlotsClub.Common.U3D.Networking.Extentions;
-using cyreno.SlotsClub.Common.U3D.Sound.MusicSounds;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;

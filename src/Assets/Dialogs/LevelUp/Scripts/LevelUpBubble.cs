@@ -1,7 +1,6 @@
 using cyreno.SlotsClub.Assets.Common.Scripts.ToolTips;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
-using cyreno.SlotsClub.Common.U3D.Sound.MusicSounds;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Messaging;

@@ -1,4 +1,3 @@
-using cyreno.SlotsClub.Assets.Common.Scripts.SmartAssets.BitMapLabels;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using UnityEngine;

@@ -1,9 +1,7 @@
-using System.Runtime.Remoting.Messaging;
 using cyreno.SlotsClub.Assets.Dialogs._Common.Scripts;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
-using BRIRENEX.Common.Important.ErrorHandling;
 using UnityEngine;
 
 namespace cyreno.SlotsClub.Assets.Dialogs.LoyaltyProgram.Scripts

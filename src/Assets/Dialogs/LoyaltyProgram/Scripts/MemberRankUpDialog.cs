@@ -49,7 +49,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.LoyaltyProgram.Scripts
 
                 FrontRenderer.sprite = FrontCards[oldRank - 1];
                 BackRenderer.sprite = BackCards[oldRank - 1];
-                HourlyBonus.text = "+" + CheckForValue(rankReward.HourlyBonus, 0, true);
+                HourlyBonus.text = rankReward.HourlyBonus != 0 ? "+" + CheckForValue(rankReward.HourlyBonus, 0, true) : "-";
                 // The bet is scaled by the money multiplier before the check, so a zero bet still
                 // shows "-" whatever the multiplier is.
                 GiftSpinBet.text = CheckForValue(rankReward.GiftSpinBet * moneyMultiplier, 0, false);
@@ -62,6 +62,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.LoyaltyProgram.Scripts
             }
 
             GreatButton.CreateGenericButtonCommand(OnGreatButton, SceneTextureContainers.DialogButton);
+            InitShareButton();
         }
 
         /// <summary>
@@ -136,6 +137,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.LoyaltyProgram.Scripts
 
         public override void OnDismissDialog()
         {
+            SendShareAction();
         }
     }
 }

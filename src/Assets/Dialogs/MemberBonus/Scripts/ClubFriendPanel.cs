@@ -102,12 +102,19 @@ namespace cyreno.SlotsClub.Assets.Dialogs.MemberBonus.Scripts
             BonusAmountLabel.text = Singleton<StringFormatter>.Default.FormatMoney(bonusAmount, true);
             FriendNameLabel.text = friendName;
 
-            // Friends with a zero or negative bonus are drawn dimmed.
+            // Friends with a zero or negative bonus are drawn dimmed; the others get the original
+            // colours back, since a page's panels are reused for other friends.
             if (bonusAmount <= 0)
             {
                 _pictureRenderer.material.color = _pictureOriginalColor * TintVector;
                 BonusAmountLabel.color = _bonusAmountLabelOriginalColor * TintVector;
                 FriendNameLabel.color = _friendNameLabelOriginalColor * TintVector;
+            }
+            else
+            {
+                _pictureRenderer.material.color = _pictureOriginalColor;
+                BonusAmountLabel.color = _bonusAmountLabelOriginalColor;
+                FriendNameLabel.color = _friendNameLabelOriginalColor;
             }
 
             SetActiveFriend(true);

@@ -177,7 +177,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.MemberBonus.Scripts
 
         private void OnBonusPotCollected(CollectBonusPotObj collectBonusPotObj)
         {
-			Publish (new ShowLoaderPayload(LoaderType.Boxes));
+			Publish (new ShowLoaderPayload(LoaderType.Boxes, false));
 
             // On failure the dialog closes at once and a high-priority error dialog replaces it.
             if (collectBonusPotObj.IsErroneous())

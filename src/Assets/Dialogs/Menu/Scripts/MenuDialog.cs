@@ -188,7 +188,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Menu.Scripts
         {
             // No deferred action here: the store transition is published right after dismissing.
             this.DismissDialog();
-            this.Publish(new TransitToAppStorePagePayload(TransitToAppStorePagePayload.AppStoreAction.Review));
+            this.Publish(new TransitToAppStorePagePayload(TransitToAppStorePagePayload.AppStoreAction.Review, LoaderType.Particle));
         }
 
         private void OnLogoutButton()

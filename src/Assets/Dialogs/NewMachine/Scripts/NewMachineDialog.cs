@@ -197,7 +197,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.NewMachine.Scripts
             var shareActionData = new ShareActionData(
                 ShareAction.NewMachineUnlock,
                 accessToken,
-                machineId: _machineId);
+                slotMachineId: _machineId);
 
             shareActionData.DialogTrigger = metricsData.NewMachineDialogTrigger;
             shareActionData.TriggerAction = "Dismiss Dialog";

@@ -37,6 +37,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.NewMachineUploaded.Scripts
 
         protected override void Awake()
         {
+            base.Awake();
             _continueButton.CreateGenericButtonCommand(OnContinueButtonPressed, SceneTextureContainers.DialogButton);
             _exitButton.CreateGenericButtonCommand(OnExitButtonCommandPressed, SceneTextureContainers.DialogButton);
         }

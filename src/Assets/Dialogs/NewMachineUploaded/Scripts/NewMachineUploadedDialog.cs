@@ -39,6 +39,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.NewMachineUploaded.Scripts
 
         protected override void Awake()
         {
+            base.Awake();
             _playNowButton.CreateGenericButtonCommand(OnPlayNowButton, SceneTextureContainers.DialogButton);
         }
 

@@ -32,6 +32,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Paytable.Scripts
 
         protected override void Awake()
         {
+            base.Awake();
             // Resets any rotation the dialog object was created with, so the pages and the
             // camera-based layout below are laid out unrotated.
             gameObject.transform.rotation = Quaternion.identity;

@@ -10,6 +10,7 @@ using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
 using BRIRENEX.Common.Core;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
+using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 
 namespace cyreno.SlotsClub.Assets.Dialogs.PurchaseConfirmation.Scripts
 {
@@ -37,11 +38,12 @@ namespace cyreno.SlotsClub.Assets.Dialogs.PurchaseConfirmation.Scripts
 
         private void OnCollectButton()
         {
-            // The dialog is dismissed first and only then is the boxes loader requested. Neither
-            // step waits on the other.
+            // The dialog is dismissed first, then the boxes loader is shown while the purchase is
+            // collected; the collect reply hides it.
             DismissDialog();
 
             Publish(new ShowLoaderPayload(LoaderType.Boxes));
+            PurchasesNetCommand.CollectPurchase(_purchaseId);
         }
 
         public override void OnDismissDialog()

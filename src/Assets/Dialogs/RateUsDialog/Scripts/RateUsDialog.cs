@@ -25,13 +25,13 @@ namespace cyreno.SlotsClub.Assets.Dialogs.RateUsDialog.Scripts
         private void OnRateUs()
         {
             // Dismisses first, then marks the player as having rated. It then opens the store
-            // review with a particle loader that does not dismiss itself.
+            // review page, with a particle loader and no fade.
             DismissDialog();
 
             var localDataSettings = Resolve<ILocalDataSettings>();
             localDataSettings.IsUserRatedUs = true;
 
-            Publish(new TransitToAppStorePagePayload(TransitToAppStorePagePayload.AppStoreAction.Review, LoaderType.Particle, loaderAutoDismiss:false));
+            Publish(new TransitToAppStorePagePayload(TransitToAppStorePagePayload.AppStoreAction.Review, LoaderType.Particle, false));
         }
 
         public override void OnDismissDialog()

@@ -4,7 +4,6 @@ using UnityEngine;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.HelperDialogPayloads;
-using cyreno.SlotsClub.Common.U3D.NetworkClient.DataObjects.Responses;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using BRIRENEX.Common.Messaging;
@@ -64,7 +63,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.ShareGifts.Scripts
             base.Awake();
             // Created in Awake, which Unity runs before Initialize, so the IsPanelChecked setter
             // there already has a command.
-            _panelToggleButtonCommand = (AdvancedToggleButtonCommand) PanelButton.gameObject.CreateAdvancedToggleButtonCommand(OnPanelButton);
+            _panelToggleButtonCommand = (AdvancedToggleButtonCommand) PanelButton.gameObject.CreateAdvancedToggleButtonCommand(OnPanelButton, SceneTextureContainers.DialogButton);
             _panelToggleButtonCommand.AddToggleComponent(CheckButton, SceneTextureContainers.MemberBonusDialog);
         }
 

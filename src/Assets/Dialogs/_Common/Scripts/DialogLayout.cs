@@ -2,7 +2,6 @@ using cyreno.SlotsClub.Assets.Common.Scripts.UnityGrid;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using BRIRENEX.Common.Logger.Base;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System;
 
 namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts

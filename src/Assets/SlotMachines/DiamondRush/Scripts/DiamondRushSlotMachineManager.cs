@@ -16,7 +16,6 @@ using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using BRIRENEX.Common.Helpers;
 using UnityEngine;
-using Zenject;
 
 namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
 {
@@ -250,7 +249,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
         /// </summary>
         private void OpenDialog()
         {
-            Publish(new JackpotOpenDialogPayload(DialogPriority.Normal, _mainJackpotAmount, _machineId, "mega"));
+            Publish<BaseOpenDialogPayload>(new JackpotOpenDialogPayload(DialogPriority.Normal, _mainJackpotAmount, _machineId, "mega"));
             JackpotElements[0].gameObject.SetActive(false);
         }
         #endregion

@@ -12,7 +12,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
 using UnityEngine;
-using Zenject;
 
 namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
 {
@@ -238,11 +237,11 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
             // A fixed 2.23-second wait before the animation is hidden and the dialog opens.
             yield return new WaitForSeconds(2.23f);
             MiniJackpotAnimation.gameObject.SetActive(false);
-            Publish(new JackpotOpenDialogPayload(DialogPriority.Normal, WinMiniJackpotAmount, _machineId, string.Empty));
+            Publish<BaseOpenDialogPayload>(new JackpotOpenDialogPayload(DialogPriority.Normal, WinMiniJackpotAmount, _machineId, string.Empty));
             // Resetting to 0 releases WaitForWinAnimationEnd in the machine manager, which then
-            // refreshes the mini jackpot label.
+            // refreshes the mini jackpot label. The spin ends when the jackpot dialog is
+            // dismissed.
             WinMiniJackpotAmount = 0;
-            base.OnSpinAnimationEnded(isBigWin);
         }
 
         private void PlayBarrels()

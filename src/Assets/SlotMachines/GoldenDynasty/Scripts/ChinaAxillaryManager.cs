@@ -6,7 +6,6 @@ using cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SlotRoomPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SlotRoomPayloads.LinePayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
-using Signals;
 using BRIRENEX.Common.Extensions;
 using UnityEngine;
 

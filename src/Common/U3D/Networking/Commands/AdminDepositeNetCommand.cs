@@ -1,12 +1,14 @@
 using System.Globalization;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
+using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands.Base;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Logger.Base;
 using BRIRENEX.Common.Messaging;
+using BRIRENEX.Common.Modularity;
 using BRIRENEX.Common.Network.Commands;
 using BRIRENEX.Common.Network.Requests;
 using BRIRENEX.Common.Serialization;
@@ -34,7 +36,8 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         }
 
         /// <summary>
-        /// Only logs. The new balance arrives in the GetUserCurrency element of the same reply.
+        /// The new balance arrives in the GetUserCurrency element of the same reply; a collected
+        /// deposit flags the user data so that element syncs the balance shown.
         /// </summary>
         public static void HandleCollectDepositResponse(string command, string response, string error)
         {
@@ -44,6 +47,10 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
             if (!NetCommandBase.IsResponseValidStr(response, error, out errorMessage))
             {
                 LogHelper.LogError(LogOperationType.ServerRespose, errorMessage, LogTarget.Console | LogTarget.File);
+            }
+            else
+            {
+                IocManager.Default.Resolve<IUserData>().IsUpdateNewCurrency = true;
             }
         }
 

@@ -4,6 +4,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
     using System.Collections.Generic;
     using System.Text;
 
+    using global::Assets.Infrastructure.cyreno.Unity.Infrastructure.Purchasing.DataObjects;
     using cyreno.SlotsClub.Common.U3D.CommonBase;
     using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
     using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
@@ -123,6 +124,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                     ConsumeMobilePurchaseObj consumeMobilePurchaseObj = JsonSerializer.CreateDataObj<ConsumeMobilePurchaseObj>(response);
                     if (consumeMobilePurchaseObj.IsResultOk)
                     {
+                        Messenger.Default.Publish(new PurchaseProgressPayload(PurchaseProgressState.PurchaseConsumeSuccess, null, consumeMobilePurchaseObj.TransactionId));
                         IGameManager gameManager = IocManager.Default.Resolve<IGameManager>();
                         // While the special purchase dialog is open, only the currency flag is
                         // set. No bet-line payload, purchase notify dialog or loader payload is
@@ -171,7 +173,52 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         /// </summary>
         private static void ShowPurchaseErrorDialog()
         {
+            Messenger.Default.Publish(new PurchaseProgressPayload(PurchaseProgressState.PurchaseConsumeError, null));
             Messenger.Default.Publish<BaseOpenDialogPayload>(new ErrorOpenDialogPayload(DialogPriority.High, "Oops", "Something went wrong", "(2003)", "Something went wrong with payment service, Please try again later or contact support.", "OK", false));
+        }
+        #endregion
+
+        #region Collect Purchase
+        public static void CollectPurchase(int purchaseId)
+        {
+            LogHelper.Log(LogOperationType.Trace, "PurchasesNetCommand::CollectPurchase");
+            BaseServerRequest request = CreateServerRequest("CollectPurchase");
+            request.AddSafeParamToVars("pid", purchaseId.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            SendRequest(request);
+        }
+
+        /// <summary>
+        /// Handles the reply to CollectPurchase. A collected purchase flags the user data, so the
+        /// GetUserCurrency element of the same reply syncs the balance. Every path hides the loader
+        /// that the purchase confirmation dialog showed.
+        /// </summary>
+        public static void HandleCollectPurchaseResponse(string command, string response, string error)
+        {
+            LogHelper.Log(LogOperationType.Trace, "PurchasesNetCommand::HandleCollectPurchaseResponse");
+
+            string retError;
+            if (!IsResponseValidStr(response, error, out retError))
+            {
+                LogHelper.LogError(LogOperationType.ServerRespose, retError);
+            }
+            else
+            {
+                try
+                {
+                    CollectPurchaseObj collectPurchaseObj = JsonSerializer.CreateDataObj<CollectPurchaseObj>(response);
+                    if (collectPurchaseObj != null && !collectPurchaseObj.IsErroneous() && collectPurchaseObj.Success)
+                    {
+                        IUserData userData = IocManager.Default.Resolve<IUserData>();
+                        userData.IsUpdateNewCurrency = true;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogException(LogOperationType.ServerRespose, "There was an exception in " + "PurchasesNetCommand::HandleCollectPurchaseResponse" + "!\n", ex);
+                }
+            }
+
+            Messenger.Default.Publish(new ShowLoaderPayload(LoaderType.Boxes, false, true));
         }
         #endregion
 

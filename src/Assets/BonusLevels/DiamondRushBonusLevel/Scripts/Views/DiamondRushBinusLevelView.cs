@@ -352,7 +352,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
             DistributionGroups g = new DistributionGroups(groups);
 
             // Receive the result
-            _diamondRushDistributionResult = Randomizer.GetWinDistribution(g, maxValue: -1, fixedGroup: -1, fixedGroupCount: -1);
+            _diamondRushDistributionResult = Randomizer.GetWinDistribution(g, winAmount: -1, minResultsCount: -1, maxResultsCount: -1);
             
             #endregion
         }
@@ -416,14 +416,13 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
 
             // Setup values for fake results
             int total = fakeTotalWin;
-            // Passed positionally after total. In the order named by the call in
-            // InitializeWiningsList, total fills maxValue and this value fills fixedGroup.
+            // Passed positionally after total, as the least count of results.
             const int countOfLessGroups = 4;
-            // One fixed count per unbroken stone that needs a fake.
+            // At most one result per unbroken stone that needs a fake.
             int fixedCount = requiredFakeResultsCount;
 
             // Receive the result
-            return Randomizer.GetWinDistribution(g, total, countOfLessGroups, fixedGroupCount: fixedCount);
+            return Randomizer.GetWinDistribution(g, total, countOfLessGroups, maxResultsCount: fixedCount);
             #endregion
         }
     }

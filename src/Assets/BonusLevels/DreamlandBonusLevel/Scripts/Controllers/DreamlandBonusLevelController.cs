@@ -320,7 +320,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DreamlandBonusLevel.Scripts.Contro
         }
 
         /// <summary>
-        /// Blue and daisy share one clip. Mushrooms and any other index play nothing here.
+        /// Each flower plays its own clip. Mushrooms and any other index play nothing here.
         /// </summary>
         private void PlayFlowerSound(int flowerIndex)
         {
@@ -330,7 +330,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DreamlandBonusLevel.Scripts.Contro
                     Singleton<IMessenger, Messenger>.Default.Publish(new SlotBonusPlaySoundPayload("bonus_win1", false, true, false, 0u), false);
                     break;
                 case DreamlandLevelItemsIndexes.DeisyFlower:
-                    Singleton<IMessenger, Messenger>.Default.Publish(new SlotBonusPlaySoundPayload("bonus_win1", false, true, false, 0u), false);
+                    Singleton<IMessenger, Messenger>.Default.Publish(new SlotBonusPlaySoundPayload("bonus_win2", false, true, false, 0u), false);
                     break;
                 case DreamlandLevelItemsIndexes.LionFlower:
                     Singleton<IMessenger, Messenger>.Default.Publish(new SlotBonusPlaySoundPayload("bonus_win3", false, true, false, 0u), false);

@@ -62,12 +62,12 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DreamlandBonusLevel.Scripts.Views
 
         private void PlayDisapearAnimation()
         {
-            _animator.SetTrigger("GoToExplodeStateTrigger");
+            _animator.SetTrigger("GoToDisappearStateTrigger");
         }
 
         private void PlayExplodeAnimation()
         {
-            _animator.SetTrigger("GoToDisappearStateTrigger");
+            _animator.SetTrigger("GoToExplodeStateTrigger");
         }
 
         #endregion

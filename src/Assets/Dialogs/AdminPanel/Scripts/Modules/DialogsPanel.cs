@@ -191,7 +191,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
             // The round trip leaves the value as Normal.
             var priority = (int) DialogPriority.Normal;
 
-            var message = new AdminMessage();
+            var message = new global::cyreno.SlotsClub.Common.U3D.Networking.Commands.AdminMessage();
             message.Title = "Admin Panel Title";
             message.SubTitle = "Admin Panel Subtitle";
             message.Text = "Admin Panel Text";

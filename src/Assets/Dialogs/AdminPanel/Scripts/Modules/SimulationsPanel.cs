@@ -2,14 +2,9 @@ using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using BRIRENEX.Common.Network.Interfaces;
 using UnityEngine;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Configuration;
-using cyreno.SlotsClub.Common.U3D.Console;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.CommonPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
-using cyreno.SlotsClub.Common.U3D.Networking.Managers.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Networking.Parsers;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Social.Facebook;
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
@@ -59,10 +58,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
 
 		private void GoToSlot(int machineId)
 		{
-            // The transition is published before the close. closeParentDialog: true also closes
-            // the dialog that hosts the admin panel.
+            // The transition is published before the close. backToMain: true also returns the
+            // panel to its module list.
             Messenger.Default.Publish(new TransitionToSlotPayload(machineId, LoaderType.Particle, isWithFade: true));
-            Messenger.Default.Publish(new AdminPanelClosePayload(closeParentDialog: true));
+            Messenger.Default.Publish(new AdminPanelClosePayload(backToMain: true));
 		}
 	}
 }

@@ -6,15 +6,11 @@ using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Configuration;
-using cyreno.SlotsClub.Common.U3D.Console;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
-using cyreno.SlotsClub.Common.U3D.Networking.Managers;
-using cyreno.SlotsClub.Common.U3D.Social.Common.Data;
 using cyreno.SlotsClub.Common.U3D.Social.Facebook;
 
 namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules

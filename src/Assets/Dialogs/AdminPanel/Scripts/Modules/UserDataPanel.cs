@@ -8,27 +8,17 @@ using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.Common.Scripts.Managers;
-using cyreno.SlotsClub.Assets.Common.Scripts.Managers.Interfaces;
 using cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts;
 using cyreno.SlotsClub.Common.U3D.Configuration;
-using cyreno.SlotsClub.Common.U3D.CurrentUserData.Interfaces;
-using cyreno.SlotsClub.Common.U3D.CurrentUserData.Managers.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Interfaces;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
-using cyreno.SlotsClub.Common.U3D.Networking.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Networking.Managers;
-using cyreno.SlotsClub.Common.U3D.Networking.Managers.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Networking.Parsers;
 using cyreno.SlotsClub.Common.U3D.Social.Common.Interfaces;
-using cyreno.SlotsClub.Common.U3D.Networking.Requests.Commands;
 
 using BRIRENEX.Common.Network.Interfaces;
-using Newtonsoft.Json.Linq;
-using DG.Tweening;
 
 namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
 {
@@ -45,10 +35,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
                 return;
 
             UserLevelNetCommand.ResetUserLevel(LevelInput.text);
-            // After the level request the user is logged out, and only the admin panel closes; the
-            // parent dialog stays open.
+            // After the level request the user is logged out, and the admin panel slides closed; it
+            // stays on this module.
             Messenger.Default.Publish(new LogoutSocialPayload());
-            Messenger.Default.Publish(new AdminPanelClosePayload(closeParentDialog: false));
+            Messenger.Default.Publish(new AdminPanelClosePayload(backToMain: false));
 		}
 
 		public void ShowConfermationPanel(bool show)
@@ -65,7 +55,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
             this.ShowConfermationPanel(false);
             UserDataNetCommand.ResetUser();
             Messenger.Default.Publish(new LogoutSocialPayload());
-            Messenger.Default.Publish(new AdminPanelClosePayload(closeParentDialog: false));
+            Messenger.Default.Publish(new AdminPanelClosePayload(backToMain: false));
         }
 
 

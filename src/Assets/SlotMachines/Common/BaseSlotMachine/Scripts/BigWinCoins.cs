@@ -95,7 +95,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                 return;
             }
 
-            _shareButtonCommand = ShareButton.CreateButtonCommand(OnShareButton, SceneTextureContainers.GenericAssets2, true);
+            _shareButtonCommand = (DelegateCommand)ShareButton.CreateButtonCommand(OnShareButton, SceneTextureContainers.GenericAssets2, true);
 
             ShareButtonAnimator.Play(ShareButtonAppearState);
         }

@@ -13,6 +13,11 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
     {
         private const string CellMovement = "CellMovement";
 
+        /// <summary>
+        /// The height of one cell in the reel's local space, the distance between two rows.
+        /// </summary>
+        public float ReelHeight;
+
         private float _spinTimer;
 
         protected override void Awake()

@@ -70,8 +70,8 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                 line.material = new Material(Shader.Find("Diffuse")) { color = Color.cyan };
                 line.SetVertexCount(2);            
                 
-                line.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(0, 0), Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight, 0), 0));
-                line.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(maxScreenWidth, 0), Convert2DToUnity.GetYPosition(row.RowPosition + row.RowHeight, 0), 0));
+                line.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(0, 0), Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight), 0), 0));
+                line.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(maxScreenWidth, 0), Convert2DToUnity.GetYPosition((float)(row.RowPosition + row.RowHeight), 0), 0));
             }
 
             foreach (var column in _grid.Columns)
@@ -83,8 +83,8 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                 line.material = new Material(Shader.Find("Diffuse")) { color = Color.cyan };
                 line.SetVertexCount(2);
 
-                line.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth, 0), Convert2DToUnity.GetYPosition(0, 0), 0));
-                line.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition(column.ColumnPosition + column.ColumnWidth, 0), Convert2DToUnity.GetYPosition(maxScreenHeight, 0), 0));
+                line.SetPosition(0, new Vector3(Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth), 0), Convert2DToUnity.GetYPosition(0, 0), 0));
+                line.SetPosition(1, new Vector3(Convert2DToUnity.GetXPosition((float)(column.ColumnPosition + column.ColumnWidth), 0), Convert2DToUnity.GetYPosition(maxScreenHeight, 0), 0));
             }
         }
     }

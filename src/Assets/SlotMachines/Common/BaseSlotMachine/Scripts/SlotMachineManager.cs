@@ -29,6 +29,7 @@ using cyreno.SlotsClub.Common.U3D.Social.Facebook;
 using BRIRENEX.Common.Extensions;
 using BRIRENEX.Common.Logger.Base;
 using UnityEngine;
+using Line = cyreno.SlotsClub.Common.U3D.Networking.Commands.Line;
 
 namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 {
@@ -120,7 +121,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             }
         }
 
-        private Lines _lines;
+        private cyreno.SlotsClub.Common.U3D.Configuration.AppConfig.DataObjects.Lines _lines;
 
         protected override void Awake()
         {
@@ -212,7 +213,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 
             _isAmbientSoundActive = true;
             Publish(new SidePanelSwitchPayload(GameState.Slot));
-            Publish(new SlotMachinePlayMusicPayload("background", playMusic:true, loopMusic:true, fadeInMs:0));
+            Publish(new SlotMachinePlayMusicPayload("background", isPlaySound: true, isLoop: true, fadeMillis: 0));
         }
 
         protected override void OnDisable()
@@ -223,7 +224,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             gameManager.FreeSpinsResults = FreeSpinsResults;
             _isAmbientSoundActive = false;
 
-            Publish(new SlotMachinePlayMusicPayload("background", playMusic: false, loopMusic: false, fadeInMs: 0));
+            Publish(new SlotMachinePlayMusicPayload("background", isPlaySound: false, isLoop: false, fadeMillis: 0));
         }
 
         private void TestSpinResult()
@@ -312,7 +313,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                 {
                     if (!IsFreeSpinsActive())
                     {
-                        Publish(new AmbientPlaySoundPayload(playSound:true, loopSound:false, removeSoundWhenFinished:0));
+                        Publish(new AmbientPlaySoundPayload(isPlaySound: true, isLoop: false, fadeMillis: 0));
                         _ambientSoundTimer = 0;
                     }
                 }
@@ -348,8 +349,8 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             }
 
             Publish(new AnimateIconsSlotPayload(indices, curWin.LineNumber));
-            Publish(new DisplayAllLinesSlotPayload(displayAllLinesAtOnce: false, resetLines: false));
-            Publish(new DisplayLineSlotPayload(displayLine: true, index: curWin.LineNumber - 1));
+            Publish(new DisplayAllLinesSlotPayload(isToDisplay: false, isWithFadeOut: false));
+            Publish(new DisplayLineSlotPayload(isToDisplay: true, lineIndex: curWin.LineNumber - 1));
         }
 
         private int GetNextWinIndex()
@@ -370,7 +371,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 			
             IsDisplayWinAnimations = false;
             _currentWinIndex = 0;
-            Publish(new DisplayAllLinesSlotPayload(displayAllLinesAtOnce: false, resetLines: false));
+            Publish(new DisplayAllLinesSlotPayload(isToDisplay: false, isWithFadeOut: false));
 
             // no need to call server for free spins
             if (IsFreeSpinsActive())
@@ -396,10 +397,10 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                 // Ambient sound pauses during the spin; OnSpinStopped turns it back on.
                 _isAmbientSoundActive = false;
 
-                Publish(new SpinStopSoundPayload(playSound:false, loopSound:false, removeSoundWhenFinished:0));
-                Publish(new SpinPlaySoundPayload(playSound: true, loopSound: true, removeSoundWhenFinished: 250));
-                Publish(new SlotMachinePlayMusicPayload("background", playMusic: false, loopMusic: false, fadeInMs: 0));
-                Publish(new GeneralPlaySoundPayload(soundName:"spin_button", playSound:true, loopSound:false, removeSoundWhenFinished:0));
+                Publish(new SpinStopSoundPayload(isPlaySound: false, isLoop: false, fadeMillis: 0));
+                Publish(new SpinPlaySoundPayload(isPlaySound: true, isLoop: true, fadeMillis: 250));
+                Publish(new SlotMachinePlayMusicPayload("background", isPlaySound: false, isLoop: false, fadeMillis: 0));
+                Publish(new GeneralPlaySoundPayload(soundToPlay: "spin_button", isPlaySound: true, isLoop: false, fadeMillis: 0));
                 // Sent once per manager. OnReturnFromBonusLevel also clears the flag, so coming
                 // back from a bonus level does not send it again.
                 if (_isMachineFirstSpin)
@@ -437,14 +438,13 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             if (spinResultObj.IsErroneous())
             {
                 Publish(new SpinErrorPayload());
-                Publish(new MoneySyncPayload(changesDisplayed: true));
-                Publish(new OnSpinStoppedSlotPayload());
+                Publish(new MoneySyncPayload(isWithAnimation: true));
                 // Replaces the result with an empty one, so later handlers find no lines, free
                 // spins or bonus from the failed spin.
                 SpinResultObj = new SpinResultObj();
                 LogHelper.LogError(LogOperationType.Spin, "Spin result error: " + spinResultObj.Error, LogTarget.Console | LogTarget.File);
-                Publish<BaseOpenDialogPayload>(new ErrorOpenDialogPayload(DialogPriority.High, header: "Oops", text1: "Something went wrong", text2: "(1004)",
-                    text3: "Don’t worry, please try back later.", closeButtonText: "OK", bHasCrossButton: false));
+                Publish<BaseOpenDialogPayload>(new ErrorOpenDialogPayload(DialogPriority.High, title: "Oops", subTitle: "Something went wrong", errorCode: "(1004)",
+                    message: "Don’t worry, please try back later.", buttonText: "OK", isDismissableByExitGame: false));
                 Publish(new OnSpinStoppedSlotPayload());
                 Publish(new UpdateButtonsStatePayload(true));
             }
@@ -481,8 +481,8 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
         {
     		_isAmbientSoundActive = true;
 
-            Publish(new SpinStopSoundPayload(playSound: false, loopSound: false,removeSoundWhenFinished: 750));
-            Publish(new SlotMachinePlayMusicPayload("background", playMusic: true, loopMusic: true, fadeInMs: 0));
+            Publish(new SpinStopSoundPayload(isPlaySound: false, isLoop: false,fadeMillis: 750));
+            Publish(new SlotMachinePlayMusicPayload("background", isPlaySound: true, isLoop: true, fadeMillis: 0));
             UpdateCurrentWinDisplay();
 
             if (!SpinResultObj.Lines.IsNullOrEmpty())
@@ -498,13 +498,13 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             }
             else if (SpinResultObj.BonusLevelAmount > 0)
             {
-                Publish(new GeneralPlaySoundPayload(soundName:"bonus_round_icon", playSound:true, loopSound:false, removeSoundWhenFinished:0));
+                Publish(new GeneralPlaySoundPayload(soundToPlay: "bonus_round_icon", isPlaySound: true, isLoop: false, fadeMillis: 0));
             }
         }
 
         protected virtual void PlayFreeSpinsSound()
         {
-            Publish(new GeneralPlaySoundPayload(soundName:"free_spins_icon", playSound:true, loopSound:false, removeSoundWhenFinished:0));
+            Publish(new GeneralPlaySoundPayload(soundToPlay: "free_spins_icon", isPlaySound: true, isLoop: false, fadeMillis: 0));
         }
 
         protected virtual void UpdateCurrentWinDisplay()
@@ -612,9 +612,9 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                 IsFreeSpinsSpinResponseActive = false;
                 FreeSpinsComponent.EndFreeSpins();
 
-                Publish(new GeneralPlaySoundPayload(soundName: "end_free_spins", playSound: true, loopSound: false, removeSoundWhenFinished: 0)); 
-                Publish(new SlotMachinePlayMusicPayload("free_spins", playMusic: false, loopMusic: false, fadeInMs: 0));
-                Publish(new SlotMachinePlayMusicPayload("background", playMusic: true, loopMusic: true, fadeInMs: 0));
+                Publish(new GeneralPlaySoundPayload(soundToPlay: "end_free_spins", isPlaySound: true, isLoop: false, fadeMillis: 0)); 
+                Publish(new SlotMachinePlayMusicPayload("free_spins", isPlaySound: false, isLoop: false, fadeMillis: 0));
+                Publish(new SlotMachinePlayMusicPayload("background", isPlaySound: true, isLoop: true, fadeMillis: 0));
                 HotSymbolsHandling();
             }
             else
@@ -695,7 +695,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             // sound does not play twice.
             if (!FreeSpinsText.activeInHierarchy)
             {
-                Publish(new GeneralPlaySoundPayload(soundName: "enter_free_spins", playSound: true, loopSound: false, removeSoundWhenFinished: 0));
+                Publish(new GeneralPlaySoundPayload(soundToPlay: "enter_free_spins", isPlaySound: true, isLoop: false, fadeMillis: 0));
                 FreeSpinsText.SetActive(true);
             }
             FreeSpinsComponent.StartFreeSpins();
@@ -704,12 +704,12 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             {
                 FreeSpinsText.SetActive(false);
             }
-            Publish(new SlotMachinePlayMusicPayload("free_spins", playMusic: true, loopMusic: true, fadeInMs: 0));
-            Publish(new SlotMachinePlayMusicPayload("background", playMusic: false, loopMusic: false, fadeInMs: 0));
+            Publish(new SlotMachinePlayMusicPayload("free_spins", isPlaySound: true, isLoop: true, fadeMillis: 0));
+            Publish(new SlotMachinePlayMusicPayload("background", isPlaySound: false, isLoop: false, fadeMillis: 0));
             // Starts the first free spin. OnSpinStarted takes its free-spin branch, so a bet and
             // lines of 1 charge nothing.
             Publish(new StartSpinningSlotPayload(currentLines: 1, currentBet: 1, currentMachine: CurrentMachineId, isFreeSpin: true));
-            Publish(new EnableSpinButtonPayload(activate: true));
+            Publish(new EnableSpinButtonPayload(isEnabled: true));
             // From here on, non-final free spins go through the winnings delay instead of the
             // intro.
             IsFreeSpinsAnimationPlayed = true;
@@ -768,7 +768,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                     FreeSpinsWinningsTimer = 0;
                     IsFreeSpinsWinningsActive = false;
                     Publish(new StartSpinningSlotPayload(currentLines: 1, currentBet: 1, currentMachine: CurrentMachineId, isFreeSpin: true));
-                    Publish(new EnableSpinButtonPayload(activate: true));
+                    Publish(new EnableSpinButtonPayload(isEnabled: true));
                 }
                 else
                 {

@@ -7,7 +7,6 @@ using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Configuration.AppConfig.DataObjects;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.HotSymbolsPayloads;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.LightningGameLogicPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SlotRoomPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
@@ -427,8 +426,8 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             // The flag is raised before the awaited coroutine and lowered after the reset, so a
             // new stop cannot start a second wait in between.
             _isWinAnimationPlaying = true;
-            OnSpinAnimationEnded(WinningsComponent.IsBigWin);
             yield return StartCoroutine(WinningsComponent.WaitForWinAnimationEnd(SpinResultObj));
+            OnSpinAnimationEnded(WinningsComponent.IsBigWin);
             WinningsComponent.ResetComponent();
             _isWinAnimationPlaying = false;
         }

@@ -1,4 +1,3 @@
-using Commons.Unity.DataObjects.Entities;
 using cyreno.SlotsClub.Assets.Common.Scripts.MoneyCounter;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Helpers;
@@ -194,14 +193,15 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 		/// <param name="spinResultObj">Spin result.</param>
 		private string GetWinSize(SpinResultObj spinResultObj)
 		{
-		    // Sizes the win as a multiple of the current bet. For example 120 won on a bet of 10
-		    // is 12 (> 10, big), and 60 on 10 is 6 (> 5, medium).
+		    // Sizes the win as a multiple of the current bet against the configured BigWin and
+		    // MediumWin. For example, with 10 and 5, 120 won on a bet of 10 is 12 (> 10, big),
+		    // and 60 on 10 is 6 (> 5, medium).
 		    var gameManager = Resolve<IGameManager>();
 		    var amountWon = spinResultObj.TotalWon/gameManager.CurrentBet;
 
-		    if (amountWon > 10)
+		    if (amountWon > _bigWinValue)
 				return BigWinStr;
-			else if (amountWon > 5)
+			else if (amountWon > _mediumWinValue)
 				return MediumWinStr;
 			else
 				return string.Empty;

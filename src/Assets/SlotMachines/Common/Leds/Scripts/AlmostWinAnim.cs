@@ -35,7 +35,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.Leds.Scripts
                 GetComponent<MeshFilter>().mesh.uv = uv;
                 // Keeps the index within 1 to 10, and the "00" format turns it into names such as
                 // "01".
-                _uvIndex = (_uvIndex + 1) % 10 + 1;
+                _uvIndex = _uvIndex % 10 + 1;
                 _animationTimer = 0;
             }
         }

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Commons.Unity.DataObjects;
-using Commons.Unity.Enums;
-using Commons.Unity.GUICore.Events;
 using cyreno.SlotsClub.Common.U3D.CommonBase;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Helpers;
@@ -10,13 +7,6 @@ using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SlotRoomPayloads.LinePayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers;
 using cyreno.SlotsClub.Common.U3D.Networking.Commands;
-using cyreno.SlotsClub.Common.U3D.Payloads;
-using cyreno.SlotsClub.Common.U3D.PopupData;
-using cyreno.SlotsClub.Common.NetworkMsgs.Messages.RoomMsgs.ClientMsgs;
-using BRIRENEX.Common.Networking.Protocols;
-using BRIRENEX.Common.Networking.Socket;
-using BRIRENEX.Common.Networking.Utilities;
-using BRIRENEX.Common.Utilities;
 
 namespace cyreno.SlotsClub.Assets.SlotMachines.Common.Lines.Scripts
 {

@@ -1,0 +1,268 @@
+// Stand-in for the Unity player (the host's part): Unity is not on these machines.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityPlayer.Tables;
+
+namespace UnityPlayer
+{
+    /// <summary>
+    /// The Unity player's part: loads the first scene, hands scenes and prefabs to the engine from
+    /// the tables, runs frames and carries out typed commands. One player at a time (the engine's
+    /// state is static); tests drive it in-process through Start, Run and Frames.
+    /// </summary>
+    public sealed class Player
+    {
+        /// <summary>
+        /// Frames run after each command when input is piped (a wait runs all of its own).
+        /// </summary>
+        public const int FramesAfterCommand = 5;
+
+        private const string Commands = "commands: click NAME, key KEYCODE, wait SECONDS, pause, resume, show, quit";
+
+        private readonly PlayerOptions _options;
+        private readonly TableStore _tables = new TableStore();
+
+        private Player(PlayerOptions options)
+        {
+            _options = options;
+        }
+
+        public PlayerOptions Options
+        {
+            get { return _options; }
+        }
+
+        public TableStore Tables
+        {
+            get { return _tables; }
+        }
+
+        public bool HasQuit { get; private set; }
+
+        public static Player Start(params string[] args)
+        {
+            return Start(PlayerOptions.Parse(args));
+        }
+
+        /// <summary>
+        /// Resets the engine, hooks the tables in and loads the first scene (its Awake and OnEnable
+        /// run now; Start runs before the first frame's Update).
+        /// </summary>
+        public static Player Start(PlayerOptions options)
+        {
+            var player = new Player(options);
+            string dataFolder = options.DataFolderOrDefault();
+            Directory.CreateDirectory(dataFolder);
+
+            PlayerLoop.Reset();
+            Placeholders.Clear();
+            Pointer.Reset();
+            PlayerLoop.DataFolder = dataFolder;
+            PlayerLoop.ResourcesFolder = options.ResourcesFolderOrDefault();
+            PlayerLoop.SceneLoader = player._tables.LoadScene;
+            PlayerLoop.ResourceLoader = player._tables.LoadResource;
+
+            Debug.Log("[player] data folder " + dataFolder + ", resources " + PlayerLoop.ResourcesFolder);
+
+            if (options.Link != null)
+            {
+                Debug.Log("[player] started from the link " + options.Link);
+            }
+            FB.DeepLink = options.Link;
+
+            PlayerLoop.LoadScene(TableStore.FirstScene, false);
+            return player;
+        }
+
+        /// <summary>
+        /// Runs n frames.
+        /// </summary>
+        public void Frames(int n)
+        {
+            for (int i = 0; i < n && !HasQuit; i++)
+            {
+                PlayerLoop.Frame();
+            }
+        }
+
+        /// <summary>
+        /// Runs frames until <paramref name="seconds"/> of game time have passed.
+        /// </summary>
+        public void Wait(float seconds)
+        {
+            float end = Time.time + seconds;
+
+            while (Time.time < end && !HasQuit)
+            {
+                PlayerLoop.Frame();
+            }
+        }
+
+        /// <summary>
+        /// Carries out one typed command and gives what it printed (logs included). With
+        /// <paramref name="framesAfter"/>, runs that many frames after it, as with piped input.
+        /// </summary>
+        public string Run(string command, int framesAfter = FramesAfterCommand)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter(CultureInfo.InvariantCulture);
+            Console.SetOut(new TeeWriter(console, output));
+
+            try
+            {
+                // A wait runs its own frames and no more.
+                if (Execute(command.Trim()) && framesAfter > 0)
+                {
+                    Frames(framesAfter);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[player] " + command + ": " + e);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            return output.ToString();
+        }
+
+        /// <summary>
+        /// Carries out the command; false when the frames after it are not to run (a wait, a quit,
+        /// an empty line).
+        /// </summary>
+        private bool Execute(string command)
+        {
+            if (command.Length == 0 || command.StartsWith("#", StringComparison.Ordinal))
+            {
+                return false;
+            }
+
+            int space = command.IndexOf(' ');
+            string verb = space < 0 ? command : command.Substring(0, space);
+            string argument = space < 0 ? string.Empty : command.Substring(space + 1).Trim();
+
+            switch (verb)
+            {
+                case "click":
+                    Click(argument);
+                    break;
+                case "key":
+                    Key(argument);
+                    break;
+                case "wait":
+                    Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+                    Console.WriteLine("[player] time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture));
+                    return false;
+                case "pause":
+                    PlayerLoop.SendApplicationPause(true);
+                    break;
+                case "resume":
+                    PlayerLoop.SendApplicationPause(false);
+                    break;
+                case "show":
+                    Console.Write(SceneView.Show());
+                    break;
+                case "quit":
+                    Quit();
+                    return false;
+                default:
+                    Console.WriteLine("[player] unknown command '" + verb + "'; " + Commands);
+                    return false;
+            }
+
+            return true;
+        }
+
+        private void Click(string name)
+        {
+            GameObject target = SceneView.FindActive(name);
+
+            if (target == null)
+            {
+                Console.WriteLine("[player] click: no active object " + name);
+                return;
+            }
+
+            Console.WriteLine("[player] click " + SceneView.PathOf(target));
+            Pointer.Press(target);
+            PlayerLoop.Frame();
+            Pointer.Release(target);
+        }
+
+        private void Key(string keyName)
+        {
+            KeyCode key;
+
+            if (!Enum.TryParse(keyName, true, out key))
+            {
+                Console.WriteLine("[player] key: no key code " + keyName);
+                return;
+            }
+
+            PlayerLoop.PressKey(key);
+        }
+
+        /// <summary>
+        /// Quits as the Unity player does: OnApplicationQuit to every behaviour, then no more frames.
+        /// </summary>
+        public void Quit()
+        {
+            if (HasQuit)
+            {
+                return;
+            }
+
+            PlayerLoop.SendApplicationQuit();
+            HasQuit = true;
+        }
+
+        /// <summary>
+        /// Writes to two writers: the console and the command's captured output.
+        /// </summary>
+        private sealed class TeeWriter : TextWriter
+        {
+            private readonly TextWriter _first;
+            private readonly TextWriter _second;
+
+            public TeeWriter(TextWriter first, TextWriter second)
+            {
+                _first = first;
+                _second = second;
+            }
+
+            public override Encoding Encoding
+            {
+                get { return _first.Encoding; }
+            }
+
+            public override void Write(char value)
+            {
+                _first.Write(value);
+                _second.Write(value);
+            }
+
+            public override void Write(string value)
+            {
+                _first.Write(value);
+                _second.Write(value);
+            }
+
+            public override void WriteLine(string value)
+            {
+                _first.WriteLine(value);
+                _second.WriteLine(value);
+            }
+
+            public override void Flush()
+            {
+                _first.Flush();
+                _second.Flush();
+            }
+        }
+    }
+}

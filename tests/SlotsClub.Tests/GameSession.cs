@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityPlayer;
+
+namespace SlotsClub.Tests
+{
+    /// <summary>
+    /// The program as a person starts it: the server stand-in on the port that the app config names, then the player
+    /// with a fresh data folder. Frames run in game time; <see cref="WaitUntil"/> runs them until the game gets there.
+    /// </summary>
+    public sealed class GameSession : IDisposable
+    {
+        /// <param name="playerArgs">More of the player's command line, e.g. "--link", URL.</param>
+        public GameSession(Action<GameServerOptions> configure = null, params string[] playerArgs)
+        {
+            var options = new GameServerOptions { Port = GameServerOptions.DefaultPort, Seed = 7 };
+            configure?.Invoke(options);
+            Server = new GameServerHost(options);
+            Server.Start();
+            DataFolder = Path.Combine(Path.GetTempPath(), "SlotsClubTests", Path.GetRandomFileName());
+            Player = Player.Start(new[] { "--data", DataFolder }.Concat(playerArgs).ToArray());
+        }
+
+        public GameServerHost Server { get; }
+
+        public Player Player { get; }
+
+        public string DataFolder { get; }
+
+        /// <summary>
+        /// Runs frames until <paramref name="condition"/> holds; fails after <paramref name="seconds"/> of game time.
+        /// </summary>
+        public void WaitUntil(Func<bool> condition, float seconds = 60, string what = null)
+        {
+            float end = Time.time + seconds;
+            while (!condition())
+            {
+                if (Time.time > end)
+                {
+                    throw new TimeoutException("The game did not get there in " + seconds + " s: " + (what ?? "condition"));
+                }
+                Player.Frames(1);
+            }
+        }
+
+        /// <summary>
+        /// Runs frames until an active object of that name or path exists, and gives it.
+        /// </summary>
+        public GameObject WaitFor(string nameOrPath, float seconds = 60)
+        {
+            GameObject found = null;
+            WaitUntil(() => (found = GameObject.Find(nameOrPath)) != null, seconds, nameOrPath);
+            return found;
+        }
+
+        /// <summary>
+        /// Runs one typed command, as a person types it, and gives what the player printed.
+        /// </summary>
+        public string Run(string command)
+        {
+            return Player.Run(command);
+        }
+
+        public void Dispose()
+        {
+            Player.Quit();
+            Server.Dispose();
+        }
+    }
+}
