@@ -102,10 +102,23 @@ namespace GameServer
 
         /// <summary>
         /// The server's machines in lobby order (order n is MachineIds[n - 1]): the machines the
-        /// client's app config lists (SlotServerId), named as its InternalName.
+        /// client's app config lists (SlotServerId), named as its InternalName. After the four
+        /// machines of their own come the machines on the base slot machine, one for each bonus
+        /// level scene that none of the four leads to.
         /// </summary>
-        public static readonly int[] MachineIds = { 1, 2, 3, 18 };
-        public static readonly string[] MachineNames = { "MedievalCrown", "PiratesJackpot", "GoldenDynasty", "DiamondRush" };
+        public static readonly int[] MachineIds = { 1, 2, 3, 18, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 19, 20, 21, 22, 23 };
+        public static readonly string[] MachineNames =
+        {
+            "MedievalCrown", "PiratesJackpot", "GoldenDynasty", "DiamondRush",
+            "Amazon", "Atlantis", "Brains", "Christmas", "Dreamland", "Farm", "Fifties", "FrostyReels", "GameOfChamps",
+            "Grimm", "HeavenAndHell", "JewelOfTheNile", "Patricks", "RockHero", "ScrapyardJungle", "SherwoodCats",
+            "SwordsOfGlory", "TheSlotfather", "Vikings",
+        };
+
+        /// <summary>
+        /// The machine that a level-up to level 2 unlocks.
+        /// </summary>
+        public const int LevelTwoMachineId = 4;
 
         public static bool IsMachine(int machineId)
         {
@@ -126,11 +139,11 @@ namespace GameServer
         public const long ReelPotSeed = 20000;
 
         /// <summary>
-        /// Every machine is open from level 1.
+        /// Every machine is open from level 1 but LevelTwoMachineId, which opens at level 2.
         /// </summary>
         public static int UnlockLevelOf(int machineId)
         {
-            return 1;
+            return machineId == LevelTwoMachineId ? 2 : 1;
         }
 
         #endregion
@@ -202,6 +215,22 @@ namespace GameServer
         public const int HotSymbolSpins = 20;
         public const long PiggyBankSeed = 5000;
         public const int PurchaseBonusPercent = 10;
+
+        #endregion
+
+        #region Club friends
+
+        /// <summary>
+        /// The network that the client's app config names for Facebook sign-ins ("n" of Auth).
+        /// </summary>
+        public const string FacebookNetwork = "1";
+
+        /// <summary>
+        /// A Facebook player's club friends: friends of the Facebook stand-in's test user
+        /// (stubs/Facebook/friends.json) who play too, by Facebook id and name.
+        /// </summary>
+        public static readonly string[] ClubFriendIds = { "100000000000002", "100000000000003", "100000000000004", "100000000000005" };
+        public static readonly string[] ClubFriendNames = { "Adam Testfriend", "Bella Testfriend", "Carl Testfriend", "Dana Testfriend" };
 
         #endregion
 

@@ -399,6 +399,8 @@ namespace GameServer
                 new KeyValuePair<string, string>("AboutDoc", b + AboutPath),
                 new KeyValuePair<string, string>("Support", b + SupportPath),
                 new KeyValuePair<string, string>("rate_us", b + RateUsPath),
+                new KeyValuePair<string, string>("MixpanelTrack", b + "/track/"),
+                new KeyValuePair<string, string>("MixpanelEngage", b + "/engage/"),
             };
         }
 

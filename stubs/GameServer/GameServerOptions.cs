@@ -62,6 +62,11 @@ namespace GameServer
         public long StartBalance { get; set; } = 100000;
 
         /// <summary>
+        /// Friends who do not play yet that GetInvitableFriends can offer.
+        /// </summary>
+        public int InvitableFriends { get; set; } = Catalog.InvitableFriendCount;
+
+        /// <summary>
         /// Machine announced by GetNewMachineDialogStatus; -1 announces none.
         /// </summary>
         public int NewMachineId { get; set; } = -1;

@@ -14,6 +14,30 @@ namespace GameServer
     {
         #region User
 
+        /// <summary>
+        /// The user's club friends (GetFriends): for a Facebook player the test user's friends who
+        /// play, by "network:id" as the client sends them on; a guest has none.
+        /// </summary>
+        public static JsonObject Friends(UserAccount user, string baseUrl)
+        {
+            var friends = new JsonArray();
+            if (user.Network == Catalog.FacebookNetwork)
+            {
+                for (var i = 0; i < Catalog.ClubFriendIds.Length; i++)
+                {
+                    friends.Add(new JsonObject
+                    {
+                        ["id"] = Catalog.FacebookNetwork + ":" + Catalog.ClubFriendIds[i],
+                        ["lvl"] = i + 1,
+                        ["fn"] = Catalog.ClubFriendNames[i],
+                        ["img"] = baseUrl + "/images/friend" + Catalog.ClubFriendIds[i] + ".png",
+                        ["llt"] = 0,
+                    });
+                }
+            }
+            return new JsonObject { ["cmd"] = "GetFriends", ["friends"] = friends };
+        }
+
         public static JsonObject UserInfo(UserAccount user)
         {
             return new JsonObject

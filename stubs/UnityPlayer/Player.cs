@@ -67,11 +67,14 @@ namespace UnityPlayer
 
             Debug.Log("[player] data folder " + dataFolder + ", resources " + PlayerLoop.ResourcesFolder);
 
+            // The platform hands the link the app was opened from to the Facebook SDK, whose deep
+            // link the game asks for once its lobby is up.
+            FB.DeepLink = options.Link;
+
             if (options.Link != null)
             {
                 Debug.Log("[player] started from the link " + options.Link);
             }
-            FB.DeepLink = options.Link;
 
             PlayerLoop.LoadScene(TableStore.FirstScene, false);
             return player;
@@ -84,7 +87,20 @@ namespace UnityPlayer
         {
             for (int i = 0; i < n && !HasQuit; i++)
             {
-                PlayerLoop.Frame();
+                Frame();
+            }
+        }
+
+        /// <summary>
+        /// One frame; once the game called Application.Quit the app quits after that frame.
+        /// </summary>
+        private void Frame()
+        {
+            PlayerLoop.Frame();
+
+            if (PlayerLoop.QuitRequested)
+            {
+                Quit();
             }
         }
 
@@ -97,7 +113,7 @@ namespace UnityPlayer
 
             while (Time.time < end && !HasQuit)
             {
-                PlayerLoop.Frame();
+                Frame();
             }
         }
 
@@ -190,8 +206,12 @@ namespace UnityPlayer
 
             Console.WriteLine("[player] click " + SceneView.PathOf(target));
             Pointer.Press(target);
-            PlayerLoop.Frame();
-            Pointer.Release(target);
+            Frame();
+
+            if (!HasQuit)
+            {
+                Pointer.Release(target);
+            }
         }
 
         private void Key(string keyName)

@@ -56,7 +56,7 @@ namespace UnityPlayer
             player.Frames(Player.FramesAfterCommand);
             string line;
 
-            while (!player.HasQuit && !PlayerQuitRequested() && (line = Console.In.ReadLine()) != null)
+            while (!player.HasQuit && (line = Console.In.ReadLine()) != null)
             {
                 player.Run(line);
             }
@@ -84,7 +84,7 @@ namespace UnityPlayer
 
             var clock = Stopwatch.StartNew();
 
-            while (!player.HasQuit && !PlayerQuitRequested())
+            while (!player.HasQuit)
             {
                 string line;
 
@@ -102,11 +102,6 @@ namespace UnityPlayer
                     Thread.Sleep((int) (FrameMilliseconds - spent));
                 }
             }
-        }
-
-        private static bool PlayerQuitRequested()
-        {
-            return UnityEngine.PlayerLoop.QuitRequested;
         }
     }
 }

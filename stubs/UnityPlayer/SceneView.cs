@@ -47,7 +47,8 @@ namespace UnityPlayer
 
         /// <summary>
         /// An active object by name, or by path ("Parent/Child", from a root or any depth), first in
-        /// hierarchy order.
+        /// hierarchy order; failing that, a UI label (UnityEngine.UI.Text) showing that text, as a
+        /// person picks one of several buttons made from one prefab by what it reads.
         /// </summary>
         public static GameObject FindActive(string nameOrPath)
         {
@@ -56,6 +57,16 @@ namespace UnityPlayer
                 string path = PathOf(gameObject);
 
                 if (gameObject.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath, StringComparison.Ordinal))
+                {
+                    return gameObject;
+                }
+            }
+
+            foreach (GameObject gameObject in ActiveObjects())
+            {
+                var label = gameObject.GetComponent<UnityEngine.UI.Text>();
+
+                if (label != null && label.text == nameOrPath)
                 {
                     return gameObject;
                 }
@@ -141,7 +152,7 @@ namespace UnityPlayer
         }
 
         /// <summary>
-        /// The text of the object's enabled label component, or null.
+        /// The text of the object's enabled, not transparent label component, or null.
         /// </summary>
         public static string LabelText(GameObject gameObject)
         {
@@ -155,6 +166,14 @@ namespace UnityPlayer
                 var behaviour = component as Behaviour;
 
                 if (behaviour != null && !behaviour.enabled)
+                {
+                    continue;
+                }
+
+                // A label faded out to a transparent colour shows nothing.
+                PropertyInfo color = component.GetType().GetProperty("color", BindingFlags.Instance | BindingFlags.Public);
+
+                if (color != null && color.PropertyType == typeof(Color) && ((Color) color.GetValue(component)).a <= 0f)
                 {
                     continue;
                 }

@@ -109,8 +109,9 @@ namespace GameServer
         #region Store
 
         /// <summary>
-        /// The packages, with coins scaled by the user's rank; the special-sale URL adds the
-        /// special offer. Read through the client's own callback, so no "cmd".
+        /// The packages, with coins scaled by the user's rank, and the special offer (the client
+        /// asks for it at the regular URL); on the special-sale URL the sale starts at its first
+        /// package (step 1). Read through the client's own callback, so no "cmd".
         /// </summary>
         private ServerReply PurchasePackages(ServerRequest request)
         {
@@ -139,26 +140,23 @@ namespace GameServer
                     ["title"] = "Coins",
                     ["sale_pic_url"] = string.Empty,
                     ["sale_time_end_sec"] = 0,
-                    ["step"] = 0,
+                    ["step"] = request.Path == GameServerHost.SpecialPackagesPath ? 1 : 0,
                     ["bonus_value"] = Catalog.PurchaseBonusPercent,
                     ["items"] = items,
                 },
             };
-            if (request.Path == GameServerHost.SpecialPackagesPath)
+            var special = new JsonArray();
+            foreach (var package in Catalog.SpecialPackages)
             {
-                var special = new JsonArray();
-                foreach (var package in Catalog.SpecialPackages)
+                special.Add(new JsonObject
                 {
-                    special.Add(new JsonObject
-                    {
-                        ["market_id"] = package.MarketId,
-                        ["price"] = JsonOut.Float(package.Price),
-                        ["old_price"] = JsonOut.Float(package.OldPrice),
-                        ["coins"] = ScaledCoins(package.Coins, multiplier),
-                    });
-                }
-                reply["special"] = new JsonObject { ["title"] = "Special offer", ["bg_url"] = string.Empty, ["items"] = special };
+                    ["market_id"] = package.MarketId,
+                    ["price"] = JsonOut.Float(package.Price),
+                    ["old_price"] = JsonOut.Float(package.OldPrice),
+                    ["coins"] = ScaledCoins(package.Coins, multiplier),
+                });
             }
+            reply["special"] = new JsonObject { ["title"] = "Special offer", ["bg_url"] = string.Empty, ["items"] = special };
             return ServerReply.Json(reply);
         }
 

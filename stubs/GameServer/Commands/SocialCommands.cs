@@ -52,7 +52,7 @@ namespace GameServer
         private ServerReply GetInvitableFriends(UserAccount user)
         {
             var friends = new JsonArray();
-            for (var i = 1; i <= Catalog.InvitableFriendCount; i++)
+            for (var i = 1; i <= Options.InvitableFriends; i++)
             {
                 var token = InviteToken(user, i);
                 if (user.InvitedTokens.Contains(token))

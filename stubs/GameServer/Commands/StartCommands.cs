@@ -161,7 +161,7 @@ namespace GameServer
                 ReplyElements.UserInfo(user),
                 ReplyElements.LevelInfo(user),
                 ReplyElements.UserCurrency(user),
-                new JsonObject { ["cmd"] = "GetFriends", ["friends"] = new JsonArray() },
+                ReplyElements.Friends(user, Host.BaseUrl),
                 ReplyElements.InitParams(),
                 new JsonObject { ["cmd"] = "GetAbTests", ["tests"] = new JsonArray() },
                 ReplyElements.BonusPotStatus(user),

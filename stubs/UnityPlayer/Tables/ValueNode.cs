@@ -11,7 +11,7 @@ namespace UnityPlayer.Tables
     ///   (1, 0.5, 0)                      Vector2/3/4, Quaternion (x,y,z,w), Color (r,g,b[,a])
     ///   @Path/To/Object                  an object of this table: the GameObject, its Transform or
     ///                                    its component of the field's type
-    ///   prefab:Name                      the prefab table Prefabs/Name
+    ///   prefab:Prefabs/NAME              a prefab table (Tables/Prefabs/NAME, or Resources/Prefabs/NAME)
     ///   topbar_money_up                  for an asset field (AudioClip, Sprite, Material, ...): a
     ///                                    blank placeholder asset of that name
     ///   [a, b, c]                        an array or List of the above

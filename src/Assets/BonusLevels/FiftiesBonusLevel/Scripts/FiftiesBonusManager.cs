@@ -8,9 +8,7 @@ using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Common.U3D.Helpers;
 using BRIRENEX.Common.Helpers;
 using UnityEngine;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.AnimationPayload;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.SpinPayloads;
 
 namespace cyreno.SlotsClub.Assets.BonusLevels.FiftiesBonusLevel.Scripts
 {
@@ -80,7 +78,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.FiftiesBonusLevel.Scripts
         {
             foreach (var c in _elvisCakeManagers)
             {
-                var cmd = c.gameObject.CreateFiftiesCakeButtonCommand<CakeManager>(CheckLogic);
+                var cmd = (CakeButtonsCommand)c.gameObject.CreateFiftiesCakeButtonCommand<CakeManager>(CheckLogic);
                 cmd.CommandParameter = c;
                 _elvisCakeCommands.Add(cmd);
                 // Dictionary.Add throws if the same cake appears under two rooms.
@@ -89,7 +87,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.FiftiesBonusLevel.Scripts
 
             foreach (var c in _marylinCakeManagers)
             {
-                var cmd = c.gameObject.CreateFiftiesCakeButtonCommand<CakeManager>(CheckLogic);
+                var cmd = (CakeButtonsCommand)c.gameObject.CreateFiftiesCakeButtonCommand<CakeManager>(CheckLogic);
                 cmd.CommandParameter = c;
                 _marylinCakeCommands.Add(cmd);
                 _allCakeCommands.Add(c, cmd);
@@ -97,7 +95,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.FiftiesBonusLevel.Scripts
 
             foreach (var c in _deanCakeMangers)
             {
-                var cmd = c.gameObject.CreateFiftiesCakeButtonCommand<CakeManager>(CheckLogic);
+                var cmd = (CakeButtonsCommand)c.gameObject.CreateFiftiesCakeButtonCommand<CakeManager>(CheckLogic);
                 cmd.CommandParameter = c;
                 _deanCakeCommands.Add(cmd);
                 _allCakeCommands.Add(c, cmd);

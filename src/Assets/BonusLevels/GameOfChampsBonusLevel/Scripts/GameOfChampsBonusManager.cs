@@ -1,9 +1,5 @@
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
-using cyreno.SlotsClub.Assets.Common.Scripts.Sound;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Helpers;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Sound.Payloads;
-using cyreno.SlotsClub.Common.U3D.GameSettings.Payloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using BRIRENEX.Common.Core;
 using UnityEngine;

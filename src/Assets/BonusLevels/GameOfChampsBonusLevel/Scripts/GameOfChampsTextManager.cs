@@ -2,7 +2,6 @@ using BRIRENEX.Common.Fonts.BitmapFont;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using cyreno.SlotsClub.Common.U3D.CommonBase.Sound.Payloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using BRIRENEX.Common.Core;
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Assets.Common.Scripts.ButtonTrigger;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads;
+using SoundPayloads = cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.Configuration;
-using cyreno.SlotsClub.Common.U3D.Core;
-using cyreno.SlotsClub.Common.U3D.Core.Randomizer;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads;
+using SoundPayloads = cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using BRIRENEX.Common.Extensions;
 using UnityEngine;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
-using cyreno.SlotsClub.Common.U3D.InGamePayloads.AnimationPayload;
 using BRIRENEX.Common.Helpers;
 
 namespace cyreno.SlotsClub.Assets.BonusLevels.SwordsOfGloryBonusLevel.Scripts

@@ -259,8 +259,8 @@ namespace cyreno.SlotsClub.Assets.Dialogs.MemberBonus.Scripts
                 appFriends.OrderByDescending(friend => friend.ClubCoinsBonus).CreateList();
 
             // For example, 12 friends give Ceiling(2.4) = 3 pages holding 5, 5 and 2 members. No
-            // friends give 0 pages.
-            var pagesCountToCreate = (int)Math.Ceiling(sortedFriends.Count / 5f);
+            // friends still give one page, of five add-member slots, as the pager needs a page.
+            var pagesCountToCreate = Math.Max(1, (int)Math.Ceiling(sortedFriends.Count / 5f));
             _clubFriendsPagesCount = pagesCountToCreate;
 
             var clubFriendsPages = new List<IList<ClubFriendObj>>();
@@ -369,7 +369,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.MemberBonus.Scripts
         private void ScrollView_OnScrollViewPageChanged(object sender, GenericEventArgs<int> e)
         {
             _leftArrowButtonCommand.IsEnabled = DynamicPager.ScrollView.CurrentPage > 0;
-            // With zero pages, both arrows stay disabled because CurrentPage < -1 is never true.
+            // With one page, both arrows stay disabled because CurrentPage < 0 is never true.
             _rightArrowButtonCommand.IsEnabled = DynamicPager.ScrollView.CurrentPage < _clubFriendsPagesCount - 1;
         }
 

@@ -338,9 +338,10 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                 case GameState.Lobby:
                     if (UseBundles)
                     {
-                        // The -4 call runs last, so it is the one that sets _requestId.
-                        StartDownloadSingle(machineId, true, true, null);
+                        // The lobby's call runs last, so _requestId is the lobby bundle that
+                        // Update watches; the tools bundle (-4) downloads alongside.
                         StartDownloadSingle(-4, false, true, null);
+                        StartDownloadSingle(machineId, true, true, null);
                     }
                     else
                     {

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BRIRENEX.Common.Logger;
+using BRIRENEX.Common.Messaging;
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.HelperDialogPayloads;
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads.TimeoutRequests;
+using GameServer;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+namespace SlotsClub.Tests
+{
+    /// <summary>
+    /// The parts that run beside the jobs: analytics, the log files, deep links and time-outs.
+    /// </summary>
+    [Collection("Player")]
+    public class ServicesTests
+    {
+        private const string CouponLink = "slotsclub://com.cyreno.slotsclub/GIFT_COUPON_DLG?data={\"couponId\":\"COINS1000\"}|";
+
+        [Fact]
+        public void AnAnalyticsEventReachesTheServer()
+        {
+            using (var game = new GameSession())
+            {
+                // A new guest's sign-in makes Mixpanel alias the device id to the user.
+                game.WaitUntil(() => game.Server.AnalyticsEvents.Any(e => e.Command == "CMD_MIXPANEL"), 30, "a Mixpanel post");
+
+                var post = game.Server.AnalyticsEvents.First(e => e.Command == "CMD_MIXPANEL");
+                Assert.Equal("track", post.Get("endpoint"));
+                Assert.Contains("\"$create_alias\"", post.Get("json"));
+            }
+        }
+
+        [Fact]
+        public void AnErrorIsWrittenToTheLogFileAndSent()
+        {
+            using (var dialogs = new Seen<BaseOpenDialogPayload>())
+            using (var game = new GameSession(o => o.InvalidConfig = true))
+            {
+                game.WaitUntil(() => dialogs.Items.OfType<ErrorOpenDialogPayload>().Any(d => d.ErrorCode == "(3001)"), 30, "the (3001) dialog");
+                Assert.Contains("Remote config object is not valid!", File.ReadAllText(ErrorLogger.Default.LogFilePath));
+
+                // Retry, as the dialog's button does, now that the server's config is valid again.
+                game.Server.Options.InvalidConfig = false;
+                var dialog = dialogs.Items.OfType<ErrorOpenDialogPayload>().Last(d => d.ErrorCode == "(3001)");
+                Messenger.Default.Publish(new ErrorDialogResultPayload(dialog));
+
+                game.WaitUntil(() => game.Server.UserLogs.Any(l => l.Command == "CMD_USER_EXCEPTION_LOG"), 30, "the error log upload");
+                var upload = game.Server.UserLogs.First(l => l.Command == "CMD_USER_EXCEPTION_LOG");
+                Assert.Contains("Remote config object is not valid!", upload.Get("data"));
+
+                // The server's answer deletes the copy that was sent.
+                string folder = ErrorLogger.Default.LocalFolderPath;
+                game.WaitUntil(() => Directory.GetFiles(folder, "ErrorLog_*").Length == 0, 10, "the sent copy deleted");
+            }
+        }
+
+        [Fact]
+        public void ADeepLinkOpensItsScreen()
+        {
+            using (var dialogs = new Seen<BaseOpenDialogPayload>())
+            using (var game = new GameSession(null, "--link", CouponLink))
+            {
+                // The link is read once a Facebook player's lobby is up: connect from the guest's lobby.
+                game.WaitFor("Lobby/ScrollView/Content/LobbyPage(Clone)/Slot1");
+                game.Run("click FacebookButton");
+                game.Run("click ConnectButton");
+                game.WaitUntil(() => dialogs.Items.OfType<GiftCouponOpenDialogPayload>().Any(), 60, "the gift coupon dialog");
+
+                // The coupon of the link was asked for, and its dialog shows the server's promotion.
+                Assert.Equal("COINS1000", dialogs.Items.OfType<GiftCouponOpenDialogPayload>().Single().PromotionData.Pid);
+            }
+        }
+
+        [Fact]
+        public void AServerThatDoesNotAnswerInTimeGivesTheTimeOutDialog()
+        {
+            // A server that takes the request and never answers.
+            var silent = new TcpListener(IPAddress.Loopback, GameServerOptions.DefaultPort);
+            silent.Start();
+            Player player = null;
+            try
+            {
+                using (var dialogs = new Seen<BaseOpenDialogPayload>())
+                {
+                    player = Player.Start("--data", Path.Combine(Path.GetTempPath(), "SlotsClubTests", Path.GetRandomFileName()));
+                    // Frames go on while the request waits, as on a device.
+                    PlayerLoop.DownloadWaitLimit = TimeSpan.Zero;
+
+                    player.Wait(29);
+                    Assert.Empty(dialogs.Items);
+
+                    player.Wait(2);
+                    var dialog = Assert.IsType<ErrorOpenDialogPayload>(dialogs.Items.First());
+                    Assert.Equal("(3001)", dialog.ErrorCode);
+                    Assert.Equal("Could not connect to service", dialog.SubTitle);
+                }
+            }
+            finally
+            {
+                player?.Quit();
+                silent.Stop();
+            }
+        }
+
+        [Fact]
+        public void ATimedRequestFiresOnceAfterItsTimeUnlessPublishedAgain()
+        {
+            using (var executions = new Seen<TimeoutRequestExecution>())
+            using (var game = new GameSession())
+            {
+                game.WaitFor("Login");
+                var timed = new TimeoutRequest(1f);
+                var cancelled = new TimeoutRequest(1f);
+                Messenger.Default.Publish(timed);
+                Messenger.Default.Publish(cancelled);
+
+                game.Player.Wait(0.5f);
+                Messenger.Default.Publish(cancelled);
+                game.Player.Wait(2f);
+
+                var mine = executions.Items.Where(e => e.TimeoutRequest == timed || e.TimeoutRequest == cancelled);
+                Assert.Same(timed, Assert.Single(mine).TimeoutRequest);
+            }
+        }
+
+        /// <summary>
+        /// Records the payloads of one type published while it lives. Made before the game starts,
+        /// it hears each payload before the game's own handlers do.
+        /// </summary>
+        private sealed class Seen<T> : IDisposable
+        {
+            private readonly Action<T> _handler;
+
+            public Seen()
+            {
+                _handler = Items.Add;
+                Messenger.Default.Subscribe(_handler);
+            }
+
+            public List<T> Items { get; } = new List<T>();
+
+            public void Dispose()
+            {
+                Messenger.Default.Unsubscribe(_handler);
+            }
+        }
+    }
+}
