@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using BRIRENEX.Common.Messaging;
+using BRIRENEX.Common.Modularity;
 using GameServer;
 using UnityEngine;
 using UnityPlayer;
@@ -26,7 +30,7 @@ namespace SlotsClub.Tests
 
         public GameServerHost Server { get; }
 
-        public Player Player { get; }
+        public Player Player { get; private set; }
 
         public string DataFolder { get; }
 
@@ -64,10 +68,45 @@ namespace SlotsClub.Tests
             return Player.Run(command);
         }
 
+        /// <summary>
+        /// The player quits and is started again on the same data folder, as a person reopens the app (with
+        /// <paramref name="playerArgs"/>, e.g. from a link); the server goes on.
+        /// </summary>
+        public void RestartPlayer(params string[] playerArgs)
+        {
+            Player.Quit();
+            ForgetTheProgram();
+            Player = Player.Start(new[] { "--data", DataFolder }.Concat(playerArgs).ToArray());
+        }
+
         public void Dispose()
         {
             Player.Quit();
+            ForgetTheProgram();
             Server.Dispose();
+        }
+
+        /// <summary>
+        /// A quit program leaves nothing behind in a new process; here the container and the bus live on in the test
+        /// process, so they forget the quit program's registrations and subscribers, and the next start builds its own.
+        /// </summary>
+        private static void ForgetTheProgram()
+        {
+            Clear(IocManager.Default, "_registrations");
+            Clear(Messenger.Default, "_subscriptions");
+        }
+
+        private static void Clear(object owner, string fieldName)
+        {
+            object collection = owner.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+            if (collection is IDictionary dictionary)
+            {
+                dictionary.Clear();
+            }
+            else
+            {
+                ((IList) collection).Clear();
+            }
         }
     }
 }

@@ -143,27 +143,18 @@ namespace SlotsClub.Tests
         [Fact]
         public void TheInboxCountsTheGiftsTheServerHoldsForAFacebookPlayer()
         {
-            try
+            using (var game = new GameSession())
             {
-                using (var game = new GameSession())
-                {
-                    // The last account was Facebook, so the start signs in with it.
-                    IocManager.Default.Resolve<ILocalDataSettings>().AccountType = AccountType.Facebook;
-                    game.WaitFor(FirstLobbyButton);
-                    string uid = IocManager.Default.Resolve<IUserData>().UserId;
-                    Assert.Equal("0", Label(EnvelopeCount));
+                // The last account was Facebook, so the start signs in with it.
+                IocManager.Default.Resolve<ILocalDataSettings>().AccountType = AccountType.Facebook;
+                game.WaitFor(FirstLobbyButton);
+                string uid = IocManager.Default.Resolve<IUserData>().UserId;
+                Assert.Equal("0", Label(EnvelopeCount));
 
-                    // Two friends send gifts; the side panel's fetch (at once, then every 30 s) counts them.
-                    game.Server.AddGift(uid, "10001", "Friend One", 1);
-                    game.Server.AddGift(uid, "10002", "Friend Two", 2);
-                    game.WaitUntil(() => Label(EnvelopeCount) == "2", 40, "the next fetch");
-                }
-            }
-            finally
-            {
-                // The settings object outlives the session (the container is process-wide): the
-                // next tests start as guests again.
-                IocManager.Default.Resolve<ILocalDataSettings>().AccountType = AccountType.Guest;
+                // Two friends send gifts; the side panel's fetch (at once, then every 30 s) counts them.
+                game.Server.AddGift(uid, "10001", "Friend One", 1);
+                game.Server.AddGift(uid, "10002", "Friend Two", 2);
+                game.WaitUntil(() => Label(EnvelopeCount) == "2", 40, "the next fetch");
             }
         }
 

@@ -20,6 +20,7 @@ namespace UnityPlayer.Tables
         public string ReceiverType;
         public string MethodName;
         public string Argument;
+        public GameObject ObjectArgument;
         public string Source;
         public int Line;
 
@@ -40,7 +41,7 @@ namespace UnityPlayer.Tables
             Type ownerType = Owner.GetType();
             FieldInfo field = ownerType.GetField(EventMember, flags);
             object unityEvent = field != null ? field.GetValue(Owner) : ownerType.GetProperty(EventMember, flags).GetValue(Owner, null);
-            PersistentCalls.Add(unityEvent, Receiver, Type.GetType(ReceiverType, true), MethodName, Argument, Line, Source);
+            PersistentCalls.Add(unityEvent, Receiver, Type.GetType(ReceiverType, true), MethodName, Argument, ObjectArgument, Line, Source);
         }
     }
 }

@@ -10,12 +10,13 @@ namespace UnityPlayer.Tables
     /// The calls a scene or prefab file wires into a UnityEvent (a Button's onClick, a trigger's
     /// events): each becomes a listener that calls the named public method of the target, with the
     /// event's arguments when the method takes them, else with none; a call written with a static
-    /// argument passes that value to a method of one parameter (string, number, bool), as Unity's
-    /// persistent calls do.
+    /// argument passes that value to a method of one parameter (string, number, bool), and a call
+    /// written with an object passes that GameObject, or its component of the parameter's type, as
+    /// Unity's persistent calls do.
     /// </summary>
     public static class PersistentCalls
     {
-        public static void Add(object unityEvent, object receiver, Type receiverType, string methodName, string argument, int line, string source)
+        public static void Add(object unityEvent, object receiver, Type receiverType, string methodName, string argument, UnityEngine.GameObject objectArgument, int line, string source)
         {
             MethodInfo addListener = unityEvent.GetType().GetMethod("AddListener");
 
@@ -32,7 +33,7 @@ namespace UnityPlayer.Tables
             MethodInfo method = receiverType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(m => m.Name == methodName)
                 .OrderByDescending(m => m.GetParameters().Length == arguments.Length)
-                .FirstOrDefault(m => argument != null
+                .FirstOrDefault(m => argument != null || objectArgument != null
                     ? m.GetParameters().Length == 1
                     : m.GetParameters().Length == 0 || m.GetParameters().Length == arguments.Length);
 
@@ -44,12 +45,19 @@ namespace UnityPlayer.Tables
 
             Expression[] callArguments = argument != null
                 ? new Expression[] { Expression.Constant(StaticArgument(argument, method.GetParameters()[0].ParameterType), method.GetParameters()[0].ParameterType) }
+                : objectArgument != null
+                ? new Expression[] { Expression.Constant(ObjectArgument(objectArgument, method.GetParameters()[0].ParameterType), method.GetParameters()[0].ParameterType) }
                 : method.GetParameters().Length == 0
                 ? new Expression[0]
                 : method.GetParameters().Select((p, i) => (Expression) Expression.Convert(arguments[i], p.ParameterType)).ToArray();
             Expression call = Expression.Call(Expression.Constant(receiver, receiverType), method, callArguments);
             Delegate listener = Expression.Lambda(actionType, call, arguments).Compile();
             addListener.Invoke(unityEvent, new object[] { listener });
+        }
+
+        private static object ObjectArgument(UnityEngine.GameObject target, Type type)
+        {
+            return type.IsInstanceOfType(target) ? (object) target : target.GetComponent(type);
         }
 
         private static object StaticArgument(string text, Type type)

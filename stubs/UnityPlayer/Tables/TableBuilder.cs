@@ -620,7 +620,9 @@ namespace UnityPlayer.Tables
 
                 GameObject target = (GameObject) ConvertReference(call.Text, typeof(GameObject), line);
                 object receiver = targetType == typeof(GameObject) ? (object) target : target.GetComponent(targetType);
-                PersistentCalls.Add(unityEvent, receiver, targetType, methodName, call.Argument, line, _table.Source);
+                var objectArgument = call.ArgumentIsReference ? (GameObject) ConvertReference(call.Argument, typeof(GameObject), line) : null;
+                string argument = call.ArgumentIsReference ? null : call.Argument;
+                PersistentCalls.Add(unityEvent, receiver, targetType, methodName, argument, objectArgument, line, _table.Source);
 
                 // Kept on the owner's object, so that a copy made by Instantiate wires the copy.
                 var record = owner.gameObject.AddComponent<PersistentCallRecord>();
@@ -629,7 +631,8 @@ namespace UnityPlayer.Tables
                 record.Receiver = receiver as Object;
                 record.ReceiverType = targetType.AssemblyQualifiedName;
                 record.MethodName = methodName;
-                record.Argument = call.Argument;
+                record.Argument = argument;
+                record.ObjectArgument = objectArgument;
                 record.Source = _table.Source;
                 record.Line = line;
                 record.WiredOwnerId = owner.GetInstanceID();

@@ -18,6 +18,7 @@ namespace UnityPlayer.Tables
     ///   {Field: value, ...}              a plain serializable class or struct
     ///   @Path => Full.Type.Method        a persistent call of a UnityEvent (in a list)
     ///   @Path => Full.Type.Method "3"    the same with the call's static argument
+    ///   @Path => Full.Type.Method @Other the same with an object of this table as the argument
     ///   null                             null
     /// </summary>
     public sealed class ValueNode
@@ -39,6 +40,7 @@ namespace UnityPlayer.Tables
         public bool Quoted;
         public string Method;
         public string Argument;
+        public bool ArgumentIsReference;
         public readonly List<ValueNode> Items = new List<ValueNode>();
         public readonly List<KeyValuePair<string, ValueNode>> Members = new List<KeyValuePair<string, ValueNode>>();
 
@@ -137,13 +139,16 @@ namespace UnityPlayer.Tables
 
                     string method = word.Substring(arrow + 2).Trim();
                     int space = method.IndexOf(' ');
+                    string argument = space < 0 ? null : method.Substring(space + 1).Trim();
+                    bool isReference = argument != null && argument.StartsWith("@", StringComparison.Ordinal);
 
                     return new ValueNode
                     {
                         Kind = NodeKind.Call,
                         Text = TableReader.Unquote(word.Substring(1, arrow - 1)),
                         Method = space < 0 ? method : method.Substring(0, space),
-                        Argument = space < 0 ? null : TableReader.Unquote(method.Substring(space + 1).Trim())
+                        Argument = argument == null ? null : TableReader.Unquote(isReference ? argument.Substring(1) : argument),
+                        ArgumentIsReference = isReference
                     };
                 }
 

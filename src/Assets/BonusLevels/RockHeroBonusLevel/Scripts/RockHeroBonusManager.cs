@@ -44,6 +44,8 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.RockHeroBonusLevel.Scripts
 
         public override void Initialize()
         {
+            // Set before base.Initialize, which copies it into the end label.
+            BonusEndMsg = "YOU ROCK!!!";
             base.Initialize();
             InitBonusLevel();
         }
@@ -51,8 +53,6 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.RockHeroBonusLevel.Scripts
         protected override void Start()
         {
             base.Start();
-            // Set after base.Start so that this value is the one used by ShowEndMsg.
-            BonusEndMsg = "YOU ROCK!!!";
             PlayBonusLevelBackgroundSound();
         }
 

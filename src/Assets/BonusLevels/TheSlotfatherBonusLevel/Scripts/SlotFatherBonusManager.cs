@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
@@ -257,7 +258,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.TheSlotfatherBonusLevel.Scripts
 
         private void OnBuildingClick(SlotFatherElement building)
         {
-            if (!building.IsClickable)
+            // Only one shop is robbed: the other shops stay clickable until the sequence reveals
+            // them, so the first pick is kept in _currentBuilding.
+            if (!building.IsClickable || _currentBuilding != ElementType.None)
             {
                 return;
             }
@@ -296,9 +299,10 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.TheSlotfatherBonusLevel.Scripts
             currentMobsterObj.SetActive(true);
             _currentMobsterAnim = currentMobsterObj.GetComponent<Animator>();
             building.IsClickable = false;
+            _currentBuilding = building.ElementType;
 
-            // The shop pick does not advance the step. FinelAnimationSequence reads the same index
-            // again for the shop prize.
+            // The shop pick does not advance the step. FinelAnimationSequence pays the shop prize
+            // from the same index on.
             if (_mCurStepNum < _mGameStepsNum)
             {
                 this.Publish(new SlotBonusPlaySoundPayload(SlotFatherBonusSoundKeys.ShopWin, false, true, false, 0u));
@@ -338,7 +342,8 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.TheSlotfatherBonusLevel.Scripts
 
                 yield return new WaitForSeconds(1.5f);
 
-                var winValue = WinningsList[_mCurStepNum];
+                // The shop is the last pick, so it pays every entry left.
+                var winValue = WinningsList.Skip(_mCurStepNum).Sum();
                 currentBuilding.Text.UpdateWinText(winValue.ToString());
                 currentBuilding.Text.ShowWinText(false);
                 UpdateScorePanel(winValue);
