@@ -161,21 +161,21 @@ namespace SlotsClub.Tests
         public void Amazon()
         {
             // Machine 4 opens at level 2: the player levels up on machine 1 first and plays the new machine.
-            PlayLevel(4, "AmazonBonusLevel", game =>
-                Active(Enumerable.Range(0, 4).Select(i => "AmazonBonusLevel/Doors/Door" + new[] { "Red", "Blue", "Green", "Yellow" }[i])), 2.5f);
+            PlayLevel(4, "AmazonBonusLevel", () =>
+                new[] { "Red", "Blue", "Green", "Yellow" }.Select(c => GameObject.Find("AmazonBonusLevel/Doors/Door" + c)).FirstOrDefault(d => d != null), 2.5f);
         }
 
         [Fact]
         public void Arabian()
         {
-            PlayLevel(3, "ArabianBonusLevel", game =>
+            PlayLevel(3, "ArabianBonusLevel", () =>
                 UnityEngine.Object.FindObjectsOfType<VazeManager>().FirstOrDefault(v => v.Clickable && v.gameObject.activeInHierarchy)?.gameObject, 1.5f);
         }
 
         [Fact]
         public void Atlantis()
         {
-            PlayLevel(5, "AtlantisBonusLevel", game =>
+            PlayLevel(5, "AtlantisBonusLevel", () =>
                 UnityEngine.Object.FindObjectsOfType<DelegateCommand>()
                     .Where(c => c.IsEnabled && c.gameObject.activeInHierarchy && c.transform.parent != null && c.transform.parent.name.StartsWith("Column", StringComparison.Ordinal))
                     .Select(c => c.gameObject).FirstOrDefault(), 0.3f);
@@ -184,7 +184,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void Brains()
         {
-            PlayLevel(6, "BrainsBonusLevel", game =>
+            PlayLevel(6, "BrainsBonusLevel", () =>
                 GameObject.Find("BrainsBonusLevel/AmmoDialog") != null
                     ? GameObject.Find("BrainsBonusLevel/AmmoDialog/AmmoBox2")
                     : UnityEngine.Object.FindObjectsOfType<ZombieManager>().FirstOrDefault(z => z.IsClickable && z.gameObject.activeInHierarchy)?.gameObject, 0.8f,
@@ -194,14 +194,14 @@ namespace SlotsClub.Tests
         [Fact]
         public void Christmas()
         {
-            PlayLevel(7, "ChristmasBonusLevel", game =>
+            PlayLevel(7, "ChristmasBonusLevel", () =>
                 UnityEngine.Object.FindObjectsOfType<GiftBoxManager>().FirstOrDefault(b => b.Clickable)?.gameObject, 1f);
         }
 
         [Fact]
         public void DiamondRush()
         {
-            PlayLevel(18, "DiamondRushBonusLevel", game =>
+            PlayLevel(18, "DiamondRushBonusLevel", () =>
                 UnityEngine.Object.FindObjectsOfType<WallStoneView>().FirstOrDefault(s => !s.IsBroken)?.gameObject, 1f);
         }
 
@@ -209,21 +209,21 @@ namespace SlotsClub.Tests
         public void Dreamland()
         {
             var next = 0;
-            PlayLevel(8, "DreamlandBonusLevel", game =>
+            PlayLevel(8, "DreamlandBonusLevel", () =>
                 GameObject.Find("DreamlandBonusLevel/CloudManager/Cloud" + (next++ % 6 + 1)), 0.5f);
         }
 
         [Fact]
         public void Farm()
         {
-            PlayLevel(9, "FarmBonusLevel", game =>
+            PlayLevel(9, "FarmBonusLevel", () =>
                 UnityEngine.Object.FindObjectsOfType<ChickenManager>().FirstOrDefault(c => c.Clickable)?.gameObject, 1f);
         }
 
         [Fact]
         public void Medieval()
         {
-            PlayLevel(1, "MedievalBonusLevel", game =>
+            PlayLevel(1, "MedievalBonusLevel", () =>
                 GameObject.Find("MedievalBonusLevel/CartsDialog") != null
                     ? GameObject.Find("MedievalBonusLevel/CartsDialog/Cart2")
                     : UnityEngine.Object.FindObjectsOfType<Tower>().FirstOrDefault(t => t.TowerState != TowerState.Destroyed)?.gameObject, 1f,
@@ -233,7 +233,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void Pirates()
         {
-            PlayLevel(2, "PiratesBonusLevel", game =>
+            PlayLevel(2, "PiratesBonusLevel", () =>
                 UnityEngine.Object.FindObjectsOfType<ChestManager>().FirstOrDefault(c => c.Clickable)?.gameObject, 1f);
         }
 
@@ -246,7 +246,7 @@ namespace SlotsClub.Tests
         /// <paramref name="pause"/> seconds apart, until the end dialog opens. Checks the end message, the score
         /// shown, the balance grown by the bonus total, and the way back into the slot.
         /// </summary>
-        private static void PlayLevel(int machineId, string bonusScene, Func<GameSession, GameObject> next, float pause,
+        private static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
             string endMessage = "Bonus Round Over")
         {
             using (var game = new GameSession(o => o.StartBalance = 100000))
@@ -281,7 +281,7 @@ namespace SlotsClub.Tests
                     endDialog = Active("BonusLevelEndDialog(Clone)");
                     if (endDialog == null)
                     {
-                        var target = next(game);
+                        var target = next();
                         if (target != null)
                         {
                             game.Player.Run("click " + SceneView.PathOf(target), 0);
@@ -368,11 +368,6 @@ namespace SlotsClub.Tests
         private static GameObject Active(string name)
         {
             return PlayerLoop.AllObjects.FirstOrDefault(g => g != null && g.name == name && g.activeInHierarchy);
-        }
-
-        private static GameObject Active(IEnumerable<string> paths)
-        {
-            return paths.Select(GameObject.Find).FirstOrDefault(g => g != null);
         }
 
         #endregion

@@ -92,7 +92,7 @@ namespace SlotsClub.Tests
             PlayLevel(17, "RockHeroBonusLevel", () =>
                 GameObject.Find("RockHeroBonusLevel/GuitarDialog") != null
                     ? GameObject.Find("RockHeroBonusLevel/GuitarDialog/Guitar2")
-                    : Pick<SelectedMusicalInstrumentMetadataProvider>(i => !i.Broken), 0.5f);
+                    : Pick<SelectedMusicalInstrumentMetadataProvider>(i => !i.Broken), 0.5f, "YOU ROCK!!!");
         }
 
         [Fact]
@@ -136,10 +136,10 @@ namespace SlotsClub.Tests
 
         /// <summary>
         /// Plays the machine's bonus level from the player's start: clicks what <paramref name="next"/> gives,
-        /// <paramref name="pause"/> seconds apart, until the end dialog opens. Checks the score shown, the balance
-        /// grown by the bonus total, and the way back into the slot.
+        /// <paramref name="pause"/> seconds apart, until the end dialog opens. Checks the end message, the score
+        /// shown, the balance grown by the bonus total, and the way back into the slot.
         /// </summary>
-        private static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause)
+        private static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause, string endMessage = "Bonus Round Over")
         {
             using (var game = new GameSession(o => o.StartBalance = 100000))
             {
@@ -175,7 +175,11 @@ namespace SlotsClub.Tests
                     return endDialog != null;
                 }, 180, "the end of " + bonusScene);
 
-                // Every bet unit of the bonus was shown on the score panel, and the whole bonus credited.
+                // The level's end message was shown; every bet unit of the bonus was shown on the score panel, and
+                // the whole bonus credited.
+                var endLabel = GameObject.Find(bonusScene + "/GameOverFontRenderer/Label GameOver").GetComponent<BitMapLabel>();
+                Assert.True(endLabel.enabled);
+                Assert.Equal(endMessage, endLabel.text);
                 game.Player.Wait(2.5f);
                 Assert.Equal(units.ToString(CultureInfo.InvariantCulture), GameObject.Find(bonusScene + "/ScorePanel/Score").GetComponent<BitMapLabel>().text);
                 Assert.Equal(moneyBefore + total, userData.BasicUserData.UserMoney);

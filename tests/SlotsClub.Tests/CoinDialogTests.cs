@@ -219,6 +219,7 @@ namespace SlotsClub.Tests
                 game.Run("click " + tab + "/SendButton");
                 game.WaitUntil(() => SentGifts(game, uid) == 4, 10, "the last gift reported");
                 Assert.Equal(new[] { Catalog.ClubFriendIds[Array.IndexOf(Catalog.ClubFriendNames, uncheckedFriend)] }, FB.AppRequests.Last().To);
+                game.WaitUntil(() => GameObject.Find(Dialogs + "Gifts&Inbox(Clone)") == null, 5, "the dialog closed again");
             }
         }
 
@@ -245,6 +246,8 @@ namespace SlotsClub.Tests
                 Assert.NotNull(GameObject.Find(panel + "/GiftBackButton"));
                 Assert.Null(GameObject.Find(BoxesLoader));
                 game.WaitUntil(() => Label(MoneyText) == "$7,000", 10, "the balance on the bar");
+                game.Run("click " + Dialogs + "Gifts&Inbox(Clone)/CloseButton");
+                game.WaitUntil(() => GameObject.Find(Dialogs + "Gifts&Inbox(Clone)") == null, 5, "the inbox closed");
             }
         }
 
@@ -296,6 +299,9 @@ namespace SlotsClub.Tests
                 game.Run("wait 1");
                 game.Run("click " + dialog + "/SaleBuyButton1/Active");
                 Assert.Equal("coins_1", requests.Items.Single().ProductId);
+
+                game.Run("click " + dialog + "/CloseButton");
+                game.WaitUntil(() => GameObject.Find(dialog) == null, 5, "the sale closed");
             }
         }
 
@@ -380,6 +386,8 @@ namespace SlotsClub.Tests
                 game.WaitFor(coins + "/BuyCoinsButton");
                 game.Run("click " + coins + "/BuyCoinsButton");
                 game.WaitFor(Dialogs + "PurchaseDialog(Clone)/PurchaseButton1");
+                game.Run("click " + Dialogs + "PurchaseDialog(Clone)/CloseButton");
+                game.WaitUntil(() => GameObject.Find(Dialogs + "PurchaseDialog(Clone)") == null, 5, "the packages closed");
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 
@@ -12,12 +11,7 @@ namespace BRIRENEX.Common.Core
     /// </summary>
     public class ViewModel : MonoBehaviorBase
     {
-        private readonly List<KeyValuePair<Delegate, Action>> _subscriptions = new List<KeyValuePair<Delegate, Action>>();
-
-        private static IMessenger MessageBus
-        {
-            get { return Singleton<IMessenger, Messenger>.Default; }
-        }
+        private readonly MessengerSubscriptions _subscriptions = new MessengerSubscriptions();
 
         #region Unity messages
 
@@ -29,7 +23,7 @@ namespace BRIRENEX.Common.Core
 
         protected override void OnDestroy()
         {
-            UnsubscribeAll();
+            _subscriptions.UnsubscribeAll();
             base.OnDestroy();
         }
 
@@ -46,40 +40,22 @@ namespace BRIRENEX.Common.Core
 
         protected void Subscribe<T>(Action<T> handler)
         {
-            MessageBus.Subscribe(handler);
-            Track(handler);
+            _subscriptions.Subscribe(handler, null, true);
         }
 
         protected void Subscribe<T>(Action<T> handler, Predicate<T> filter, bool keepSubscriberReferenceAlive)
         {
-            MessageBus.Subscribe(handler, filter, keepSubscriberReferenceAlive);
-            Track(handler);
+            _subscriptions.Subscribe(handler, filter, keepSubscriberReferenceAlive);
         }
 
         protected void Unsubscribe<T>(Action<T> handler)
         {
-            MessageBus.Unsubscribe(handler);
-            _subscriptions.RemoveAll(s => s.Key.Equals(handler));
+            _subscriptions.Unsubscribe(handler);
         }
 
         protected void Publish<T>(T payload, bool suppressOnMainThread = true)
         {
-            MessageBus.Publish(payload, suppressOnMainThread);
-        }
-
-        private void Track<T>(Action<T> handler)
-        {
-            _subscriptions.Add(new KeyValuePair<Delegate, Action>(handler, () => MessageBus.Unsubscribe(handler)));
-        }
-
-        private void UnsubscribeAll()
-        {
-            foreach (var subscription in _subscriptions.ToArray())
-            {
-                subscription.Value();
-            }
-
-            _subscriptions.Clear();
+            MessengerSubscriptions.MessageBus.Publish(payload, suppressOnMainThread);
         }
 
         #endregion

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
@@ -14,7 +13,7 @@ namespace cyreno.SlotsClub.Common.U3D.CommonBase
     /// </summary>
     public class ManagerBase : MonoBehaviorBase
     {
-        private readonly List<KeyValuePair<Delegate, Action>> _subscriptions = new List<KeyValuePair<Delegate, Action>>();
+        private readonly MessengerSubscriptions _subscriptions = new MessengerSubscriptions();
 
         /// <summary>
         /// The container, IocManager.Default.
@@ -22,11 +21,6 @@ namespace cyreno.SlotsClub.Common.U3D.CommonBase
         protected IocManager IocManager
         {
             get { return BRIRENEX.Common.Modularity.IocManager.Default; }
-        }
-
-        private static IMessenger MessageBus
-        {
-            get { return Singleton<IMessenger, Messenger>.Default; }
         }
 
         #region Unity messages
@@ -59,40 +53,27 @@ namespace cyreno.SlotsClub.Common.U3D.CommonBase
         /// </summary>
         public virtual void Unsubscribe()
         {
-            foreach (var subscription in _subscriptions.ToArray())
-            {
-                subscription.Value();
-            }
-
-            _subscriptions.Clear();
+            _subscriptions.UnsubscribeAll();
         }
 
         protected void Subscribe<T>(Action<T> handler)
         {
-            MessageBus.Subscribe(handler);
-            Track(handler);
+            _subscriptions.Subscribe(handler, null, true);
         }
 
         protected void Subscribe<T>(Action<T> handler, Predicate<T> filter, bool keepSubscriberReferenceAlive)
         {
-            MessageBus.Subscribe(handler, filter, keepSubscriberReferenceAlive);
-            Track(handler);
+            _subscriptions.Subscribe(handler, filter, keepSubscriberReferenceAlive);
         }
 
         protected void Unsubscribe<T>(Action<T> handler)
         {
-            MessageBus.Unsubscribe(handler);
-            _subscriptions.RemoveAll(s => s.Key.Equals(handler));
+            _subscriptions.Unsubscribe(handler);
         }
 
         protected void Publish<T>(T payload, bool suppressOnMainThread = true)
         {
-            MessageBus.Publish(payload, suppressOnMainThread);
-        }
-
-        private void Track<T>(Action<T> handler)
-        {
-            _subscriptions.Add(new KeyValuePair<Delegate, Action>(handler, () => MessageBus.Unsubscribe(handler)));
+            MessengerSubscriptions.MessageBus.Publish(payload, suppressOnMainThread);
         }
 
         #endregion
