@@ -401,6 +401,7 @@ namespace GameServer
                 new KeyValuePair<string, string>("rate_us", b + RateUsPath),
                 new KeyValuePair<string, string>("MixpanelTrack", b + "/track/"),
                 new KeyValuePair<string, string>("MixpanelEngage", b + "/engage/"),
+                new KeyValuePair<string, string>("FacebookPicture", b + "/images/facebook{0}.png"),
             };
         }
 

@@ -40,7 +40,6 @@ namespace SlotsClub.Tests
         /// </summary>
         private const string LevelUpCheat = "7";
 
-
         #region The randomizer's split
 
         [Fact]
@@ -79,7 +78,7 @@ namespace SlotsClub.Tests
                 var rooms = randomizer.AddCheckpoints(8 / 3, wins, 3, 1, 3);
 
                 // The wins keep their order; two markers cut them into three rooms of at most four wins,
-                // so a room of five vases or three doors always leaves a pick for its key or its loss.
+                // so a room of five vases always leaves a vase for its key or its loss.
                 Assert.Equal(wins, rooms.Where(w => w != -1).ToList());
                 Assert.Equal(2, rooms.Count(w => w == -1));
                 Assert.NotEqual(-1, rooms.Last());

@@ -32,6 +32,9 @@ namespace SlotsClub.Tests
     [Collection("Player")]
     public class BonusLevelTests2
     {
+        /// <summary>
+        /// The server stand-in's cheat value that lands three bonus scatters.
+        /// </summary>
         private const string BonusCheat = "3";
 
         [Fact]
@@ -148,6 +151,8 @@ namespace SlotsClub.Tests
                 var gameManager = IocManager.Default.Resolve<IGameManager>();
                 var uid = userData.UserId;
 
+                // The spin carries the cheat value that makes the server stand-in land a bonus level; its start
+                // dialog leads into the level.
                 gameManager.CurrentCheatNumber = BonusCheat;
                 game.Run("click " + slotScene + "/BottomBar/SpinButton");
                 var startDialog = WaitForActive(game, "BonusLevelStartDialog(Clone)", 30);

@@ -40,7 +40,7 @@ namespace SlotsClub.Tests
             Assert.Equal("CMD_REMOTE_CONFIG", (string)config["cmd"]);
             Assert.True((bool)config["DuringMaintenance"]);
             var urls = config["Urls"]["UrlItems"].AsArray();
-            Assert.Equal(20, urls.Count);
+            Assert.Equal(21, urls.Count);
             Assert.All(urls, u => Assert.StartsWith(_server.BaseUrl, (string)u["Url"]));
         }
 

@@ -339,7 +339,8 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         // ***********************************************************************
         // Members:
         // ***********************************************************************
-        private const string FacebookImgUrl = "http://graph.facebook.com/{0}/picture?type=square";
+        // name of the square picture address ("http://graph.facebook.com/{0}/picture?type=square") in the remote config's urls
+        private const string FacebookImgUrl = "FacebookPicture";
 
         private string _imgUrl = string.Empty;
 
@@ -367,7 +368,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         /// <summary>
         /// This property is built on first read, not read from JSON. UserId is expected as
         /// "network:id". For example, with "N:12345", where N equals the configured
-        /// AuthLoginFacebookNetwork, it gives the square picture URL for 12345. An id with no colon
+        /// AuthLoginFacebookNetwork, it gives the square picture URL for 12345, from the remote config. An id with no colon
         /// or more than one colon, or another network, gives an empty string.
         /// </summary>
         [JsonDataMemberIgnore]
@@ -387,7 +388,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                         var network = userSignatureArray[0];
                         if (network == facebookNetwork)
                         {
-                            _imgUrl = string.Format(FacebookImgUrl, userSignatureArray[1]);
+                            _imgUrl = string.Format(configurationManager.ConfigurationData.RemoteAppDataConfig.Urls.UrlsByName(FacebookImgUrl), userSignatureArray[1]);
                         }
                     }
                 }
