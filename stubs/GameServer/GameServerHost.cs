@@ -242,7 +242,7 @@ namespace GameServer
 
         /// <summary>
         /// The store stand-in was paid for this receipt: ReceiptVerification now accepts it, for
-        /// the given product. Only tests call this (in-process, or as /admin/MarkPaid).
+        /// the given product. Only tests call this, in-process: no request can mark a receipt paid.
         /// </summary>
         public void MarkPaid(string receipt, string productId)
         {
@@ -557,7 +557,6 @@ namespace GameServer
         }
 
         /// <summary>
-        /// /admin/MarkPaid?receipt=&amp;productId=, /admin/IssuePaidReceipt?productId=,
         /// /admin/AddGift?uid=&amp;from=&amp;name=&amp;type=, /admin/AddAdminDeposit?uid=&amp;amount=&amp;msg=,
         /// /admin/AddAdminMessage?uid=&amp;title=&amp;subTitle=&amp;text=, /admin/AdvanceClock?seconds=,
         /// /admin/RedirectNext?cmd=, /admin/Balance?uid=, /admin/Records.
@@ -569,15 +568,6 @@ namespace GameServer
             {
                 switch (action)
                 {
-                    case "MarkPaid":
-                        State.PaidReceipts[Required(request, "receipt")] = Required(request, "productId");
-                        return ServerReply.Json(new JsonObject { ["ok"] = true });
-                    case "IssuePaidReceipt":
-                    {
-                        var receipt = "paid-" + Guid.NewGuid().ToString("N");
-                        State.PaidReceipts[receipt] = Required(request, "productId");
-                        return ServerReply.Json(new JsonObject { ["receipt"] = receipt });
-                    }
                     case "AddGift":
                     {
                         int type;

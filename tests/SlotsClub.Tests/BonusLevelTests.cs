@@ -245,7 +245,7 @@ namespace SlotsClub.Tests
         /// <paramref name="pause"/> seconds apart, until the end dialog opens. Checks the end message, the score
         /// shown, the balance grown by the bonus total, and the way back into the slot.
         /// </summary>
-        private static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
+        internal static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
             string endMessage = "Bonus Round Over")
         {
             using (var game = new GameSession(o => o.StartBalance = 100000))

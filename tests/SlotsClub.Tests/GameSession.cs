@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
+using Facebook;
 using GameServer;
 using UnityEngine;
 using UnityPlayer;
@@ -89,11 +90,14 @@ namespace SlotsClub.Tests
         /// <summary>
         /// A quit program leaves nothing behind in a new process; here the container and the bus live on in the test
         /// process, so they forget the quit program's registrations and subscribers, and the next start builds its own.
+        /// The device's Facebook session ends with it, and its test user accepts again.
         /// </summary>
         private static void ForgetTheProgram()
         {
             Clear(IocManager.Default, "_registrations");
             Clear(Messenger.Default, "_subscriptions");
+            FB.Logout();
+            FB.LoginAnswer = TestLoginAnswer.Accept;
         }
 
         private static void Clear(object owner, string fieldName)
