@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRENEX.Common.DataSettings;
@@ -23,7 +22,7 @@ namespace SlotsClub.Tests
     /// remote config's answers that stop the start, whose dialogs run it again (or send the player to the store).
     /// </summary>
     [Collection("Player")]
-    public class DialogTests : IDisposable
+    public class DialogTests
     {
         private const string ErrorDialog = "Managers/DialogManager/ErrorDialog(Clone)";
         private const string MaintenanceDialog = "Managers/DialogManager/DownForMaintenanceDialog(Clone)";
@@ -35,20 +34,18 @@ namespace SlotsClub.Tests
         private const string GenericDialog = "Managers/DialogManager/GeneralMessageDialogue(Clone)";
         private const string FirstLobbyButton = "Lobby/ScrollView/Content/LobbyPage(Clone)/Slot1";
         private const string TopBar = "ToolsScene/TopBar/TopBarContainer/";
-
-        /// <summary>
-        /// Each session stands for a fresh start of the program, but the game's session data lives on in this
-        /// process's IoC container: it is cleared before and after each test, as a logout clears it.
-        /// </summary>
-        public DialogTests()
-        {
-            ClearSessionData();
-        }
-
-        public void Dispose()
-        {
-            ClearSessionData();
-        }
+        private const string LevelUpDialog = "Managers/DialogManager/LevelUpDialog(Clone)";
+        private const string SlotUnlockedDialog = "Managers/DialogManager/SlotUnlocked(Clone)";
+        private const string PaytableDialog = "Managers/DialogManager/PaytablePrefab(Clone)";
+        private const string JackpotDialog = "Managers/DialogManager/Jackpot(Clone)";
+        private const string FreeSpinsEndDialog = "Managers/DialogManager/FreeSpinsEndDialog(Clone)";
+        private const string RateUsDialog = "Managers/DialogManager/RateUsDialog(Clone)";
+        private const string MemberCardDialog = "Managers/DialogManager/MemberCardDialog(Clone)";
+        private const string RankUpDialog = "Managers/DialogManager/NewRankDialog(Clone)";
+        private const string HotSymbolStartDialog = "Managers/DialogManager/HotSymbolDialogue(Clone)";
+        private const string HotSymbolStatusDialog = "Managers/DialogManager/HotSymbolPanel(Clone)";
+        private const string BonusStartDialog = "Managers/DialogManager/BonusLevelStartDialog(Clone)";
+        private const string BonusEndDialog = "Managers/DialogManager/BonusLevelEndDialog(Clone)";
 
         [Fact]
         public void AnInvalidConfigShowsTheConnectionErrorAndRetryRunsTheStartAgain()
@@ -313,23 +310,320 @@ namespace SlotsClub.Tests
             }
         }
 
+        [Fact]
+        public void ALevelUpShowsItsPrizesAndCollectingOffersTheMachineItUnlocks()
+        {
+            using (var game = new GameSession())
+            {
+                EnterSlot(game, 1, "MedievalCrown");
+                Cheat("7");
+                game.Run("click MedievalCrown/BottomBar/SpinButton");
+
+                game.WaitFor(LevelUpDialog, 30);
+                Assert.Equal("2", Text(LevelUpDialog + "/LevelText"));
+                // Three prizes fill the set of three boxes.
+                Assert.Null(GameObject.Find(LevelUpDialog + "/Single/Bonus1"));
+                Assert.Equal(new[] { "Level Up Bonus", "2,000", "Max Bet", "10", "Max Lines", "20 Lines" },
+                    Enumerable.Range(1, 3).SelectMany(i => new[] { Text(LevelUpDialog + "/Triple/Bonus" + i + "/Title"), Text(LevelUpDialog + "/Triple/Bonus" + i + "/Bonus") }));
+                Assert.NotNull(GameObject.Find(LevelUpDialog + "/Triple/Bonus1/CoinsBonus"));
+                // A guest has nothing to share to.
+                Assert.Null(GameObject.Find(LevelUpDialog + "/ShareButton"));
+
+                // Level 2 opens machine 4: Collect leads to its dialog, whose Play goes into it.
+                game.Run("click LevelUpDialog(Clone)/CollectButton");
+                game.WaitFor(SlotUnlockedDialog, 5);
+                game.WaitUntil(() => GameObject.Find(LevelUpDialog) == null, 1, "the level-up dialog gone");
+                game.Run("click SlotUnlocked(Clone)/PlayButton");
+                game.WaitFor("BaseSlotMachine/BottomBar", 30);
+                Assert.Equal(4, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
+                Assert.Null(GameObject.Find(SlotUnlockedDialog));
+            }
+        }
+
+        [Fact]
+        public void ThePaytableShowsTheMachinesPagesAndGivesThemBackWhenClosed()
+        {
+            using (var game = new GameSession())
+            {
+                EnterSlot(game, 1, "MedievalCrown");
+
+                foreach (string close in new[] { "click PaytablePrefab(Clone)/CloseButton", "key Escape" })
+                {
+                    game.Run("click MedievalCrown/BottomBar/PayTableButton");
+                    game.WaitFor(PaytableDialog, 2);
+                    Assert.Equal(3, GameObject.Find(PaytableDialog + "/ScrollView/Content").transform.childCount);
+                    Assert.Equal(3, GameObject.Find(PaytableDialog + "/Indicator").GetComponentsInChildren<MeshFilter>().Count(m => m.name.StartsWith("LobbyIndicatorEmpty")));
+                    Assert.False(SpinButtonEnabled("MedievalCrown"));
+
+                    // The X and the back key both close it; the pages go back to the machine, hidden, and the bar wakes.
+                    game.Run(close);
+                    WaitClosed(game, PaytableDialog);
+                    Assert.Equal(3, UnityEngine.Object.FindObjectOfType<cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts.SlotMachineManager>().PaytablePages
+                        .Count(p => !p.activeSelf && p.transform.parent.name == "MedievalCrown"));
+                    Assert.True(SpinButtonEnabled("MedievalCrown"));
+                }
+            }
+        }
+
+        [Fact]
+        public void AJackpotCountsUpToTheServersAmountAndContinueEndsTheSpin()
+        {
+            using (var game = new GameSession(o => o.StartBalance = 5000))
+            {
+                EnterSlot(game, 2, "PiratesJackpot");
+                Cheat("0");
+                game.Run("click PiratesJackpot/BottomBar/SpinButton");
+
+                game.WaitFor(JackpotDialog, 30);
+                string uid = IocManager.Default.Resolve<IUserData>().UserId;
+                // What the server paid for the spin (bet 20) is the jackpot.
+                long won = game.Server.BalanceOf(uid) - (5000 - 20);
+                game.WaitUntil(() => Text(JackpotDialog + "/TotalWon") == won.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), 5, "the jackpot counted up");
+                Assert.True(won > ServerState.JackpotSeedOf(2));
+
+                // Not dismissible: the back key leaves it; Continue closes it and gives the bar back.
+                game.Run("key Escape");
+                game.Run("wait 1");
+                Assert.NotNull(GameObject.Find(JackpotDialog));
+                game.Run("click Jackpot(Clone)/ContinueButton");
+                game.WaitUntil(() => GameObject.Find(JackpotDialog) == null, 1, "the jackpot dialog gone");
+
+                // The wilds' line of five also made a hot symbol: its dialog, queued behind, shows the symbol.
+                game.WaitFor(HotSymbolStartDialog, 2);
+                Assert.NotNull(GameObject.Find(HotSymbolStartDialog + "/Icon").GetComponent<SpriteRenderer>().sprite);
+                game.Run("click HotSymbolDialogue(Clone)/StartButton");
+                WaitClosed(game, HotSymbolStartDialog);
+                game.WaitUntil(() => SpinButtonEnabled("PiratesJackpot"), 10, "the spin button back");
+            }
+        }
+
+        [Fact]
+        public void FreeSpinsEndWithTheirTotalWhichTheBalanceShowsOnceClosed()
+        {
+            using (var game = new GameSession())
+            {
+                EnterSlot(game, 1, "MedievalCrown");
+                string uid = IocManager.Default.Resolve<IUserData>().UserId;
+                Cheat("2");
+                game.Run("click MedievalCrown/BottomBar/SpinButton");
+
+                game.WaitFor(FreeSpinsEndDialog, 180);
+                Assert.Equal("10", Text(FreeSpinsEndDialog + "/FreeSpinsNum"));
+                long serverBalance = game.Server.BalanceOf(uid);
+                game.Run("wait 1.5");
+                string total = Text(FreeSpinsEndDialog + "/TotalWin");
+                Assert.NotEqual("$0", total);
+
+                // Dismissible: the back key closes it, and the balance shown is the server's.
+                game.Run("key Escape");
+                WaitClosed(game, FreeSpinsEndDialog);
+                game.WaitUntil(() => Text(TopBar + "MoneyBar/MoneyText") == "$" + serverBalance.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), 10, "the balance shown");
+                Assert.True(SpinButtonEnabled("MedievalCrown"));
+            }
+        }
+
+        [Fact]
+        public void ABonusLevelStartsFromItsDialogAndItsEndDialogShowsTheWinAndLeadsBack()
+        {
+            using (var game = new GameSession())
+            {
+                EnterSlot(game, 2, "PiratesJackpot");
+                var gameManager = IocManager.Default.Resolve<IGameManager>();
+                Cheat("3");
+                game.Run("click PiratesJackpot/BottomBar/SpinButton");
+
+                // Not dismissible: only Play leads into the level.
+                game.WaitFor(BonusStartDialog, 30);
+                game.Run("key Escape");
+                game.Run("wait 1");
+                Assert.NotNull(GameObject.Find(BonusStartDialog));
+                game.Run("click BonusLevelStartDialog(Clone)/PlayBonusButton");
+                game.WaitFor("PiratesBonusLevel", 30);
+
+                game.WaitUntil(() =>
+                {
+                    if (GameObject.Find(BonusEndDialog) != null)
+                    {
+                        return true;
+                    }
+                    var chest = UnityEngine.Object.FindObjectsOfType<cyreno.SlotsClub.Assets.BonusLevels.PiratesBonusLevel.Scripts.ChestManager>().FirstOrDefault(c => c.Clickable);
+                    if (chest != null)
+                    {
+                        game.Player.Run("click " + UnityPlayer.SceneView.PathOf(chest.gameObject), 0);
+                    }
+                    game.Player.Wait(1f);
+                    return false;
+                }, 180, "the bonus end dialog");
+
+                long total = gameManager.TotalBonusLevelWin;
+                game.Run("wait 1.5");
+                Assert.Equal("$" + total.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Text(BonusEndDialog + "/TotalWon"));
+
+                // Dismissible: the X closes it, and closing goes back into the machine.
+                game.Run("click BonusLevelEndDialog(Clone)/CloseButton");
+                game.WaitFor("PiratesJackpot/BottomBar/SpinButton", 30);
+                game.WaitUntil(() => GameObject.Find("PiratesBonusLevel") == null, 10, "the bonus scene gone");
+                Assert.Null(GameObject.Find(BonusEndDialog));
+            }
+        }
+
+        [Fact]
+        public void AfterTheConfigsSpinCountTheNextLevelUpAsksForARatingAndRateOpensTheStore()
+        {
+            var log = new List<string>();
+            LogCallback record = (text, stack, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            try
+            {
+                using (var game = new GameSession())
+                {
+                    EnterSlot(game, 1, "MedievalCrown");
+                    var gameManager = IocManager.Default.Resolve<IGameManager>();
+
+                    // RateUsSpinCount is 50: 49 spins, then one that levels up.
+                    while (gameManager.SessionSpinCount < 49)
+                    {
+                        Cheat("4");
+                        game.Run("click MedievalCrown/BottomBar/SpinButton");
+                        game.WaitUntil(() => !SpinButtonEnabled("MedievalCrown"), 5, "the spin started");
+                        game.WaitUntil(() => SpinButtonEnabled("MedievalCrown"), 30, "the spin ended");
+                    }
+                    Cheat("7");
+                    game.Run("click MedievalCrown/BottomBar/SpinButton");
+                    game.WaitFor(LevelUpDialog, 30);
+                    game.Run("click LevelUpDialog(Clone)/CollectButton");
+
+                    // The unlocked machine's dialog comes first; Not Now closes it, and the rating request follows.
+                    game.WaitFor(SlotUnlockedDialog, 5);
+                    game.Run("click SlotUnlocked(Clone)/NotNowButton");
+                    game.WaitFor(RateUsDialog, 5);
+                    Assert.NotNull(GameObject.Find("MedievalCrown/BottomBar"));
+
+                    game.Run("click RateUsDialog(Clone)/RateButton");
+                    WaitClosed(game, RateUsDialog);
+                    Assert.True(IocManager.Default.Resolve<ILocalDataSettings>().IsUserRatedUs);
+                    Assert.Contains("Application.OpenURL: http://127.0.0.1:" + GameServerOptions.DefaultPort + GameServerHost.RateUsPath, log);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+        }
+
+        [Fact]
+        public void TheMemberCardShowsTheRankAndItsBenefitsPage()
+        {
+            using (var game = new GameSession())
+            {
+                game.WaitFor(FirstLobbyButton);
+                game.Run("click " + TopBar + "MoneyBar/Coin/Button");
+                game.WaitFor(MemberCardDialog, 2);
+
+                // A new player: the first rank, no points of the next rank's 100.
+                Assert.Equal("Iron", Text(MemberCardDialog + "/CardPoints/RankName"));
+                Assert.Equal("0/100", Text(MemberCardDialog + "/CardPoints/CurrentPoints"));
+                Assert.Equal("100 more Member Card points to next rank", Text(MemberCardDialog + "/CardPoints/PointsToNext"));
+                Assert.Null(GameObject.Find(MemberCardDialog + "/CardBenefits"));
+
+                // Benefits turns to the page of every rank's rewards, Back turns back.
+                game.Run("click MemberCardDialog(Clone)/CardPoints/BenefitsButton");
+                Assert.Null(GameObject.Find(MemberCardDialog + "/CardPoints"));
+                Assert.Equal("2", Text(MemberCardDialog + "/CardBenefits/Columns/Bronze/GiftSpinBet"));
+                Assert.Equal("1.1", Text(MemberCardDialog + "/CardBenefits/Columns/Bronze/StatusPointMultiplier"));
+                game.Run("click MemberCardDialog(Clone)/CardBenefits/BackButton");
+                Assert.NotNull(GameObject.Find(MemberCardDialog + "/CardPoints"));
+                Assert.Null(GameObject.Find(MemberCardDialog + "/CardBenefits"));
+
+                game.Run("click MemberCardDialog(Clone)/CloseButton");
+                WaitClosed(game, MemberCardDialog);
+            }
+        }
+
+        [Fact]
+        public void ARankRisenSinceTheLastLoginShowsTheNewCardAndItsShareIsSent()
+        {
+            using (var game = new GameSession())
+            {
+                game.WaitFor(FirstLobbyButton);
+                string uid = IocManager.Default.Resolve<IUserData>().UserId;
+                // The points of the second rank, earned since this login.
+                lock (game.Server.State.Sync)
+                {
+                    game.Server.State.UsersByCid[uid].RankPoints = 100;
+                }
+
+                // The next login (here into Facebook, where sharing is on) tells of the rise.
+                game.Run("click " + TopBar + "FacebookFeaturesIcon/FacebookButton");
+                game.WaitFor(FacebookDialog, 2);
+                game.Run("click Facebook_connection(Clone)/ConnectButton");
+                game.WaitFor(RankUpDialog, 60);
+
+                Assert.Equal("card_front_bronze", GameObject.Find(RankUpDialog + "/FrontCard").GetComponent<SpriteRenderer>().sprite.name);
+                Assert.Equal(new[] { "+1500%", "2", "1.1", "1.05" },
+                    new[] { "HourlyBonus", "GiftSpinBet", "StatusPointMultiplier", "CoinPackageMultiplier" }.Select(l => Text(RankUpDialog + "/" + l)));
+                Assert.True(GameObject.Find(RankUpDialog + "/ShareButton").GetComponent<ToggleButtonCommand>().Checked);
+
+                game.Run("click NewRankDialog(Clone)/GreatButton");
+                WaitClosed(game, RankUpDialog);
+                game.WaitUntil(() => game.Server.AnalyticsEvents.Any(e => e.Command == "CMD_SHARE_ACTION"), 10, "the share");
+            }
+        }
+
+        [Fact]
+        public void AHotSymbolsPanelShowsItsPotWhenPressed()
+        {
+            using (var game = new GameSession())
+            {
+                EnterSlot(game, 1, "MedievalCrown");
+                // Five H2 on a line make H2 hot.
+                Cheat("6");
+                game.Run("click MedievalCrown/BottomBar/SpinButton");
+                game.WaitFor(HotSymbolStartDialog, 30);
+
+                // Dismissible: the back key closes the start dialog, and the machine's panel shows the symbol's pot.
+                game.Run("key Escape");
+                WaitClosed(game, HotSymbolStartDialog);
+                game.WaitFor("MedievalCrown/HotSymbols/HotSymbolSlotComponent(Clone)", 5);
+                string pot = Text("MedievalCrown/HotSymbols/HotSymbolSlotComponent(Clone)/Bonus");
+
+                game.Run("click MedievalCrown/HotSymbols/HotSymbolSlotComponent(Clone)");
+                game.WaitFor(HotSymbolStatusDialog, 2);
+                Assert.Equal(pot.TrimStart('$'), Text(HotSymbolStatusDialog + "/Bonus"));
+                game.Run("click HotSymbolPanel(Clone)/ContinueButton");
+                WaitClosed(game, HotSymbolStatusDialog);
+            }
+        }
+
         private static string Text(string path)
         {
             return GameObject.Find(path).GetComponent<BitMapLabel>().text;
         }
 
-        private static void ClearSessionData()
+        /// <summary>
+        /// Opens the machine at this lobby place and waits until its bar takes input.
+        /// </summary>
+        private static void EnterSlot(GameSession game, int lobbyPlace, string scene)
         {
-            var ioc = IocManager.Default;
-            var sessionData = new ISessionData[]
-            {
-                ioc.Resolve<IUserData>(), ioc.Resolve<IGameManager>(), ioc.Resolve<IGlobalNetworkData>(), ioc.Resolve<ILobbyData>(),
-                ioc.Resolve<ILocalDataSettings>(), ioc.Resolve<IHotSymbolsManager>(), ioc.Resolve<IRateUsManager>(), ioc.Resolve<IBonusData>(),
-            };
-            foreach (var data in sessionData.Where(d => d != null))
-            {
-                data.Reset();
-            }
+            game.WaitFor(FirstLobbyButton);
+            game.Run("click Lobby/ScrollView/Content/LobbyPage(Clone)/Slot" + lobbyPlace);
+            game.WaitFor(scene + "/BottomBar", 30);
+            game.WaitUntil(() => SpinButtonEnabled(scene), 10, scene + " ready");
+            game.Run("wait 1");
+        }
+
+        /// <summary>
+        /// The client's own cheat value (the admin panel's number keys), sent with the next spin.
+        /// </summary>
+        private static void Cheat(string cheat)
+        {
+            IocManager.Default.Resolve<IGameManager>().CurrentCheatNumber = cheat;
+        }
+
+        private static bool SpinButtonEnabled(string scene)
+        {
+            GameObject button = GameObject.Find(scene + "/BottomBar/SpinButton");
+            return button != null && button.GetComponent<ToggleButtonCommand>().IsEnabled;
         }
 
         private static void WaitClosed(GameSession game, string dialog)
