@@ -19,12 +19,12 @@ using Xunit;
 namespace SlotsClub.Tests
 {
     /// <summary>
-    /// Facebook sign-in, sign-out, the friends list and gift spins, each job from the player's start against the
+    /// Facebook sign-in, sign-out, the friends list and gift spins sent and collected, each job from the player's start against the
     /// server stand-in and the Facebook SDK stand-in; and the rule they rest on to tell a failure from a success.
     /// Invites, coin gifts and collecting coin gifts are in <see cref="CoinDialogTests"/>.
     /// </summary>
     [Collection("Player")]
-    public class FacebookTests : IDisposable
+    public class FacebookTests
     {
         private const string FirstLobbyButton = "Lobby/ScrollView/Content/LobbyPage(Clone)/Slot1";
         private const string Dialogs = "Managers/DialogManager/";
@@ -36,20 +36,6 @@ namespace SlotsClub.Tests
         /// The SDK stand-in's test user (stubs/Facebook/friends.json), as the server names a Facebook identity.
         /// </summary>
         private const string TestUserIdentity = Catalog.FacebookNetwork + ":100000000000001";
-
-        /// <summary>
-        /// Each session is a new install: no Facebook session is left from an earlier one, and the test user accepts.
-        /// </summary>
-        public FacebookTests()
-        {
-            FB.Logout();
-            FB.LoginAnswer = TestLoginAnswer.Accept;
-        }
-
-        public void Dispose()
-        {
-            FB.LoginAnswer = TestLoginAnswer.Accept;
-        }
 
         [Fact]
         public void SdkResultsAndResponsesShareOneRuleForAnEmptyError()
@@ -81,7 +67,7 @@ namespace SlotsClub.Tests
                 // A first sign-in from a guest with an account moves that account to the Facebook identity.
                 Assert.Contains("SyncGuest", game.Server.ReceivedCommands);
                 Assert.Equal(guest, UserId());
-                Assert.Equal(guest, game.Server.State.FindByIdentity(TestUserIdentity).Cid);
+                Assert.Equal(guest, TestUsersAccount(game));
                 Assert.Equal(5000, game.Server.BalanceOf(guest));
                 Assert.Equal(AccountType.Facebook, IocManager.Default.Resolve<ILocalDataSettings>().AccountType);
             }
@@ -146,7 +132,7 @@ namespace SlotsClub.Tests
 
                 // Asked for after the sign-in, refused, and the player is in with Facebook all the same.
                 Assert.Contains("FacebookAuth", game.Server.ReceivedCommands);
-                Assert.Equal(player, game.Server.State.FindByIdentity(TestUserIdentity).Cid);
+                Assert.Equal(player, TestUsersAccount(game));
                 string permissions = null;
                 FB.API("/me/permissions", Facebook.HttpMethod.GET, r => permissions = r.Text);
                 game.WaitUntil(() => permissions != null, 1, "the permissions");
@@ -217,6 +203,33 @@ namespace SlotsClub.Tests
             }
         }
 
+        [Fact]
+        public void GiftSpinsAFriendSentAreCollectedFromTheInboxAndShowInTheLobby()
+        {
+            using (var game = new GameSession())
+            {
+                string uid = StartAsFacebookPlayer(game);
+
+                // Coins take the same way in (CoinDialogTests); spins are credited as gift spins.
+                game.Server.AddGift(uid, Catalog.ClubFriendIds[0], Catalog.ClubFriendNames[0], 2);
+                game.WaitUntil(() => Label("ToolsScene/SidePanel/MessagesAndGiftsManager/Envelope/Count") == "1", 40, "the next fetch");
+                game.Run("click ToolsScene/SidePanel/MessagesAndGiftsManager/Envelope");
+                string panel = Dialogs + "Gifts&Inbox(Clone)/MessagesTab/Panel1";
+                game.WaitFor(panel + "/AcceptButton");
+                Assert.Equal(Catalog.ClubFriendNames[0] + " has sent you gift spins", Label(panel + "/Message"));
+                Assert.Null(GameObject.Find("Lobby/GiftSpinsLobby(Clone)"));
+
+                game.Run("click " + panel + "/AcceptButton");
+                game.WaitFor("Lobby/GiftSpinsLobby(Clone)", 10);
+                lock (game.Server.State.Sync)
+                {
+                    Assert.Equal(Catalog.GiftSpins, game.Server.State.UsersByCid[uid].GiftSpins);
+                    Assert.Empty(game.Server.State.UsersByCid[uid].Gifts);
+                }
+                Assert.Equal(Catalog.GiftSpins, IocManager.Default.Resolve<IUserData>().BasicUserData.GiftSpins);
+            }
+        }
+
         /// <summary>
         /// Starts as a player whose last account was Facebook, so the start signs in with it; the server's user, once in
         /// the lobby.
@@ -226,6 +239,17 @@ namespace SlotsClub.Tests
             IocManager.Default.Resolve<ILocalDataSettings>().AccountType = AccountType.Facebook;
             game.WaitFor(FirstLobbyButton);
             return UserId();
+        }
+
+        /// <summary>
+        /// The server's account of the test user's Facebook identity.
+        /// </summary>
+        private static string TestUsersAccount(GameSession game)
+        {
+            lock (game.Server.State.Sync)
+            {
+                return game.Server.State.FindByIdentity(TestUserIdentity).Cid;
+            }
         }
 
         private static string UserId()

@@ -221,7 +221,7 @@ namespace GameServer
                 return ServerReply.BadRequest("unknown user", "CMD_FETCH_REQUEST");
             }
             var requests = new JsonArray();
-            foreach (var gift in user.Gifts)
+            foreach (var gift in user.Gifts.Where(g => !g.IsDeleted))
             {
                 requests.Add(new JsonObject
                 {
@@ -238,7 +238,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Removes the requests "data" ({"ids":[...]}) names.
+        /// Removes the requests "data" ({"ids":[...]}) names from those fetched; their gifts stay
+        /// to be collected.
         /// </summary>
         private ServerReply DeleteRequests(ServerRequest request)
         {
@@ -257,7 +258,12 @@ namespace GameServer
             {
                 return ServerReply.BadRequest("bad data", "deleteFBrequest");
             }
-            var deleted = user.Gifts.RemoveAll(g => ids.Contains(g.Id));
+            var deleted = 0;
+            foreach (var gift in user.Gifts.Where(g => !g.IsDeleted && ids.Contains(g.Id)))
+            {
+                gift.IsDeleted = true;
+                deleted++;
+            }
             var reply = Element("deleteFBrequest");
             reply["deleted"] = deleted;
             return ServerReply.Json(reply);

@@ -18,5 +18,11 @@ namespace GameServer
         public int Type { get; set; }
 
         public DateTime Created { get; set; }
+
+        /// <summary>
+        /// The request was deleted (deleteFBrequest): no longer fetched, but still collected by its
+        /// sender, since the client sends the delete together with the collect.
+        /// </summary>
+        public bool IsDeleted { get; set; }
     }
 }
