@@ -184,6 +184,24 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
+        public void WithNoFriendsLeftToInviteTheInviteButtonShowsTheGenericMessage()
+        {
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.InvitableFriends = 0; }))
+            {
+                StartAsFacebookPlayer(game);
+
+                game.Run("click ToolsScene/SidePanel/InviteFriendsManager/InviteButton");
+                string dialog = Dialogs + "GeneralMessageDialogue(Clone)";
+                game.WaitFor(dialog + "/OkButton");
+                Assert.Equal("Congratulations!", Label(dialog + "/Title"));
+                Assert.Null(GameObject.Find(Dialogs + "InviteDialog(Clone)"));
+
+                game.Run("click " + dialog + "/OkButton");
+                game.WaitUntil(() => GameObject.Find(dialog) == null, 5, "the message closed");
+            }
+        }
+
+        [Fact]
         public void CoinGiftsGoToTheCheckedFriends()
         {
             using (var game = new GameSession())
