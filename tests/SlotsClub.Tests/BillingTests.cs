@@ -53,7 +53,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void APurchaseTheStoreAnswersUnpaidCreditsNothingAndTheStoreStaysUsable()
         {
-            using (var progress = new Recorder<PurchaseProgressPayload>())
+            using (var progress = new Heard<PurchaseProgressPayload>())
             using (var game = new GameSession())
             {
                 game.WaitFor(LobbySlot);
@@ -62,9 +62,9 @@ namespace SlotsClub.Tests
                 game.Run("click " + BuyButton);
                 game.WaitFor(Store, 10);
                 game.Run("click " + Store + "/PurchaseButton1");
-                game.WaitUntil(() => progress.Seen.Count == 1, 5, "the store's answer");
+                game.WaitUntil(() => progress.Items.Count == 1, 5, "the store's answer");
 
-                Assert.Equal(PurchaseProgressState.PurchaseCanceled, progress.Seen[0].PurchaseProgressState);
+                Assert.Equal(PurchaseProgressState.PurchaseCanceled, progress.Items[0].PurchaseProgressState);
                 Assert.Null(GameObject.Find(BoxesLoader));
                 Assert.Equal(before, game.Server.BalanceOf(UserId()));
                 Assert.DoesNotContain("ReceiptVerification", game.Server.ReceivedCommands);
@@ -73,14 +73,14 @@ namespace SlotsClub.Tests
                 game.Run("click " + BuyButton);
                 game.WaitFor(Store, 10);
                 game.Run("click " + Store + "/PurchaseButton2");
-                game.WaitUntil(() => progress.Seen.Count == 2, 5, "the second answer");
+                game.WaitUntil(() => progress.Items.Count == 2, 5, "the second answer");
             }
         }
 
         [Fact]
         public void APaidPurchaseIsVerifiedConsumedAndCreditedOnce()
         {
-            using (var progress = new Recorder<PurchaseProgressPayload>())
+            using (var progress = new Heard<PurchaseProgressPayload>())
             using (var game = new GameSession())
             {
                 game.WaitFor(LobbySlot);
@@ -95,7 +95,7 @@ namespace SlotsClub.Tests
 
                 long coins = Catalog.RegularPackages[0].Coins;
                 Assert.Equal(before + coins, game.Server.BalanceOf(UserId()));
-                Assert.Equal(PurchaseProgressState.PurchaseConsumeSuccess, progress.Seen.Single().PurchaseProgressState);
+                Assert.Equal(PurchaseProgressState.PurchaseConsumeSuccess, progress.Items.Single().PurchaseProgressState);
                 Assert.Contains(receipt, BillingPlugin.ConsumedReceipts);
                 game.Run("click " + Notification + "/CollectNowButton");
                 game.WaitUntil(() => Label(MoneyText) == Money(before + coins), 5, "the new balance");
@@ -118,7 +118,7 @@ namespace SlotsClub.Tests
         public void AReceiptTheServerRefusesCreditsNothing()
         {
             const string forged = "receipt-the-server-never-issued";
-            using (var progress = new Recorder<PurchaseProgressPayload>())
+            using (var progress = new Heard<PurchaseProgressPayload>())
             using (var game = new GameSession())
             {
                 game.WaitFor(LobbySlot);
@@ -131,7 +131,7 @@ namespace SlotsClub.Tests
                 game.WaitFor(ErrorDialog, 10);
 
                 Assert.Equal("(2004)", Label(ErrorDialog + "/ErrorCode"));
-                Assert.Equal(PurchaseProgressState.VerificationFailed, progress.Seen.Single().PurchaseProgressState);
+                Assert.Equal(PurchaseProgressState.VerificationFailed, progress.Items.Single().PurchaseProgressState);
                 Assert.Equal(before, game.Server.BalanceOf(UserId()));
                 Assert.DoesNotContain("ConsumeMobilePurchase", game.Server.ReceivedCommands);
                 Assert.DoesNotContain(forged, BillingPlugin.ConsumedReceipts);
@@ -162,7 +162,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ASpecialSalePackageIsBoughtOnTheSamePathAndTheSaleMovesOn()
         {
-            using (var progress = new Recorder<PurchaseProgressPayload>())
+            using (var progress = new Heard<PurchaseProgressPayload>())
             using (var game = new GameSession(o => o.SpecialSale = true))
             {
                 game.WaitFor(LobbySlot);
@@ -174,15 +174,15 @@ namespace SlotsClub.Tests
 
                 // Unpaid first: the package stays for sale and its button takes the next click.
                 game.Run("click " + firstPackage);
-                game.WaitUntil(() => progress.Seen.Count == 1, 5, "the store's answer");
-                Assert.Equal(PurchaseProgressState.PurchaseCanceled, progress.Seen[0].PurchaseProgressState);
+                game.WaitUntil(() => progress.Items.Count == 1, 5, "the store's answer");
+                Assert.Equal(PurchaseProgressState.PurchaseCanceled, progress.Items[0].PurchaseProgressState);
 
                 string receipt = game.Server.IssuePaidReceipt("coins_1");
                 BillingPlugin.MarkNextPurchasePaid("coins_1", receipt);
                 game.Run("click " + firstPackage);
-                game.WaitUntil(() => progress.Seen.Count == 2, 10, "the purchase's end");
+                game.WaitUntil(() => progress.Items.Count == 2, 10, "the purchase's end");
 
-                Assert.Equal(PurchaseProgressState.PurchaseConsumeSuccess, progress.Seen[1].PurchaseProgressState);
+                Assert.Equal(PurchaseProgressState.PurchaseConsumeSuccess, progress.Items[1].PurchaseProgressState);
                 Assert.Equal(before + Catalog.RegularPackages[0].Coins, game.Server.BalanceOf(UserId()));
                 game.WaitFor(SpecialSale + "/SaleBuyButton1/Bought", 10);
 
@@ -220,29 +220,6 @@ namespace SlotsClub.Tests
         private static string Money(long amount)
         {
             return "$" + amount.ToString("N0", CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>
-        /// Records the payloads of one type published while it lives.
-        /// </summary>
-        private sealed class Recorder<T> : IDisposable
-        {
-            public readonly List<T> Seen = new List<T>();
-
-            public Recorder()
-            {
-                Messenger.Default.Subscribe<T>(Add);
-            }
-
-            private void Add(T payload)
-            {
-                Seen.Add(payload);
-            }
-
-            public void Dispose()
-            {
-                Messenger.Default.Unsubscribe<T>(Add);
-            }
         }
     }
 }

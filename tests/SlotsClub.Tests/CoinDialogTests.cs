@@ -478,26 +478,6 @@ namespace SlotsClub.Tests
             return "$" + amount.ToString("#,0", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>
-        /// The payloads of one type published while it is in use.
-        /// </summary>
-        private sealed class Heard<T> : IDisposable
-        {
-            private readonly Action<T> _handler;
-
-            public Heard()
-            {
-                _handler = Items.Add;
-                Messenger.Default.Subscribe(_handler);
-            }
-
-            public List<T> Items { get; } = new List<T>();
-
-            public void Dispose()
-            {
-                Messenger.Default.Unsubscribe(_handler);
-            }
-        }
 
         private static string Label(string path)
         {

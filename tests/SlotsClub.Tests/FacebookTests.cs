@@ -271,26 +271,5 @@ namespace SlotsClub.Tests
         {
             return GameObject.Find(path).GetComponent<BitMapLabel>().text;
         }
-
-        /// <summary>
-        /// The payloads of one type published while it is in use.
-        /// </summary>
-        private sealed class Heard<T> : IDisposable
-        {
-            private readonly Action<T> _handler;
-
-            public Heard()
-            {
-                _handler = Items.Add;
-                Messenger.Default.Subscribe(_handler);
-            }
-
-            public List<T> Items { get; } = new List<T>();
-
-            public void Dispose()
-            {
-                Messenger.Default.Unsubscribe(_handler);
-            }
-        }
     }
 }

@@ -42,7 +42,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AnErrorIsWrittenToTheLogFileAndSent()
         {
-            using (var dialogs = new Seen<BaseOpenDialogPayload>())
+            using (var dialogs = new Heard<BaseOpenDialogPayload>())
             using (var game = new GameSession(o => o.InvalidConfig = true))
             {
                 game.WaitUntil(() => dialogs.Items.OfType<ErrorOpenDialogPayload>().Any(d => d.ErrorCode == "(3001)"), 30, "the (3001) dialog");
@@ -66,7 +66,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ADeepLinkOpensItsScreen()
         {
-            using (var dialogs = new Seen<BaseOpenDialogPayload>())
+            using (var dialogs = new Heard<BaseOpenDialogPayload>())
             using (var game = new GameSession(null, "--link", CouponLink))
             {
                 // The link is read once a Facebook player's lobby is up: connect from the guest's lobby.
@@ -89,7 +89,7 @@ namespace SlotsClub.Tests
             Player player = null;
             try
             {
-                using (var dialogs = new Seen<BaseOpenDialogPayload>())
+                using (var dialogs = new Heard<BaseOpenDialogPayload>())
                 {
                     player = Player.Start("--data", Path.Combine(Path.GetTempPath(), "SlotsClubTests", Path.GetRandomFileName()));
                     // Frames go on while the request waits, as on a device.
@@ -114,7 +114,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ATimedRequestFiresOnceAfterItsTimeUnlessPublishedAgain()
         {
-            using (var executions = new Seen<TimeoutRequestExecution>())
+            using (var executions = new Heard<TimeoutRequestExecution>())
             using (var game = new GameSession())
             {
                 game.WaitFor("Login");
@@ -129,28 +129,6 @@ namespace SlotsClub.Tests
 
                 var mine = executions.Items.Where(e => e.TimeoutRequest == timed || e.TimeoutRequest == cancelled);
                 Assert.Same(timed, Assert.Single(mine).TimeoutRequest);
-            }
-        }
-
-        /// <summary>
-        /// Records the payloads of one type published while it lives. Made before the game starts,
-        /// it hears each payload before the game's own handlers do.
-        /// </summary>
-        private sealed class Seen<T> : IDisposable
-        {
-            private readonly Action<T> _handler;
-
-            public Seen()
-            {
-                _handler = Items.Add;
-                Messenger.Default.Subscribe(_handler);
-            }
-
-            public List<T> Items { get; } = new List<T>();
-
-            public void Dispose()
-            {
-                Messenger.Default.Unsubscribe(_handler);
             }
         }
     }
