@@ -326,6 +326,24 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The user signs in elsewhere: the session the client holds ends, and the next game
+        /// request signed with it is answered with a ClientSession element as well.
+        /// </summary>
+        public void EndSession(string userId, string message)
+        {
+            lock (State.Sync)
+            {
+                EndSession(RequireUser(userId), message);
+            }
+        }
+
+        private void EndSession(UserAccount user, string message)
+        {
+            user.EndedSessions[user.Signature] = message ?? string.Empty;
+            user.Signature = State.NewSignature();
+        }
+
         public long BalanceOf(string userId)
         {
             lock (State.Sync)
@@ -440,8 +458,29 @@ namespace GameServer
                 {
                     return ServerReply.BadRequest("unknown command " + cmd, cmd);
                 }
-                return handler(request);
+                var reply = handler(request);
+                return ServletOf.ContainsKey(cmd) ? WithSessionEnd(request, reply) : reply;
             }
+        }
+
+        /// <summary>
+        /// The reply with a ClientSession element added when the request is signed with a session
+        /// that <see cref="EndSession(string, string)"/> ended; the client is told once.
+        /// </summary>
+        private ServerReply WithSessionEnd(ServerRequest request, ServerReply reply)
+        {
+            var user = State.FindUser(request.UserId);
+            var sid = request.Get("sid");
+            string message;
+            if (user == null || sid == null || !user.EndedSessions.TryGetValue(sid, out message))
+            {
+                return reply;
+            }
+            user.EndedSessions.Remove(sid);
+            var node = JsonNode.Parse(reply.Text);
+            var elements = node as JsonArray ?? new JsonArray(node);
+            elements.Add(new JsonObject { ["cmd"] = "ClientSession", ["msg"] = message, ["orgCmd"] = request.Command });
+            return ServerReply.Json(elements, reply.Status);
         }
 
         /// <summary>
@@ -559,7 +598,7 @@ namespace GameServer
         /// <summary>
         /// /admin/AddGift?uid=&amp;from=&amp;name=&amp;type=, /admin/AddAdminDeposit?uid=&amp;amount=&amp;msg=,
         /// /admin/AddAdminMessage?uid=&amp;title=&amp;subTitle=&amp;text=, /admin/AdvanceClock?seconds=,
-        /// /admin/RedirectNext?cmd=, /admin/Balance?uid=, /admin/Records.
+        /// /admin/RedirectNext?cmd=, /admin/EndSession?uid=&amp;msg=, /admin/Balance?uid=, /admin/Records.
         /// </summary>
         private ServerReply Admin(ServerRequest request)
         {
@@ -612,6 +651,9 @@ namespace GameServer
                     }
                     case "RedirectNext":
                         State.PendingRedirects.Add(Required(request, "cmd"));
+                        return ServerReply.Json(new JsonObject { ["ok"] = true });
+                    case "EndSession":
+                        EndSession(RequireUser(request.Get("uid")), request.Get("msg"));
                         return ServerReply.Json(new JsonObject { ["ok"] = true });
                     case "Balance":
                         return ServerReply.Json(new JsonObject { ["money"] = RequireUser(request.Get("uid")).Balance });

@@ -32,6 +32,7 @@ namespace SlotsClub.Tests
         private const string NewMachineDialog = "Managers/DialogManager/NewMachineDialog(Clone)";
         private const string KeepPlayingDialog = "Managers/DialogManager/KeepPlayingTrialSlotDialog(Clone)";
         private const string GenericDialog = "Managers/DialogManager/GeneralMessageDialogue(Clone)";
+        private const string SessionDialog = "Managers/DialogManager/SessionDialogue(Clone)";
         private const string FirstLobbyButton = "Lobby/ScrollView/Content/LobbyPage(Clone)/Slot1";
         private const string TopBar = "ToolsScene/TopBar/TopBarContainer/";
         private const string LevelUpDialog = "Managers/DialogManager/LevelUpDialog(Clone)";
@@ -307,6 +308,31 @@ namespace SlotsClub.Tests
                 game.Run("click GeneralMessageDialogue(Clone)/OkButton");
                 WaitClosed(game, GenericDialog);
                 Assert.False(IocManager.Default.Resolve<IGameManager>().IsDisplayingDialog);
+            }
+        }
+
+        [Fact]
+        public void ASessionEndedElsewhereShowsTheServersMessageAndResumeSignsInAgain()
+        {
+            using (var game = new GameSession())
+            {
+                EnterSlot(game, 1, "MedievalCrown");
+                var userData = IocManager.Default.Resolve<IUserData>();
+                string endedSignature = userData.SignatureId;
+                game.Server.EndSession(userData.UserId, "You are playing on another device.");
+
+                Cheat("4");
+                game.Run("click MedievalCrown/BottomBar/SpinButton");
+                game.WaitFor(SessionDialog, 30);
+                Assert.Equal("You are playing on another device.", Text(SessionDialog + "/Message"));
+                // Not dismissible: the back key leaves it up.
+                game.Run("key Escape");
+                Assert.NotNull(GameObject.Find(SessionDialog));
+
+                game.Run("click SessionDialogue(Clone)/ResumeButton");
+                game.WaitFor(FirstLobbyButton, 60);
+                Assert.Null(GameObject.Find(SessionDialog));
+                Assert.NotEqual(endedSignature, IocManager.Default.Resolve<IUserData>().SignatureId);
             }
         }
 

@@ -31,6 +31,11 @@ namespace GameServer
         /// </summary>
         public string Signature { get; set; }
 
+        /// <summary>
+        /// Signatures of sessions ended by a sign-in elsewhere, each with the message for the client that still holds it.
+        /// </summary>
+        public Dictionary<string, string> EndedSessions { get; } = new Dictionary<string, string>();
+
         public string Network { get; set; }
 
         public string NetworkId { get; set; }
