@@ -334,14 +334,10 @@ namespace GameServer
         {
             lock (State.Sync)
             {
-                EndSession(RequireUser(userId), message);
+                var user = RequireUser(userId);
+                user.EndedSessions[user.Signature] = message ?? string.Empty;
+                user.Signature = State.NewSignature();
             }
-        }
-
-        private void EndSession(UserAccount user, string message)
-        {
-            user.EndedSessions[user.Signature] = message ?? string.Empty;
-            user.Signature = State.NewSignature();
         }
 
         public long BalanceOf(string userId)
@@ -614,9 +610,7 @@ namespace GameServer
                         {
                             throw new ArgumentException("bad type");
                         }
-                        var user = RequireUser(request.Get("uid"));
-                        var from = Required(request, "from");
-                        user.Gifts.Add(new GiftRequest { Id = State.NewGiftId(), FromId = from, FromName = request.Get("name") ?? from, Type = type, Created = State.Now });
+                        AddGift(request.Get("uid"), Required(request, "from"), request.Get("name"), type);
                         return ServerReply.Json(new JsonObject { ["ok"] = true });
                     }
                     case "AddAdminDeposit":
@@ -626,18 +620,11 @@ namespace GameServer
                         {
                             throw new ArgumentException("bad amount");
                         }
-                        var deposit = new AdminDeposit { Id = State.NewDepositId(), Amount = amount, Message = request.Get("msg") ?? string.Empty };
-                        RequireUser(request.Get("uid")).AdminDeposits.Add(deposit);
-                        return ServerReply.Json(new JsonObject { ["id"] = deposit.Id });
+                        return ServerReply.Json(new JsonObject { ["id"] = AddAdminDeposit(request.Get("uid"), amount, request.Get("msg")) });
                     }
                     case "AddAdminMessage":
-                        RequireUser(request.Get("uid")).AdminMessages.Add(new AdminMessage
-                        {
-                            Title = request.Get("title") ?? string.Empty,
-                            SubTitle = request.Get("subTitle") ?? string.Empty,
-                            Text = request.Get("text") ?? string.Empty,
-                            ImageUrl = request.Get("imgURL"),
-                        });
+                        AddAdminMessage(request.Get("uid"), request.Get("title") ?? string.Empty, request.Get("subTitle") ?? string.Empty,
+                            request.Get("text") ?? string.Empty, request.Get("imgURL"));
                         return ServerReply.Json(new JsonObject { ["ok"] = true });
                     case "AdvanceClock":
                     {
@@ -646,17 +633,17 @@ namespace GameServer
                         {
                             throw new ArgumentException("bad seconds");
                         }
-                        State.AdvanceClock(TimeSpan.FromSeconds(seconds));
+                        AdvanceClock(TimeSpan.FromSeconds(seconds));
                         return ServerReply.Json(new JsonObject { ["ok"] = true });
                     }
                     case "RedirectNext":
-                        State.PendingRedirects.Add(Required(request, "cmd"));
+                        RedirectNext(Required(request, "cmd"));
                         return ServerReply.Json(new JsonObject { ["ok"] = true });
                     case "EndSession":
-                        EndSession(RequireUser(request.Get("uid")), request.Get("msg"));
+                        EndSession(request.Get("uid"), request.Get("msg"));
                         return ServerReply.Json(new JsonObject { ["ok"] = true });
                     case "Balance":
-                        return ServerReply.Json(new JsonObject { ["money"] = RequireUser(request.Get("uid")).Balance });
+                        return ServerReply.Json(new JsonObject { ["money"] = BalanceOf(request.Get("uid")) });
                     case "Records":
                         return ServerReply.Json(new JsonObject
                         {
