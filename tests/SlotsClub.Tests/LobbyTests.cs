@@ -177,6 +177,21 @@ namespace SlotsClub.Tests
             }
         }
 
+        [Fact]
+        public void AMachineLinkOpensItsMachine()
+        {
+            using (var game = new GameSession(null, "--link", "slotsclub://com.cyreno.slotsclub/SLOT_MACHINE_SC?data={\"machineId\":3}|"))
+            {
+                // The link is read once a Facebook player's lobby is up: connect from the guest's lobby.
+                game.WaitFor(FirstLobbyButton);
+                game.Run("click FacebookButton");
+                game.Run("click ConnectButton");
+                game.WaitFor("GoldenDynasty", 60);
+                Assert.Null(GameObject.Find("Lobby"));
+                Assert.Equal(3, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
+            }
+        }
+
         private static long Xp(GameSession game, string uid)
         {
             lock (game.Server.State.Sync)

@@ -1,4 +1,6 @@
+using BRIRENEX.Common.Serialization;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.Base;
+using cyreno.SlotsClub.Common.U3D.InGamePayloads.DeepLinkPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.LoaderPayloads;
 
@@ -22,10 +24,12 @@ namespace cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads
         public int MachineId { get; private set; }
 
         /// <summary>
-        /// Ignores args, so MachineId stays 0 when the payload is built this way.
+        /// args is the link's JSON data, e.g. {"machineId":3}. Empty args leave MachineId at 0.
         /// </summary>
         public override BaseInGamePayload Init(string args)
         {
+            var machineLinkData = JsonSerializer.CreateDataObj<MachineLinkData>(args);
+            MachineId = machineLinkData != null ? machineLinkData.MachineId : 0;
             return this;
         }
     }
