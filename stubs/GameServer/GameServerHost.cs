@@ -365,6 +365,11 @@ namespace GameServer
         /// </summary>
         public IReadOnlyList<RecordedEntry> AnalyticsEvents => Snapshot(State.AnalyticsEvents);
 
+        /// <summary>
+        /// NotificationChannel: the devices' push registrations (token, did, v, ...), in arrival order.
+        /// </summary>
+        public IReadOnlyList<RecordedEntry> NotificationChannels => Snapshot(State.NotificationChannels);
+
         private IReadOnlyList<T> Snapshot<T>(List<T> list)
         {
             lock (State.Sync)
@@ -651,6 +656,7 @@ namespace GameServer
                             ["userLogs"] = RecordsJson(State.UserLogs),
                             ["clientErrors"] = RecordsJson(State.ClientErrors),
                             ["analyticsEvents"] = RecordsJson(State.AnalyticsEvents),
+                            ["notificationChannels"] = RecordsJson(State.NotificationChannels),
                         });
                     default:
                         return ServerReply.BadRequest("unknown admin action " + action);

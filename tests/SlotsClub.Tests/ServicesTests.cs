@@ -6,10 +6,13 @@ using System.Net;
 using System.Net.Sockets;
 using BRIRENEX.Common.Logger;
 using BRIRENEX.Common.Messaging;
+using BRIRENEX.Common.Modularity;
+using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.HelperDialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.GeneralPayloads.TimeoutRequests;
+using cyreno.SlotsClub.Common.U3D.Notifications;
 using GameServer;
 using UnityEngine;
 using UnityPlayer;
@@ -18,7 +21,7 @@ using Xunit;
 namespace SlotsClub.Tests
 {
     /// <summary>
-    /// The parts that run beside the jobs: analytics, the log files, deep links and time-outs.
+    /// The parts that run beside the jobs: analytics, the log files, push registration, deep links and time-outs.
     /// </summary>
     [Collection("Player")]
     public class ServicesTests
@@ -60,6 +63,20 @@ namespace SlotsClub.Tests
                 // The server's answer deletes the copy that was sent.
                 string folder = ErrorLogger.Default.LocalFolderPath;
                 game.WaitUntil(() => Directory.GetFiles(folder, "ErrorLog_*").Length == 0, 10, "the sent copy deleted");
+            }
+        }
+
+        [Fact]
+        public void TheDevicesPushRegistrationReachesTheServerAfterLogin()
+        {
+            using (var game = new GameSession())
+            {
+                // The notifications plug-in answers the start's registration with an id; the signed-in game sends it.
+                game.WaitUntil(() => game.Server.NotificationChannels.Any(), 30, "the push registration");
+
+                var registration = game.Server.NotificationChannels.Single();
+                Assert.Equal(IocManager.Default.Resolve<IUserData>().UserId, registration.UserId);
+                Assert.Equal(IocManager.Default.Resolve<INotificationManager>().NotificationToken, registration.Get("token"));
             }
         }
 

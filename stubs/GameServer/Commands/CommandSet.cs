@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the real one is not on these machines.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -56,6 +57,14 @@ namespace GameServer
         protected static ServerReply Elements(params JsonNode[] elements)
         {
             return ServerReply.Json(JsonOut.Array(elements));
+        }
+
+        /// <summary>
+        /// The request's values but "cmd", in their order, as a record keeps them.
+        /// </summary>
+        protected static List<KeyValuePair<string, string>> Fields(ServerRequest request)
+        {
+            return request.Values.Where(p => p.Key != "cmd").ToList();
         }
 
         protected void Credit(UserAccount user, long coins)

@@ -81,10 +81,5 @@ namespace GameServer
             }
             return ServerReply.Json(new JsonObject { ["platform"] = platform, ["bundles"] = new JsonArray() });
         }
-
-        private static List<KeyValuePair<string, string>> Fields(ServerRequest request)
-        {
-            return request.Values.Where(p => p.Key != "cmd").ToList();
-        }
     }
 }

@@ -342,6 +342,7 @@ namespace GameServer
         private ServerReply NotificationChannel(ServerRequest request, UserAccount user)
         {
             user.NotificationToken = request.Get("token");
+            State.NotificationChannels.Add(new RecordedEntry("NotificationChannel", request.UserId, Fields(request), State.Now));
             return ServerReply.Json(Element("NotificationChannel"));
         }
 

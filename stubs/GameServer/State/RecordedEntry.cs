@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace GameServer
 {
     /// <summary>
-    /// A log, client error or analytics event the server received, kept for tests to read back.
+    /// A log, client error, analytics event or push registration the server received, kept for tests to read back.
     /// </summary>
     public sealed class RecordedEntry
     {

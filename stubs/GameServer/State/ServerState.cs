@@ -184,6 +184,8 @@ namespace GameServer
 
         public List<RecordedEntry> AnalyticsEvents { get; } = new List<RecordedEntry>();
 
+        public List<RecordedEntry> NotificationChannels { get; } = new List<RecordedEntry>();
+
         /// <summary>
         /// Commands the next request of which is answered with a Redirect element.
         /// </summary>
