@@ -36,7 +36,6 @@ namespace UnityEngine
         }
 
         private const double Epsilon = 1e-7;
-        private static readonly TimeSpan DefaultDownloadWaitLimit = TimeSpan.FromSeconds(30);
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -96,12 +95,6 @@ namespace UnityEngine
             get { return s_FrameStep; }
             set { s_FrameStep = value; }
         }
-
-        /// <summary>
-        /// How long (wall-clock) a frame waits for the oldest request in flight before game time moves on; 30 s unless a
-        /// test of a server that does not answer sets it lower.
-        /// </summary>
-        public static TimeSpan DownloadWaitLimit { get; set; } = DefaultDownloadWaitLimit;
 
         /// <summary>What Application.internetReachability answers.</summary>
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -259,24 +252,24 @@ namespace UnityEngine
             PhysicsWorld.Reset();
             QuitRequested = false;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            DownloadWaitLimit = DefaultDownloadWaitLimit;
             Time.Reset();
             Input.Reset();
             Resources.ClearCache();
             Application.s_LoadedLevelName = string.Empty;
         }
 
+        /// <summary>Holds the frame until each request in flight is in, or has been out as long (wall-clock) as game time will have run since.</summary>
         private static void WaitForDownloads()
         {
-            WWW oldest;
+            WWW[] pending;
             lock (s_Downloads)
             {
                 s_Downloads.RemoveAll(x => x.isDone);
-                oldest = s_Downloads.Count > 0 ? s_Downloads[0] : null;
+                pending = s_Downloads.ToArray();
             }
-            if (oldest != null)
+            foreach (WWW download in pending)
             {
-                oldest.Wait(DownloadWaitLimit);
+                download.Wait(Time.s_UnscaledTime + s_FrameStep);
             }
         }
 

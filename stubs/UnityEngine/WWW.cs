@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Unity is not on these machines.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -13,7 +14,9 @@ namespace UnityEngine
 {
     /// <summary>
     /// An HTTP request (GET, or POST with a form or bytes) done for real in the background; a coroutine can yield it to
-    /// wait until it is done. While one is in flight the frame loop does not move game time past its reply.
+    /// wait until it is done. While one is in flight the frame loop moves game time no faster than the wall clock since it
+    /// was sent, so a reply that comes is in before game time passes it, and one that never comes lets the game's own
+    /// time-outs run out.
     /// </summary>
     public class WWW : IDisposable
     {
@@ -22,6 +25,8 @@ namespace UnityEngine
         private readonly string m_Url;
         private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
         private readonly ManualResetEventSlim m_Finished = new ManualResetEventSlim(false);
+        private readonly Stopwatch m_SinceSent = Stopwatch.StartNew();
+        private readonly double m_SentAt = Time.s_UnscaledTime;
         private volatile bool m_IsDone;
         private byte[] m_Bytes = new byte[0];
         private string m_Error;
@@ -154,10 +159,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Blocks until the reply is in or the time is up.</summary>
-        internal void Wait(TimeSpan limit)
+        /// <summary>
+        /// Blocks until the reply is in, or until the wall clock has run since the request was sent as long as the
+        /// stand-in's clock (unscaled) will have run at <paramref name="unscaledTime"/>.
+        /// </summary>
+        internal void Wait(double unscaledTime)
         {
-            m_Finished.Wait(limit);
+            TimeSpan left = TimeSpan.FromSeconds(unscaledTime - m_SentAt) - m_SinceSent.Elapsed;
+            if (left > TimeSpan.Zero)
+            {
+                m_Finished.Wait(left);
+            }
         }
 
         private async Task Run(string address, byte[] postData, Dictionary<string, string> headers)

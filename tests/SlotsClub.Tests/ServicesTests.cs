@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -109,9 +108,7 @@ namespace SlotsClub.Tests
                 using (var dialogs = new Heard<BaseOpenDialogPayload>())
                 {
                     player = Player.Start("--data", Path.Combine(Path.GetTempPath(), "SlotsClubTests", Path.GetRandomFileName()));
-                    // Frames go on while the request waits, as on a device.
-                    PlayerLoop.DownloadWaitLimit = TimeSpan.Zero;
-
+                    // While the request waits, game time runs on with the wall clock, as on a device.
                     player.Wait(29);
                     Assert.Empty(dialogs.Items);
 
