@@ -7,7 +7,8 @@ namespace UnityPlayer.Tables
 {
     /// <summary>
     /// Blank art: one placeholder asset per type and name (an AudioClip "topbar_money_up", a Sprite
-    /// "default", a Material, ...), shared by every table that names it, as one asset file is.
+    /// "default", a Material, ...), shared by every table that names it, as one asset file is. A Mesh
+    /// named "Quad" is Unity's built-in quad: a 1 x 1 square around its centre.
     /// </summary>
     public static class Placeholders
     {
@@ -25,6 +26,13 @@ namespace UnityPlayer.Tables
 
             // A material is made with a shader, as the editor makes it.
             asset = type == typeof(UnityEngine.Material) ? new UnityEngine.Material(UnityEngine.Shader.Find("Diffuse")) : (Object) Activator.CreateInstance(type, true);
+
+            if (asset is UnityEngine.Mesh mesh && name == "Quad")
+            {
+                mesh.vertices = new[] { new UnityEngine.Vector3(-0.5f, -0.5f, 0), new UnityEngine.Vector3(0.5f, -0.5f, 0), new UnityEngine.Vector3(-0.5f, 0.5f, 0), new UnityEngine.Vector3(0.5f, 0.5f, 0) };
+                mesh.RecalculateBounds();
+            }
+
             asset.name = name;
             Assets[key] = asset;
             return asset;
