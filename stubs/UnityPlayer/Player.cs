@@ -1,7 +1,9 @@
 // Stand-in for the Unity player (the host's part): Unity is not on these machines.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityPlayer.Tables;
@@ -20,7 +22,7 @@ namespace UnityPlayer
         /// </summary>
         public const int FramesAfterCommand = 5;
 
-        private const string Commands = "commands: click NAME, key KEYCODE, wait SECONDS, pause, resume, show, quit";
+        private const string Commands = "commands: click NAME [#N], key KEYCODE, wait SECONDS, pause, resume, show, quit";
 
         private readonly PlayerOptions _options;
         private readonly TableStore _tables = new TableStore();
@@ -194,18 +196,47 @@ namespace UnityPlayer
             return true;
         }
 
+        /// <summary>
+        /// The object that a typed name means: of the active objects it names, the Nth with
+        /// "NAME #N", else the first that the hit tests reach and a camera shows (as a person takes
+        /// the one on the screen), else the first they reach, else the first. Says what the command
+        /// takes (its path, and its number if the name has more objects).
+        /// </summary>
+        private static GameObject Target(string verb, string name)
+        {
+            int index;
+            int hash = name.LastIndexOf(" #", StringComparison.Ordinal);
+
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 2), NumberStyles.None, CultureInfo.InvariantCulture, out index))
+            {
+                index = 0;
+                hash = name.Length;
+            }
+
+            List<GameObject> found = SceneView.FindActive(name.Substring(0, hash).TrimEnd()).ToList();
+            GameObject target = index > 0 ? found.ElementAtOrDefault(index - 1)
+                : found.FirstOrDefault(g => Pointer.Hits(g) && Pointer.ScreenPoint(g) != null) ?? found.FirstOrDefault(Pointer.Hits) ?? found.FirstOrDefault();
+
+            Console.WriteLine("[player] " + (target == null ? verb + ": no active object " + name
+                : verb + " " + SceneView.PathOf(target) + (found.Count > 1 ? " #" + (found.IndexOf(target) + 1) : string.Empty)));
+            return target;
+        }
+
         private void Click(string name)
         {
-            GameObject target = SceneView.FindActive(name);
+            GameObject target = Target("click", name);
 
             if (target == null)
             {
-                Console.WriteLine("[player] click: no active object " + name);
                 return;
             }
 
-            Console.WriteLine("[player] click " + SceneView.PathOf(target));
-            Pointer.Press(target);
+            if (!Pointer.Press(target))
+            {
+                Console.WriteLine("[player] click: the hit tests do not reach it (no collider on)");
+                return;
+            }
+
             Frame();
 
             if (!HasQuit)

@@ -12,7 +12,8 @@ namespace UnityPlayer
     /// event system deliver it: on press OnPress(true) by SendMessage and the pointer enter and
     /// down handlers; on release OnPress(false), OnSelect(true), OnClick, then the pointer up,
     /// click and exit handlers (a Button's onClick runs from its click handler). A handler is looked
-    /// for on the object, then up its parents, as the event system does.
+    /// for on the object, then up its parents, as the event system does. Only an object that the hit
+    /// tests reach is pressed, and a release clicks it only if they still reach it then.
     /// </summary>
     public static class Pointer
     {
@@ -30,8 +31,61 @@ namespace UnityPlayer
             _eventData = null;
         }
 
-        public static void Press(GameObject target)
+        /// <summary>
+        /// Whether the hit tests reach the object: a UI element (the event system's graphic raycast),
+        /// or an object with an enabled collider (3D for the input camera's ray, 2D for the event
+        /// system's physics raycast). Where it is is not asked: the tables' scenes are not all drawn
+        /// to the scale of the one camera (the slot machines' are in pixels).
+        /// </summary>
+        public static bool Hits(GameObject target)
         {
+            if (target == null || !target.activeInHierarchy)
+            {
+                return false;
+            }
+
+            if (target.transform is RectTransform)
+            {
+                return true;
+            }
+
+            return target.GetComponents<Collider>().Any(c => c.enabled) || target.GetComponents<Collider2D>().Any(c => c.enabled);
+        }
+
+        /// <summary>
+        /// Where on the screen a camera that renders the object's layer shows it (its collider's
+        /// centre, else its position), the camera drawn on top first; null when no camera has it in
+        /// view.
+        /// </summary>
+        public static Vector3? ScreenPoint(GameObject target)
+        {
+            Collider collider = target.GetComponent<Collider>();
+            Vector3 position = collider != null ? collider.bounds.center : target.transform.position;
+
+            foreach (Camera camera in UnityEngine.Object.FindObjectsOfType<Camera>().OrderByDescending(c => c.depth))
+            {
+                Vector3 viewport = camera.WorldToViewportPoint(position);
+
+                if (camera.enabled && (camera.cullingMask & (1 << target.layer)) != 0
+                    && viewport.x >= 0f && viewport.x <= 1f && viewport.y >= 0f && viewport.y <= 1f)
+                {
+                    return camera.ViewportToScreenPoint(viewport);
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Presses the object if the hit tests reach it; false when they do not.
+        /// </summary>
+        public static bool Press(GameObject target)
+        {
+            if (!Hits(target))
+            {
+                return false;
+            }
+
             _eventData = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>());
             _eventData.position = Vector2.zero;
 
@@ -48,6 +102,7 @@ namespace UnityPlayer
             GameObject pressed = Handler<IPointerDownHandler>(target);
             Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(_eventData));
             _pressed = pressed ?? Handler<IPointerClickHandler>(target);
+            return true;
         }
 
         public static void Release(GameObject target)
@@ -60,20 +115,24 @@ namespace UnityPlayer
             }
 
             target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            bool hit = Hits(target);
 
-            if (target != _selected)
+            if (hit)
             {
-                _selected = target;
-                target.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
-            }
+                if (target != _selected)
+                {
+                    _selected = target;
+                    target.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+                }
 
-            target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            }
 
             Execute<IPointerUpHandler>(Handler<IPointerUpHandler>(target), h => h.OnPointerUp(eventData));
 
             GameObject clickHandler = Handler<IPointerClickHandler>(target);
 
-            if (clickHandler != null && clickHandler == _pressed)
+            if (hit && clickHandler != null && clickHandler == _pressed)
             {
                 Execute<IPointerClickHandler>(clickHandler, h => h.OnPointerClick(eventData));
             }

@@ -46,20 +46,28 @@ namespace UnityPlayer
         }
 
         /// <summary>
-        /// An active object by name, or by path ("Parent/Child", from a root or any depth), first in
-        /// hierarchy order; failing that, a UI label (UnityEngine.UI.Text) showing that text, as a
+        /// The active objects of a name, or of a path ("Parent/Child", from a root or any depth), in
+        /// hierarchy order; failing those, the UI labels (UnityEngine.UI.Text) showing that text, as a
         /// person picks one of several buttons made from one prefab by what it reads.
         /// </summary>
-        public static GameObject FindActive(string nameOrPath)
+        public static IEnumerable<GameObject> FindActive(string nameOrPath)
         {
+            bool found = false;
+
             foreach (GameObject gameObject in ActiveObjects())
             {
                 string path = PathOf(gameObject);
 
                 if (gameObject.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath, StringComparison.Ordinal))
                 {
-                    return gameObject;
+                    found = true;
+                    yield return gameObject;
                 }
+            }
+
+            if (found)
+            {
+                yield break;
             }
 
             foreach (GameObject gameObject in ActiveObjects())
@@ -68,11 +76,9 @@ namespace UnityPlayer
 
                 if (label != null && label.text == nameOrPath)
                 {
-                    return gameObject;
+                    yield return gameObject;
                 }
             }
-
-            return null;
         }
 
         public static IEnumerable<GameObject> ActiveObjects()

@@ -225,7 +225,7 @@ namespace SlotsClub.Tests
             PlayLevel(1, "MedievalBonusLevel", () =>
                 GameObject.Find("MedievalBonusLevel/CartsDialog") != null
                     ? GameObject.Find("MedievalBonusLevel/CartsDialog/Cart2")
-                    : UnityEngine.Object.FindObjectsOfType<Tower>().FirstOrDefault(t => t.TowerState != TowerState.Destroyed)?.gameObject, 1f,
+                    : UnityEngine.Object.FindObjectsOfType<Tower>().FirstOrDefault(t => t.collider.enabled)?.gameObject, 1f,
                 "Out of Rocks");
         }
 
@@ -341,15 +341,13 @@ namespace SlotsClub.Tests
         }
 
         /// <summary>
-        /// Clicks the machine's button in the lobby, on its page, and waits for its slot scene.
+        /// Turns the lobby to the machine's page, clicks its button there and waits for its slot scene.
         /// </summary>
         private static string EnterMachine(GameSession game, int machineId)
         {
             var order = WaitForLobby(game).GetMachineById(machineId).Order;
-            var page = GameObject.Find("Lobby/ScrollView/Content").transform.GetChild((order - 1) / 6);
-            var button = page.Find("Slot" + ((order - 1) % 6 + 1)).gameObject;
-            Pointer.Press(button);
-            Pointer.Release(button);
+            game.TurnLobbyTo((order - 1) / 6);
+            game.Run("click Lobby/ScrollView/Content/LobbyPage(Clone)/Slot" + ((order - 1) % 6 + 1));
 
             var slotScene = SlotSceneOf(machineId);
             game.WaitFor(slotScene + "/BottomBar/SpinButton", 60);

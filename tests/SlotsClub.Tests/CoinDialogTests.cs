@@ -160,17 +160,18 @@ namespace SlotsClub.Tests
                 game.Run("click ToolsScene/SidePanel/InviteFriendsManager/InviteButton");
                 string dialog = Dialogs + "InviteDialog(Clone)";
                 string row = dialog + "/Friends/ScrollView/Content/FriendRow(Clone)0";
-                game.WaitFor(row + "/Panel1/PanelButton");
+                game.WaitFor(row + "/Panel2/PanelButton");
                 Assert.Equal("50 friends selected", Label(dialog + "/SelectedFriends"));
                 Assert.Equal("You've invited 0 out of 50 friends", Label(dialog + "/InvitedOutOf"));
 
                 // Unchecking one frees a place; checking it again reaches the limit, which locks the
-                // friends: another tap changes nothing.
-                game.Run("click " + row + "/Panel1/PanelButton");
-                Assert.Equal("49 friends selected", Label(dialog + "/SelectedFriends"));
-                game.Run("click " + row + "/Panel1/PanelButton");
-                Assert.Equal("50 friends selected", Label(dialog + "/SelectedFriends"));
+                // friends: another tap changes nothing. (A row's first panel measures the row, which
+                // leaves its button's collider off: it takes no taps.)
                 game.Run("click " + row + "/Panel2/PanelButton");
+                Assert.Equal("49 friends selected", Label(dialog + "/SelectedFriends"));
+                game.Run("click " + row + "/Panel2/PanelButton");
+                Assert.Equal("50 friends selected", Label(dialog + "/SelectedFriends"));
+                game.Run("click " + dialog + "/Friends/ScrollView/Content/FriendRow(Clone)1/Panel2/PanelButton");
                 Assert.Equal("50 friends selected", Label(dialog + "/SelectedFriends"));
 
                 game.Run("click " + dialog + "/GetCoinsButton");
@@ -209,13 +210,13 @@ namespace SlotsClub.Tests
                 string uid = StartAsFacebookPlayer(game);
                 int requests = FB.AppRequests.Count;
 
-                // The gift box opens the friends to gift, all checked; the first one is uncheckedFriend.
+                // The gift box opens the friends to gift, all checked; the second one is uncheckedFriend.
                 game.Run("click ToolsScene/SidePanel/MessagesAndGiftsManager/GiftBox");
                 string tab = Dialogs + "Gifts&Inbox(Clone)/GiftsTab";
                 string row = tab + "/Friends/ScrollView/Content/FriendRow(Clone)0";
-                game.WaitFor(row + "/Panel1/PanelButton");
-                string uncheckedFriend = Label(row + "/Panel1/PanelButton/FriendName");
-                game.Run("click " + row + "/Panel1/PanelButton");
+                game.WaitFor(row + "/Panel2/PanelButton");
+                string uncheckedFriend = Label(row + "/Panel2/PanelButton/FriendName");
+                game.Run("click " + row + "/Panel2/PanelButton");
                 game.Run("click " + tab + "/SendButton");
 
                 // One request to the three others, reported to the server once it went out.
@@ -348,6 +349,7 @@ namespace SlotsClub.Tests
                 game.Run("wait 1");
                 Assert.Null(GameObject.Find("Managers/AdminPanel/Panel"));
 
+                game.TurnLobbyTo(0);
                 game.Run("click " + FirstLobbyButton);
                 game.WaitFor("MedievalCrown/BottomBar/SpinButton");
                 game.Run("wait 2");

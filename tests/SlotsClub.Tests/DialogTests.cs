@@ -631,7 +631,7 @@ namespace SlotsClub.Tests
         /// </summary>
         private static void EnterSlot(GameSession game, int lobbyPlace, string scene)
         {
-            game.WaitFor(FirstLobbyButton);
+            game.TurnLobbyTo(0);
             game.Run("click Lobby/ScrollView/Content/LobbyPage(Clone)/Slot" + lobbyPlace);
             game.WaitFor(scene + "/BottomBar", 30);
             game.WaitUntil(() => SpinButtonEnabled(scene), 10, scene + " ready");

@@ -174,6 +174,7 @@ namespace SlotsClub.Tests
             {
                 string uid = StartAsFacebookPlayer(game);
                 int requests = FB.AppRequests.Count;
+                game.TurnLobbyTo(0);
                 game.Run("click " + FirstLobbyButton);
                 game.WaitFor("MedievalCrown/BottomBar/SpinButton", 30);
                 game.Run("wait 2");

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
+using cyreno.SlotsClub.Assets.Common.Scripts.Scroller;
 using Facebook;
 using GameServer;
 using UnityEngine;
@@ -59,6 +60,21 @@ namespace SlotsClub.Tests
             GameObject found = null;
             WaitUntil(() => (found = GameObject.Find(nameOrPath)) != null, seconds, nameOrPath);
             return found;
+        }
+
+        /// <summary>
+        /// Presses the lobby's arrows, as a person does, until its page of that index is on the screen (a new player's
+        /// lobby opens on its last page).
+        /// </summary>
+        public void TurnLobbyTo(int page)
+        {
+            WaitFor("Lobby/ScrollView/Content/LobbyPage(Clone)/Slot1");
+            var scrollView = GameObject.Find("Lobby/ScrollView").GetComponent<ScrollView>();
+            while (scrollView.CurrentPage != page)
+            {
+                Run("click Lobby/" + (scrollView.CurrentPage > page ? "LeftArrow" : "RightArrow"));
+            }
+            WaitUntil(() => scrollView.ContentOffset == 0, 5, "lobby page " + page);
         }
 
         /// <summary>

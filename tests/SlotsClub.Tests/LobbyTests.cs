@@ -73,7 +73,7 @@ namespace SlotsClub.Tests
         {
             using (var game = new GameSession())
             {
-                game.WaitFor(FirstLobbyButton);
+                game.TurnLobbyTo(0);
 
                 game.Run("click " + FirstLobbyButton);
                 game.WaitFor("MedievalCrown");
@@ -99,6 +99,7 @@ namespace SlotsClub.Tests
                 Assert.Equal("0/2,000", Label(XpText));
 
                 // A spin moves the balance and the experience on the server; the bar follows.
+                game.TurnLobbyTo(0);
                 game.Run("click " + FirstLobbyButton);
                 game.WaitFor("MedievalCrown/BottomBar/SpinButton");
                 game.Run("wait 2");
@@ -163,7 +164,7 @@ namespace SlotsClub.Tests
         {
             using (var game = new GameSession())
             {
-                game.WaitFor(FirstLobbyButton);
+                game.TurnLobbyTo(0);
 
                 // The sixth place of a page is the featured one: its frame lights for a playable
                 // machine, and a tap opens that machine (order 6 of the server's list).

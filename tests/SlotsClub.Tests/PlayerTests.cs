@@ -39,7 +39,7 @@ namespace SlotsClub.Tests
             player.Frames(1);
             Assert.True(blocker.activeSelf);
 
-            var recorder = new GameObject("Target").AddComponent<TouchRecorder>();
+            var recorder = new GameObject("Target", typeof(BoxCollider)).AddComponent<TouchRecorder>();
             player.Run("click Target");
             Assert.Equal("press pointer-down release select click pointer-click ", recorder.Seen);
 

@@ -306,6 +306,7 @@ namespace SlotsClub.Tests
         {
             string button = Page + "/Slot" + lobbyPlace;
             game.WaitFor(button, 90);
+            game.TurnLobbyTo(0);
             int scenes = log.Count<SceneInitCompletePayload>(p => true);
             game.Run("click " + button);
             game.WaitFor(scene + "/BottomBar", 30);
