@@ -22,7 +22,7 @@ namespace UnityPlayer
         /// </summary>
         public const int FramesAfterCommand = 5;
 
-        private const string Commands = "commands: click NAME [#N], key KEYCODE, wait SECONDS, pause, resume, show, quit";
+        private const string Commands = "commands: click NAME [#N], drag NAME DX DY, key KEYCODE, wait SECONDS, pause, resume, show, quit";
 
         private readonly PlayerOptions _options;
         private readonly TableStore _tables = new TableStore();
@@ -169,6 +169,9 @@ namespace UnityPlayer
                 case "click":
                     Click(argument);
                     break;
+                case "drag":
+                    Drag(argument);
+                    break;
                 case "key":
                     Key(argument);
                     break;
@@ -243,6 +246,51 @@ namespace UnityPlayer
             {
                 Pointer.Release(target);
             }
+        }
+
+        /// <summary>
+        /// A touch put down where the object shows on the screen, moved by (DX, DY) pixels, a pixel a
+        /// frame as a steady finger, and lifted in the frame after: the mouse input that the game's
+        /// input dispatcher (its scroll views) and input camera read.
+        /// </summary>
+        private void Drag(string argument)
+        {
+            string[] words = argument.Split(' ');
+            float dx, dy;
+
+            if (words.Length < 3 || !float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+                || !float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+            {
+                Console.WriteLine("[player] drag: NAME DX DY, e.g. drag Lobby/ScrollView -100 0");
+                return;
+            }
+
+            GameObject target = Target("drag", string.Join(" ", words, 0, words.Length - 2));
+
+            if (target == null)
+            {
+                return;
+            }
+
+            Vector3? start = Pointer.ScreenPoint(target);
+
+            if (start == null)
+            {
+                Console.WriteLine("[player] drag: it is not on the screen");
+                return;
+            }
+
+            var delta = new Vector3(dx, dy, 0f);
+            int steps = Math.Max((int) Math.Ceiling(delta.magnitude), 1);
+            PlayerLoop.SetMouseButton(0, true);
+
+            for (int i = 0; i <= steps && !HasQuit; i++)
+            {
+                PlayerLoop.SetMousePosition(start.Value + delta * i / steps);
+                Frame();
+            }
+
+            PlayerLoop.SetMouseButton(0, false);
         }
 
         private void Key(string keyName)
