@@ -48,23 +48,29 @@ namespace SlotsClub.Tests
                     Assert.Equal(expected, button.GetComponent<SpriteRenderer>().sprite.name);
                 }
 
-                // A new player starts on the last page with a playable machine, here the last page.
-                // The left arrow turns back a page, the right one forward; each is off at its end.
+                // A new player starts on the last page with a playable machine, here the last page
+                // (the fourth); its right arrow is off. The left arrow turns back to the third page: the
+                // content and the indicator's full dot follow, and the icon on the screen opens its machine.
                 var scrollView = GameObject.Find("Lobby/ScrollView").GetComponent<ScrollView>();
-                var left = GameObject.Find("Lobby/LeftArrow").GetComponent<ButtonCommand>();
                 var right = GameObject.Find("Lobby/RightArrow").GetComponent<ButtonCommand>();
-                int last = content.childCount - 1;
-                Assert.Equal(last, scrollView.CurrentPage);
-                Assert.True(left.IsEnabled);
+                Transform indicator = GameObject.Find("Lobby/Indicator").transform;
+                Assert.Equal(3, scrollView.CurrentPage);
                 Assert.False(right.IsEnabled);
-
-                game.Run("click Lobby/LeftArrow");
-                game.WaitUntil(() => scrollView.CurrentPage == last - 1, 5, "the previous page");
-                Assert.True(right.IsEnabled);
 
                 game.Run("click Lobby/RightArrow");
-                game.WaitUntil(() => scrollView.CurrentPage == last, 5, "the next page");
-                Assert.False(right.IsEnabled);
+                game.Run("click Lobby/LeftArrow");
+                game.WaitUntil(() => content.localPosition.x == -content.GetChild(2).localPosition.x, 5, "the content on page 3");
+                game.Run("wait 0.5");
+                Assert.Equal(2, scrollView.CurrentPage);
+                Assert.True(right.IsEnabled);
+                float fullDot = indicator.Find("LobbyIndicatorFull(Clone)").localPosition.x;
+                Assert.Equal(indicator.GetChild(2).localPosition.x, fullDot);
+                Assert.NotEqual(indicator.GetChild(3).localPosition.x, fullDot);
+
+                int machineId = Catalog.MachineIds[12];
+                game.Run("click " + FirstLobbyButton);
+                game.WaitFor(IocManager.Default.Resolve<IConfigurationManager>().ConfigurationData.AppGameParameters.SlotMachinesData.SlotMachineByServerId(machineId).SlotSceneName, 20);
+                Assert.Equal(machineId, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
             }
         }
 
