@@ -1,7 +1,9 @@
 // Stand-in for the Unity player (the host's part): Unity is not on these machines.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityPlayer.Tables;
@@ -20,7 +22,7 @@ namespace UnityPlayer
         /// </summary>
         public const int FramesAfterCommand = 5;
 
-        private const string Commands = "commands: click NAME, key KEYCODE, wait SECONDS, pause, resume, show, quit";
+        private const string Commands = "commands: click NAME [#N], drag NAME DX DY, key KEYCODE, wait SECONDS, pause, resume, show, quit";
 
         private readonly PlayerOptions _options;
         private readonly TableStore _tables = new TableStore();
@@ -167,6 +169,9 @@ namespace UnityPlayer
                 case "click":
                     Click(argument);
                     break;
+                case "drag":
+                    Drag(argument);
+                    break;
                 case "key":
                     Key(argument);
                     break;
@@ -194,24 +199,98 @@ namespace UnityPlayer
             return true;
         }
 
+        /// <summary>
+        /// The object that a typed name means: of the active objects it names, the Nth with
+        /// "NAME #N", else the first that the hit tests reach and a camera shows (as a person takes
+        /// the one on the screen), else the first they reach, else the first. Says what the command
+        /// takes (its path, and its number if the name has more objects).
+        /// </summary>
+        private static GameObject Target(string verb, string name)
+        {
+            int index;
+            int hash = name.LastIndexOf(" #", StringComparison.Ordinal);
+
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 2), NumberStyles.None, CultureInfo.InvariantCulture, out index))
+            {
+                index = 0;
+                hash = name.Length;
+            }
+
+            List<GameObject> found = SceneView.FindActive(name.Substring(0, hash).TrimEnd()).ToList();
+            GameObject target = index > 0 ? found.ElementAtOrDefault(index - 1)
+                : found.FirstOrDefault(g => Pointer.Hits(g) && Pointer.ScreenPoint(g) != null) ?? found.FirstOrDefault(Pointer.Hits) ?? found.FirstOrDefault();
+
+            Console.WriteLine("[player] " + (target == null ? verb + ": no active object " + name
+                : verb + " " + SceneView.PathOf(target) + (found.Count > 1 ? " #" + (found.IndexOf(target) + 1) : string.Empty)));
+            return target;
+        }
+
         private void Click(string name)
         {
-            GameObject target = SceneView.FindActive(name);
+            GameObject target = Target("click", name);
 
             if (target == null)
             {
-                Console.WriteLine("[player] click: no active object " + name);
                 return;
             }
 
-            Console.WriteLine("[player] click " + SceneView.PathOf(target));
-            Pointer.Press(target);
+            if (!Pointer.Press(target))
+            {
+                Console.WriteLine("[player] click: the hit tests do not reach it (no collider on)");
+                return;
+            }
+
             Frame();
 
             if (!HasQuit)
             {
                 Pointer.Release(target);
             }
+        }
+
+        /// <summary>
+        /// A touch put down where the object shows on the screen, moved by (DX, DY) pixels, a pixel a
+        /// frame as a steady finger, and lifted in the frame after: the mouse input that the game's
+        /// input dispatcher (its scroll views) and input camera read.
+        /// </summary>
+        private void Drag(string argument)
+        {
+            string[] words = argument.Split(' ');
+            float dx, dy;
+
+            if (words.Length < 3 || !float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+                || !float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+            {
+                Console.WriteLine("[player] drag: NAME DX DY, e.g. drag Lobby/ScrollView -100 0");
+                return;
+            }
+
+            GameObject target = Target("drag", string.Join(" ", words, 0, words.Length - 2));
+
+            if (target == null)
+            {
+                return;
+            }
+
+            Vector3? start = Pointer.ScreenPoint(target);
+
+            if (start == null)
+            {
+                Console.WriteLine("[player] drag: it is not on the screen");
+                return;
+            }
+
+            var delta = new Vector3(dx, dy, 0f);
+            int steps = Math.Max((int) Math.Ceiling(delta.magnitude), 1);
+            PlayerLoop.SetMouseButton(0, true);
+
+            for (int i = 0; i <= steps && !HasQuit; i++)
+            {
+                PlayerLoop.SetMousePosition(start.Value + delta * i / steps);
+                Frame();
+            }
+
+            PlayerLoop.SetMouseButton(0, false);
         }
 
         private void Key(string keyName)
