@@ -15,6 +15,9 @@ namespace UnityEngine
 
         public bool enabled { get; set; }
 
+        /// <summary>A trigger is hit by rays but takes no part in collisions.</summary>
+        public bool isTrigger { get; set; }
+
         public Bounds bounds
         {
             get { return Bounds.ToWorld(LocalBounds, transform); }

@@ -29,7 +29,7 @@ namespace UnityEngine
                 foreach (Component component in go.m_Components)
                 {
                     Collider collider = component as Collider;
-                    if (collider != null && collider.enabled && collider.IsAlive)
+                    if (collider != null && collider.enabled && !collider.isTrigger && collider.IsAlive)
                     {
                         colliders.Add(collider);
                     }

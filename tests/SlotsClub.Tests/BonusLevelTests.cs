@@ -225,7 +225,7 @@ namespace SlotsClub.Tests
             PlayLevel(1, "MedievalBonusLevel", () =>
                 GameObject.Find("MedievalBonusLevel/CartsDialog") != null
                     ? GameObject.Find("MedievalBonusLevel/CartsDialog/Cart2")
-                    : UnityEngine.Object.FindObjectsOfType<Tower>().FirstOrDefault(t => t.collider.enabled)?.gameObject, 1f,
+                    : UnityEngine.Object.FindObjectsOfType<Tower>().FirstOrDefault(t => t.TowerState != TowerState.Destroyed)?.gameObject, 1f,
                 "Out of Rocks");
         }
 
