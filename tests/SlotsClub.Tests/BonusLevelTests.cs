@@ -248,7 +248,7 @@ namespace SlotsClub.Tests
         internal static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
             string endMessage = "Bonus Round Over")
         {
-            using (var game = new GameSession(o => o.StartBalance = 100000))
+            using (var game = new GameSession(o => { o.StartBalance = 100000; o.AdminUsers = true; }))
             {
                 var lobbyData = WaitForLobby(game);
                 var slotScene = IocManager.Default.Resolve<IUserData>().BasicUserData.UserCurrentLevel < lobbyData.GetMachineById(machineId).UnlockedLevel

@@ -314,7 +314,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ASessionEndedElsewhereShowsTheServersMessageAndResumeSignsInAgain()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 var userData = IocManager.Default.Resolve<IUserData>();
@@ -339,7 +339,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ALevelUpShowsItsPrizesAndCollectingOffersTheMachineItUnlocks()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 Cheat("7");
@@ -394,7 +394,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AJackpotCountsUpToTheServersAmountAndContinueEndsTheSpin()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             {
                 EnterSlot(game, 2, "PiratesJackpot");
                 Cheat("0");
@@ -426,7 +426,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void FreeSpinsEndWithTheirTotalWhichTheBalanceShowsOnceClosed()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 string uid = IocManager.Default.Resolve<IUserData>().UserId;
@@ -451,7 +451,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ABonusLevelStartsFromItsDialogAndItsEndDialogShowsTheWinAndLeadsBack()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 2, "PiratesJackpot");
                 var gameManager = IocManager.Default.Resolve<IGameManager>();
@@ -501,7 +501,7 @@ namespace SlotsClub.Tests
             Application.logMessageReceived += record;
             try
             {
-                using (var game = new GameSession())
+                using (var game = new GameSession(o => o.AdminUsers = true))
                 {
                     EnterSlot(game, 1, "MedievalCrown");
                     var gameManager = IocManager.Default.Resolve<IGameManager>();
@@ -599,7 +599,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AHotSymbolsPanelShowsItsPotWhenPressed()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 // Five H2 on a line make H2 hot.
@@ -639,7 +639,8 @@ namespace SlotsClub.Tests
         }
 
         /// <summary>
-        /// The client's own cheat value (the admin panel's number keys), sent with the next spin.
+        /// The client's own cheat value (the admin panel's number keys), sent with the next spin; the server honours it for
+        /// admins.
         /// </summary>
         private static void Cheat(string cheat)
         {

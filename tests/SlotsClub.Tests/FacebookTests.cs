@@ -170,7 +170,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AfterFreeSpinsGiftSpinsGoToTheFriendsAndAreReportedAsSpins()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             {
                 string uid = StartAsFacebookPlayer(game);
                 int requests = FB.AppRequests.Count;

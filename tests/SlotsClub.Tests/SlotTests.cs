@@ -25,7 +25,7 @@ namespace SlotsClub.Tests
     /// <summary>
     /// The slot machines, their bottom bar and the hot symbols: each job from the player's start, entering a machine from
     /// the lobby and spinning against the server stand-in. A test forces the outcome of a spin with the cheat value the
-    /// client sends (the admin panel's cheats; see GameServer.SlotEngine).
+    /// client sends (the admin panel's cheats, which the server honours for admins; see GameServer.SlotEngine).
     /// </summary>
     [Collection("Player")]
     public class SlotTests
@@ -38,7 +38,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ASpinTakesTheBetStopsOnTheServersSymbolsAndPaysItsWinningLines()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 string bar = Enter(game, log, 1, "MedievalCrown") + "/BottomBar";
@@ -87,7 +87,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void EachMachineSpinsWithItsOwnParts()
         {
-            using (var game = new GameSession(o => o.StartBalance = 500000))
+            using (var game = new GameSession(o => { o.StartBalance = 500000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 // MedievalCrown: the flag camera, off while the scene fades in, comes on.
@@ -136,7 +136,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void FreeSpinsCountDownAndEndWithTheirTotal()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 1, "MedievalCrown");
@@ -161,7 +161,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ABigWinPlaysItsShowAndAJackpotOpensItsDialogWithTheServersAmount()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 2, "PiratesJackpot");
@@ -194,7 +194,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AHotSymbolStartsFromASpinAndItsPotIsCollected()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 1, "MedievalCrown");
@@ -231,7 +231,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ALevelUpFromASpinOpensItsDialogAndUnlocksTheServersNextMachine()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 1, "MedievalCrown");
@@ -269,7 +269,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ASpinTheServerRefusesShowsNoWinAndGivesTheBarBack()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 2, "PiratesJackpot");

@@ -71,7 +71,8 @@ namespace GameServer
                 user.Balance -= totalBet;
             }
 
-            var cheat = request.Get("cheat");
+            // The client sends a cheat only from the admin panel, which only admins see.
+            var cheat = user.IsAdmin ? request.Get("cheat") : null;
             var outcome = _engine.Spin(user, machine, lines, bet, cheat);
             Credit(user, outcome.TotalWon + outcome.FreeSpinsWon + outcome.BonusLevel);
 
