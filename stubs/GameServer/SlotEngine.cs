@@ -74,6 +74,7 @@ namespace GameServer
                 }
             }
             var reelJson = new JsonArray();
+            var isPersonalJackpot = false;
             for (var i = 0; i < reels.Length; i++)
             {
                 var reel = reels[i];
@@ -84,6 +85,7 @@ namespace GameServer
                 {
                     win = reel.Pot;
                     totalWon += win;
+                    isPersonalJackpot = true;
                     reel.Pot = Catalog.ReelPotSeed * (i + 1);
                     reel.Count = 0;
                 }
@@ -130,7 +132,7 @@ namespace GameServer
                 TotalWon = totalWon,
                 FreeSpinsWon = freeSpinsWon,
                 BonusLevel = bonusLevel,
-                Jackpot = isJackpot,
+                Jackpot = isJackpot || isPersonalJackpot,
             };
         }
 

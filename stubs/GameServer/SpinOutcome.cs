@@ -31,6 +31,9 @@ namespace GameServer
         /// </summary>
         public long BonusLevel { get; set; }
 
+        /// <summary>
+        /// The spin won the machine's jackpot or a personal one.
+        /// </summary>
         public bool Jackpot { get; set; }
     }
 }

@@ -332,6 +332,12 @@ namespace SlotsClub.Tests
             var newSlotScene = SlotSceneOf(machineId);
             game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().CurrentMachineId == machineId && GameObject.Find(newSlotScene + "/BottomBar/SpinButton") != null, 60, "machine " + machineId);
             game.Player.Wait(1);
+
+            // There the level's prizes go on: the bar shows the server's balance.
+            game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().PlayLevelUpAnimationPayload == null, 20, "the prizes given");
+            game.Player.Wait(2);
+            var balance = game.Server.BalanceOf(IocManager.Default.Resolve<IUserData>().UserId);
+            Assert.Equal("$" + balance.ToString("N0", CultureInfo.InvariantCulture), GameObject.Find("ToolsScene/TopBar/TopBarContainer/MoneyBar/MoneyText").GetComponent<BitMapLabel>().text);
             return newSlotScene;
         }
 

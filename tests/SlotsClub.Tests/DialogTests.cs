@@ -363,6 +363,11 @@ namespace SlotsClub.Tests
                 game.WaitFor("BaseSlotMachine/BottomBar", 30);
                 Assert.Equal(4, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
                 Assert.Null(GameObject.Find(SlotUnlockedDialog));
+
+                // There the prizes go on: the bar shows the server's balance and the new level.
+                game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().PlayLevelUpAnimationPayload == null && SpinButtonEnabled("BaseSlotMachine"), 20, "the prizes given");
+                AssertServersBalance(game);
+                Assert.Equal("2", Text(TopBar + "ExperienceBar/Level"));
             }
         }
 
@@ -420,6 +425,7 @@ namespace SlotsClub.Tests
                 game.Run("click HotSymbolDialogue(Clone)/StartButton");
                 WaitClosed(game, HotSymbolStartDialog);
                 game.WaitUntil(() => SpinButtonEnabled("PiratesJackpot"), 10, "the spin button back");
+                AssertServersBalance(game);
             }
         }
 
@@ -645,6 +651,16 @@ namespace SlotsClub.Tests
         private static void Cheat(string cheat)
         {
             IocManager.Default.Resolve<IGameManager>().CurrentCheatNumber = cheat;
+        }
+
+        /// <summary>
+        /// Once the bar's count has ended, it shows the server's balance.
+        /// </summary>
+        private static void AssertServersBalance(GameSession game)
+        {
+            game.Run("wait 2");
+            long balance = game.Server.BalanceOf(IocManager.Default.Resolve<IUserData>().UserId);
+            Assert.Equal("$" + balance.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Text(TopBar + "MoneyBar/MoneyText"));
         }
 
         private static bool SpinButtonEnabled(string scene)

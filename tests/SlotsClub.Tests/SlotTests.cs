@@ -33,6 +33,7 @@ namespace SlotsClub.Tests
         private const string Page = "Lobby/ScrollView/Content/LobbyPage(Clone)";
         private const string MoneyText = "ToolsScene/TopBar/TopBarContainer/MoneyBar/MoneyText";
         private const string XpText = "ToolsScene/TopBar/TopBarContainer/ExperienceBar/Text";
+        private const string LevelText = "ToolsScene/TopBar/TopBarContainer/ExperienceBar/Level";
         private const string BackButton = "ToolsScene/TopBar/TopBarContainer/BackButton";
 
         [Fact]
@@ -118,6 +119,7 @@ namespace SlotsClub.Tests
                     Assert.Equal(Money(diamonds.PersonalJackpot.ReelJackpots[i].ReelPot), Label("DiamondRush/MiniJackpots/Label" + i));
                 }
                 DismissDialog(game, "Jackpot(Clone)/ContinueButton");
+                AssertServersBalance(game);
                 Back(game);
 
                 // GoldenDynasty: the tiles fall and land on the server's symbols; a spin with free spins is a cascade,
@@ -175,9 +177,10 @@ namespace SlotsClub.Tests
                 Assert.Equal(jackpot.TotalWon, dialog.JackpotAmount);
                 Assert.True(dialog.JackpotAmount > ServerState.JackpotSeedOf(2));
 
-                // Dismissing the dialog ends the spin.
+                // Dismissing the dialog ends the spin; the bar shows the server's balance.
                 DismissDialog(game, "Jackpot(Clone)/ContinueButton");
                 game.WaitUntil(() => IsSpinButtonEnabled("PiratesJackpot"), 10, "spin button enabled");
+                AssertServersBalance(game);
 
                 // Five H1 on every line: the coins fountain and the counter up to the win.
                 Cheat("1");
@@ -245,6 +248,16 @@ namespace SlotsClub.Tests
                 DismissDialog(game, "LevelUpDialog(Clone)/CollectButton");
                 var unlocked = (NewMachineOpenDialogPayload)log.WaitFor(game, p => p is NewMachineOpenDialogPayload, 10);
                 Assert.Equal(Catalog.LevelTwoMachineId, unlocked.MachineId);
+
+                // Not Now: the prizes go on here, and the bar shows the server's balance and level; back in the lobby
+                // the unlocked machine opens.
+                DismissDialog(game, "SlotUnlocked(Clone)/NotNowButton");
+                game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().PlayLevelUpAnimationPayload == null && IsSpinButtonEnabled("MedievalCrown"), 20, "the prizes given");
+                AssertServersBalance(game);
+                Assert.Equal("2", Label(LevelText));
+                Back(game);
+                Enter(game, log, 5, "BaseSlotMachine");
+                Assert.Equal(Catalog.LevelTwoMachineId, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
             }
         }
 
@@ -318,6 +331,15 @@ namespace SlotsClub.Tests
         {
             game.Run("click " + BackButton);
             game.WaitFor(Page + "/Slot1", 30);
+        }
+
+        /// <summary>
+        /// Once the bar's count has ended, it shows the server's balance.
+        /// </summary>
+        private static void AssertServersBalance(GameSession game)
+        {
+            game.Run("wait 2");
+            Assert.Equal(Money(game.Server.BalanceOf(IocManager.Default.Resolve<IUserData>().UserId)), Label(MoneyText));
         }
 
         private static void Cheat(string cheat)

@@ -9,8 +9,9 @@ namespace GameServer
     /// <summary>
     /// Play: the spin, the jackpots and the hot symbols. A spin takes lines × bet from the balance
     /// (nothing while the user holds gift spins: it uses one), pays what the reels show, adds the
-    /// bet as experience and levels up; the reply carries the new currency and, as they happen, the
-    /// level bonus (CheckLevelBonus with the new GetLevelInfo) and the hot-symbol state (fireSym).
+    /// bet as experience and levels up; the reply carries the new currency (but after a jackpot or a
+    /// level-up) and, as they happen, the level bonus (CheckLevelBonus with the new GetLevelInfo) and
+    /// the hot-symbol state (fireSym). Cheats count for admins only.
     /// </summary>
     public sealed class PlayCommands : CommandSet
     {
@@ -99,9 +100,13 @@ namespace GameServer
             }
             var levelBonus = LevelUp(user);
 
+            // The client counts a spin itself (the bet at its start, the win and the experience at
+            // its end, the level's money prize after the level-up dialogs) and takes the currency
+            // at its next sync. A jackpot's dialog and a level-up's Play Now sync before that
+            // count, so those spins carry none.
             var reply = Elements(
                 outcome.Element,
-                ReplyElements.UserCurrency(user),
+                outcome.Jackpot || levelBonus != null ? null : ReplyElements.UserCurrency(user),
                 levelBonus,
                 levelBonus != null ? ReplyElements.LevelInfo(user) : null,
                 hotSymbols);

@@ -125,6 +125,8 @@ namespace cyreno.SlotsClub.Common.U3D.Data
 
         public void UpdateLevelUp(LevelUpBonusObj levelUpBonusObj)
         {
+            BasicUserData.UserCurrentLevel = levelUpBonusObj.Level;
+
             // Prize types not listed here are ignored. Limit prizes are cast to int. Money is
             // passed on with Value's own type.
             foreach (LevelUpPrizeObj levelUpPrize in levelUpBonusObj.Prizes)
