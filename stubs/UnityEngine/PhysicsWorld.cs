@@ -41,6 +41,10 @@ namespace UnityEngine
                 }
             }
 
+            // The lowest body moves first, as the solver moves a falling stack together: the ones above follow it
+            // instead of running into it.
+            bodies.Sort((a, b) => Vector3.Dot(b.transform.position, Physics.gravity).CompareTo(Vector3.Dot(a.transform.position, Physics.gravity)));
+
             HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
             foreach (Rigidbody body in bodies)
@@ -102,7 +106,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves the body so that its collider no longer overlaps the other one, and takes away the velocity along that axis
-        /// when it points into the other collider. Returns the velocity left.
+        /// when it points into the other collider (down to the other body's own, if it moves). Returns the velocity left.
         /// </summary>
         private static Vector3 PushOut(Rigidbody body, Collider own, Collider other, Vector3 move, Vector3 velocity)
         {
@@ -147,9 +151,12 @@ namespace UnityEngine
             Vector3 push = Vector3.zero;
             push[axis] = direction * overlap[axis];
             body.transform.position += push;
-            if (velocity[axis] * direction < 0f)
+            // Against a body that moves, what is left is that body's speed: one resting on a falling body falls with it.
+            Rigidbody otherBody = other.GetComponent<Rigidbody>();
+            float otherSpeed = otherBody != null && !otherBody.isKinematic ? otherBody.velocity[axis] : 0f;
+            if ((velocity[axis] - otherSpeed) * direction < 0f)
             {
-                velocity[axis] = 0f;
+                velocity[axis] = otherSpeed;
             }
             return velocity;
         }
