@@ -120,6 +120,12 @@ namespace GameServer
         /// </summary>
         public const int LevelTwoMachineId = 4;
 
+        /// <summary>
+        /// The machine whose tiles fall (GoldenDynasty): a win's tiles break and new ones fall in
+        /// their place, so each of its free spins is drawn from the one before.
+        /// </summary>
+        public const int FallingTilesMachineId = 3;
+
         public static bool IsMachine(int machineId)
         {
             return Array.IndexOf(MachineIds, machineId) >= 0;

@@ -9,8 +9,9 @@ namespace GameServer
     /// <summary>
     /// Draws the symbols of a spin and pays them: line wins from the pay table (S1 wild), the
     /// machine's progressive jackpot on five wilds, personal reel jackpots filled by S4, free
-    /// spins on three or more S2 and a bonus level on three or more S3. The admin panel's cheat
-    /// values force a layout:
+    /// spins on three or more S2 and a bonus level on three or more S3. Each result names the cells
+    /// whose tiles break where they fall ("exploded"). The admin panel's cheat values force a
+    /// layout:
     /// "0" jackpot (wilds across line 1), "1" big win (H1 everywhere), "2" free spins,
     /// "3" bonus level, "4" no win, "5" small win (three L1 on line 1), "6" five H2 on line 1
     /// (starts a hot symbol), "7" the XP for the next level, "8" every personal jackpot,
@@ -99,17 +100,25 @@ namespace GameServer
                 });
             }
 
-            // Free spins: drawn now, replayed by the client without asking the server.
+            // Free spins: drawn now, replayed by the client without asking the server. Where the
+            // tiles fall, each is the one before with its broken tiles refilled.
             var freeSpins = new JsonArray();
             long freeSpinsWon = 0;
             var freeSpinCount = Catalog.FreeSpinsFor(symbols.Count(s => s == Catalog.FreeSpinsScatter));
+            var exploded = Exploded(symbols, lineWins);
+            var previous = symbols;
+            var previousExploded = exploded;
             for (var i = 0; i < freeSpinCount; i++)
             {
-                var freeSymbols = Draw(Catalog.FreeSpinWeights);
+                var freeSymbols = machineId == Catalog.FallingTilesMachineId
+                    ? Refill(previous, previousExploded, Catalog.FreeSpinWeights)
+                    : Draw(Catalog.FreeSpinWeights);
                 var freeWins = EvaluateLines(freeSymbols, lines, bet);
                 var freeWon = freeWins.Sum(l => l.Amount);
                 freeSpinsWon += freeWon;
-                freeSpins.Add(ResultJson(null, freeSymbols, freeWins, freeWon, false, 0, 0, jackpot, totalBet));
+                previous = freeSymbols;
+                previousExploded = Exploded(freeSymbols, freeWins);
+                freeSpins.Add(ResultJson(null, freeSymbols, freeWins, previousExploded, freeWon, false, 0, 0, jackpot, totalBet));
             }
 
             // Bonus level: the prize is decided here, in bet multiples between the machine's
@@ -120,7 +129,7 @@ namespace GameServer
                 bonusLevel = totalBet * _state.Random.Next(Catalog.BonusMin, Catalog.BonusMax + 1);
             }
 
-            var element = ResultJson("spin", symbols, lineWins, totalWon, isJackpot, bonusLevel, freeSpinsWon, jackpot, totalBet);
+            var element = ResultJson("spin", symbols, lineWins, exploded, totalWon, isJackpot, bonusLevel, freeSpinsWon, jackpot, totalBet);
             element["freeSpinsResults"] = freeSpins;
             element["pjp"] = new JsonObject { ["machine"] = machineId, ["reelJackpots"] = reelJson };
 
@@ -254,23 +263,72 @@ namespace GameServer
 
         private string[] Draw(int[] weights)
         {
-            var total = weights.Sum();
             var symbols = new string[Catalog.Cells];
             for (var cell = 0; cell < symbols.Length; cell++)
             {
-                var pick = _state.Random.Next(total);
-                var index = 0;
-                while (pick >= weights[index])
-                {
-                    pick -= weights[index];
-                    index++;
-                }
-                symbols[cell] = Catalog.Symbols[index];
+                symbols[cell] = DrawSymbol(weights);
             }
             return symbols;
         }
 
-        private static JsonObject ResultJson(string cmd, string[] symbols, List<LineWin> lineWins, long totalWon, bool isJackpot, long bonusLevel, long freeSpinsWon, long jackpot, long totalBet)
+        private string DrawSymbol(int[] weights)
+        {
+            var pick = _state.Random.Next(weights.Sum());
+            var index = 0;
+            while (pick >= weights[index])
+            {
+                pick -= weights[index];
+                index++;
+            }
+            return Catalog.Symbols[index];
+        }
+
+        /// <summary>
+        /// The next layout where the tiles fall (GoldenDynastyReel.OnChinaBreakLines): on each
+        /// reel the broken tiles go, the others fall to the bottom in their order, and new tiles
+        /// drawn from the weights fill the top.
+        /// </summary>
+        private string[] Refill(string[] symbols, int[] exploded, int[] weights)
+        {
+            var next = new string[Catalog.Cells];
+            for (var reel = 0; reel < Catalog.Reels; reel++)
+            {
+                var first = reel * Catalog.Rows;
+                var kept = Enumerable.Range(first, Catalog.Rows).Where(cell => !exploded.Contains(cell)).Select(cell => symbols[cell]).ToList();
+                var fresh = Catalog.Rows - kept.Count;
+                for (var row = 0; row < Catalog.Rows; row++)
+                {
+                    next[first + row] = row < fresh ? DrawSymbol(weights) : kept[row - fresh];
+                }
+            }
+            return next;
+        }
+
+        /// <summary>
+        /// The cells whose tiles break, by cell index ("exploded"): those of the winning lines, and
+        /// the scatters where three or more paid free spins or a bonus level.
+        /// </summary>
+        private static int[] Exploded(string[] symbols, List<LineWin> lineWins)
+        {
+            var cells = new SortedSet<int>();
+            foreach (var line in lineWins)
+            {
+                for (var reel = 0; reel < line.Streak; reel++)
+                {
+                    cells.Add(reel * Catalog.Rows + Catalog.LineRows[line.LineNumber - 1][reel]);
+                }
+            }
+            foreach (var scatter in new[] { Catalog.FreeSpinsScatter, Catalog.BonusScatter })
+            {
+                if (symbols.Count(s => s == scatter) >= 3)
+                {
+                    cells.UnionWith(Enumerable.Range(0, symbols.Length).Where(cell => symbols[cell] == scatter));
+                }
+            }
+            return cells.ToArray();
+        }
+
+        private static JsonObject ResultJson(string cmd, string[] symbols, List<LineWin> lineWins, int[] exploded, long totalWon, bool isJackpot, long bonusLevel, long freeSpinsWon, long jackpot, long totalBet)
         {
             var lines = new JsonArray();
             foreach (var line in lineWins)
@@ -294,7 +352,7 @@ namespace GameServer
             result["listSymbols"] = JsonOut.Strings(symbols);
             result["lines"] = lines;
             result["freeSpinsResults"] = new JsonArray();
-            result["exploded"] = new JsonArray();
+            result["exploded"] = new JsonArray(exploded.Select(cell => (JsonNode)cell).ToArray());
             result["jp"] = jackpot;
             result["wc"] = WinClass(totalWon, totalBet);
             result["pgd"] = 0;

@@ -129,6 +129,8 @@ namespace SlotsClub.Tests
                 SpinResultObj cascade = Spin(game, log, "GoldenDynasty");
                 Assert.Equal(cascade.ListSymbols.Select(s => "Icon" + s).ToArray(), VisibleSymbols());
                 game.WaitUntil(() => log.Count<UpdateButtonsStatePayload>(p => p.IsEnabled) > 0 && IsSpinButtonEnabled("GoldenDynasty"), 120, "cascade over");
+                // The scatters' tiles and each win's broke and new ones fell: the reels end on the last step's symbols.
+                Assert.Equal(cascade.FreeSpinsResults.Last().ListSymbols.Select(s => "Icon" + s).ToArray(), VisibleSymbols());
                 var reel = UnityEngine.Object.FindObjectOfType<SpinManager>().Reels[0];
                 Assert.Equal(new[] { 1.6f, 0f, -1.6f }, reel.Cells.Select(c => (float)Math.Round(c.localPosition.y, 2)).ToArray());
                 Assert.Equal(5, (int)IocManager.Default.Resolve<IUserData>().StateDictionary["LampState"]);
