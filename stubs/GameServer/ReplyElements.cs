@@ -213,6 +213,9 @@ namespace GameServer
 
         #region Bonuses
 
+        /// <summary>
+        /// "replenishCoinsTimer" in seconds, as the free coins dialog counts it down.
+        /// </summary>
         public static JsonObject InitParams()
         {
             return new JsonObject
@@ -220,7 +223,7 @@ namespace GameServer
                 ["cmd"] = "GetInitParams",
                 ["bonusIntervalInSec"] = Catalog.HourlyBonusIntervalSec,
                 ["collectBonusMinAmount"] = Catalog.BonusPotMinAmount,
-                ["replenishCoinsTimer"] = Catalog.ReplenishWindowMs,
+                ["replenishCoinsTimer"] = Catalog.ReplenishWindowMs / 1000,
             };
         }
 
