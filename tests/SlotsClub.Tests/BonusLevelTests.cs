@@ -248,7 +248,7 @@ namespace SlotsClub.Tests
         internal static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
             string endMessage = "Bonus Round Over")
         {
-            using (var game = new GameSession(o => o.StartBalance = 100000))
+            using (var game = new GameSession(o => { o.StartBalance = 100000; o.AdminUsers = true; }))
             {
                 var lobbyData = WaitForLobby(game);
                 var slotScene = IocManager.Default.Resolve<IUserData>().BasicUserData.UserCurrentLevel < lobbyData.GetMachineById(machineId).UnlockedLevel
@@ -332,6 +332,12 @@ namespace SlotsClub.Tests
             var newSlotScene = SlotSceneOf(machineId);
             game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().CurrentMachineId == machineId && GameObject.Find(newSlotScene + "/BottomBar/SpinButton") != null, 60, "machine " + machineId);
             game.Player.Wait(1);
+
+            // There the level's prizes go on: the bar shows the server's balance.
+            game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().PlayLevelUpAnimationPayload == null, 20, "the prizes given");
+            game.Player.Wait(2);
+            var balance = game.Server.BalanceOf(IocManager.Default.Resolve<IUserData>().UserId);
+            Assert.Equal("$" + balance.ToString("N0", CultureInfo.InvariantCulture), GameObject.Find("ToolsScene/TopBar/TopBarContainer/MoneyBar/MoneyText").GetComponent<BitMapLabel>().text);
             return newSlotScene;
         }
 

@@ -314,7 +314,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ASessionEndedElsewhereShowsTheServersMessageAndResumeSignsInAgain()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 var userData = IocManager.Default.Resolve<IUserData>();
@@ -339,7 +339,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ALevelUpShowsItsPrizesAndCollectingOffersTheMachineItUnlocks()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 Cheat("7");
@@ -363,6 +363,11 @@ namespace SlotsClub.Tests
                 game.WaitFor("BaseSlotMachine/BottomBar", 30);
                 Assert.Equal(4, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
                 Assert.Null(GameObject.Find(SlotUnlockedDialog));
+
+                // There the prizes go on: the bar shows the server's balance and the new level.
+                game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().PlayLevelUpAnimationPayload == null && SpinButtonEnabled("BaseSlotMachine"), 20, "the prizes given");
+                AssertServersBalance(game);
+                Assert.Equal("2", Text(TopBar + "ExperienceBar/Level"));
             }
         }
 
@@ -394,7 +399,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AJackpotCountsUpToTheServersAmountAndContinueEndsTheSpin()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             {
                 EnterSlot(game, 2, "PiratesJackpot");
                 Cheat("0");
@@ -420,13 +425,14 @@ namespace SlotsClub.Tests
                 game.Run("click HotSymbolDialogue(Clone)/StartButton");
                 WaitClosed(game, HotSymbolStartDialog);
                 game.WaitUntil(() => SpinButtonEnabled("PiratesJackpot"), 10, "the spin button back");
+                AssertServersBalance(game);
             }
         }
 
         [Fact]
         public void FreeSpinsEndWithTheirTotalWhichTheBalanceShowsOnceClosed()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 string uid = IocManager.Default.Resolve<IUserData>().UserId;
@@ -451,7 +457,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ABonusLevelStartsFromItsDialogAndItsEndDialogShowsTheWinAndLeadsBack()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 2, "PiratesJackpot");
                 var gameManager = IocManager.Default.Resolve<IGameManager>();
@@ -501,7 +507,7 @@ namespace SlotsClub.Tests
             Application.logMessageReceived += record;
             try
             {
-                using (var game = new GameSession())
+                using (var game = new GameSession(o => o.AdminUsers = true))
                 {
                     EnterSlot(game, 1, "MedievalCrown");
                     var gameManager = IocManager.Default.Resolve<IGameManager>();
@@ -599,7 +605,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AHotSymbolsPanelShowsItsPotWhenPressed()
         {
-            using (var game = new GameSession())
+            using (var game = new GameSession(o => o.AdminUsers = true))
             {
                 EnterSlot(game, 1, "MedievalCrown");
                 // Five H2 on a line make H2 hot.
@@ -639,11 +645,22 @@ namespace SlotsClub.Tests
         }
 
         /// <summary>
-        /// The client's own cheat value (the admin panel's number keys), sent with the next spin.
+        /// The client's own cheat value (the admin panel's number keys), sent with the next spin; the server honours it for
+        /// admins.
         /// </summary>
         private static void Cheat(string cheat)
         {
             IocManager.Default.Resolve<IGameManager>().CurrentCheatNumber = cheat;
+        }
+
+        /// <summary>
+        /// Once the bar's count has ended, it shows the server's balance.
+        /// </summary>
+        private static void AssertServersBalance(GameSession game)
+        {
+            game.Run("wait 2");
+            long balance = game.Server.BalanceOf(IocManager.Default.Resolve<IUserData>().UserId);
+            Assert.Equal("$" + balance.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Text(TopBar + "MoneyBar/MoneyText"));
         }
 
         private static bool SpinButtonEnabled(string scene)

@@ -25,7 +25,7 @@ namespace SlotsClub.Tests
     /// <summary>
     /// The slot machines, their bottom bar and the hot symbols: each job from the player's start, entering a machine from
     /// the lobby and spinning against the server stand-in. A test forces the outcome of a spin with the cheat value the
-    /// client sends (the admin panel's cheats; see GameServer.SlotEngine).
+    /// client sends (the admin panel's cheats, which the server honours for admins; see GameServer.SlotEngine).
     /// </summary>
     [Collection("Player")]
     public class SlotTests
@@ -33,12 +33,13 @@ namespace SlotsClub.Tests
         private const string Page = "Lobby/ScrollView/Content/LobbyPage(Clone)";
         private const string MoneyText = "ToolsScene/TopBar/TopBarContainer/MoneyBar/MoneyText";
         private const string XpText = "ToolsScene/TopBar/TopBarContainer/ExperienceBar/Text";
+        private const string LevelText = "ToolsScene/TopBar/TopBarContainer/ExperienceBar/Level";
         private const string BackButton = "ToolsScene/TopBar/TopBarContainer/BackButton";
 
         [Fact]
         public void ASpinTakesTheBetStopsOnTheServersSymbolsAndPaysItsWinningLines()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 string bar = Enter(game, log, 1, "MedievalCrown") + "/BottomBar";
@@ -87,7 +88,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void EachMachineSpinsWithItsOwnParts()
         {
-            using (var game = new GameSession(o => o.StartBalance = 500000))
+            using (var game = new GameSession(o => { o.StartBalance = 500000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 // MedievalCrown: the flag camera, off while the scene fades in, comes on.
@@ -118,6 +119,7 @@ namespace SlotsClub.Tests
                     Assert.Equal(Money(diamonds.PersonalJackpot.ReelJackpots[i].ReelPot), Label("DiamondRush/MiniJackpots/Label" + i));
                 }
                 DismissDialog(game, "Jackpot(Clone)/ContinueButton");
+                AssertServersBalance(game);
                 Back(game);
 
                 // GoldenDynasty: the tiles fall and land on the server's symbols; a spin with free spins is a cascade,
@@ -127,6 +129,8 @@ namespace SlotsClub.Tests
                 SpinResultObj cascade = Spin(game, log, "GoldenDynasty");
                 Assert.Equal(cascade.ListSymbols.Select(s => "Icon" + s).ToArray(), VisibleSymbols());
                 game.WaitUntil(() => log.Count<UpdateButtonsStatePayload>(p => p.IsEnabled) > 0 && IsSpinButtonEnabled("GoldenDynasty"), 120, "cascade over");
+                // The scatters' tiles and each win's broke and new ones fell: the reels end on the last step's symbols.
+                Assert.Equal(cascade.FreeSpinsResults.Last().ListSymbols.Select(s => "Icon" + s).ToArray(), VisibleSymbols());
                 var reel = UnityEngine.Object.FindObjectOfType<SpinManager>().Reels[0];
                 Assert.Equal(new[] { 1.6f, 0f, -1.6f }, reel.Cells.Select(c => (float)Math.Round(c.localPosition.y, 2)).ToArray());
                 Assert.Equal(5, (int)IocManager.Default.Resolve<IUserData>().StateDictionary["LampState"]);
@@ -136,7 +140,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void FreeSpinsCountDownAndEndWithTheirTotal()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 1, "MedievalCrown");
@@ -161,7 +165,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ABigWinPlaysItsShowAndAJackpotOpensItsDialogWithTheServersAmount()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 2, "PiratesJackpot");
@@ -175,9 +179,10 @@ namespace SlotsClub.Tests
                 Assert.Equal(jackpot.TotalWon, dialog.JackpotAmount);
                 Assert.True(dialog.JackpotAmount > ServerState.JackpotSeedOf(2));
 
-                // Dismissing the dialog ends the spin.
+                // Dismissing the dialog ends the spin; the bar shows the server's balance.
                 DismissDialog(game, "Jackpot(Clone)/ContinueButton");
                 game.WaitUntil(() => IsSpinButtonEnabled("PiratesJackpot"), 10, "spin button enabled");
+                AssertServersBalance(game);
 
                 // Five H1 on every line: the coins fountain and the counter up to the win.
                 Cheat("1");
@@ -194,7 +199,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void AHotSymbolStartsFromASpinAndItsPotIsCollected()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 1, "MedievalCrown");
@@ -231,7 +236,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ALevelUpFromASpinOpensItsDialogAndUnlocksTheServersNextMachine()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 1, "MedievalCrown");
@@ -245,6 +250,16 @@ namespace SlotsClub.Tests
                 DismissDialog(game, "LevelUpDialog(Clone)/CollectButton");
                 var unlocked = (NewMachineOpenDialogPayload)log.WaitFor(game, p => p is NewMachineOpenDialogPayload, 10);
                 Assert.Equal(Catalog.LevelTwoMachineId, unlocked.MachineId);
+
+                // Not Now: the prizes go on here, and the bar shows the server's balance and level; back in the lobby
+                // the unlocked machine opens.
+                DismissDialog(game, "SlotUnlocked(Clone)/NotNowButton");
+                game.WaitUntil(() => IocManager.Default.Resolve<IGameManager>().PlayLevelUpAnimationPayload == null && IsSpinButtonEnabled("MedievalCrown"), 20, "the prizes given");
+                AssertServersBalance(game);
+                Assert.Equal("2", Label(LevelText));
+                Back(game);
+                Enter(game, log, 5, "BaseSlotMachine");
+                Assert.Equal(Catalog.LevelTwoMachineId, IocManager.Default.Resolve<IGameManager>().CurrentMachineId);
             }
         }
 
@@ -269,7 +284,7 @@ namespace SlotsClub.Tests
         [Fact]
         public void ASpinTheServerRefusesShowsNoWinAndGivesTheBarBack()
         {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
+            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
             using (var log = new PayloadLog())
             {
                 Enter(game, log, 2, "PiratesJackpot");
@@ -319,6 +334,15 @@ namespace SlotsClub.Tests
         {
             game.Run("click " + BackButton);
             game.WaitFor(Page + "/Slot1", 30);
+        }
+
+        /// <summary>
+        /// Once the bar's count has ended, it shows the server's balance.
+        /// </summary>
+        private static void AssertServersBalance(GameSession game)
+        {
+            game.Run("wait 2");
+            Assert.Equal(Money(game.Server.BalanceOf(IocManager.Default.Resolve<IUserData>().UserId)), Label(MoneyText));
         }
 
         private static void Cheat(string cheat)
