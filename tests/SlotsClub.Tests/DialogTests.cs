@@ -270,7 +270,7 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
-        public void AHighPriorityDialogGoesBeforeTheNormalOnesWaitingAndEachDifferentDialogOfATypeIsShown()
+        public void AHighPriorityDialogGoesBeforeTheNormalOnesWaitingAndADialogOfAWaitingTypeIsDropped()
         {
             using (var game = new GameSession())
             {
@@ -278,12 +278,10 @@ namespace SlotsClub.Tests
                 game.Run("key Escape");
                 game.WaitFor(ExitDialog, 2);
 
-                // While the exit prompt is up: two messages of one type with other texts, the first one again, and
-                // a high-priority menu.
-                var first = new GenericOpenDialogPayload(DialogPriority.Normal, "First", "", "one", "OK");
-                Messenger.Default.Publish<BaseOpenDialogPayload>(first);
-                Messenger.Default.Publish<BaseOpenDialogPayload>(new GenericOpenDialogPayload(DialogPriority.Normal, "Second", "", "two", "OK"));
+                // While the exit prompt is up: a message, a second message of its type (dropped, as one of the type
+                // waits), and a high-priority menu.
                 Messenger.Default.Publish<BaseOpenDialogPayload>(new GenericOpenDialogPayload(DialogPriority.Normal, "First", "", "one", "OK"));
+                Messenger.Default.Publish<BaseOpenDialogPayload>(new GenericOpenDialogPayload(DialogPriority.Normal, "Second", "", "two", "OK"));
                 Messenger.Default.Publish<BaseOpenDialogPayload>(new MenuOpenDialogPayload(DialogPriority.High));
 
                 game.Run("click ExitGameDialog(Clone)/NoButton");
@@ -302,9 +300,6 @@ namespace SlotsClub.Tests
                 game.Run("key Escape");
                 game.Run("wait 1");
                 Assert.NotNull(GameObject.Find(GenericDialog));
-                game.Run("click GeneralMessageDialogue(Clone)/OkButton");
-                game.Run("wait 1");
-                Assert.Equal("Second", Text(GenericDialog + "/Title"));
                 game.Run("click GeneralMessageDialogue(Clone)/OkButton");
                 WaitClosed(game, GenericDialog);
                 Assert.False(IocManager.Default.Resolve<IGameManager>().IsDisplayingDialog);

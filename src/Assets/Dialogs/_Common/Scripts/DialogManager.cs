@@ -187,20 +187,19 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
                     return;
 
                 // Forced payloads and error dialogs always queue. Any other payload is dropped
-                // when the same dialog, of the same type with the same values, is shown or
-                // already waiting. Payloads of one type with other values (two deposits, two
-                // unlocked machines) each wait their turn.
+                // when a dialog of the same type is shown or already waiting, so each type waits
+                // at most once.
                 if (openDialogPayload.IsForceQueue == false && payloadType != typeof(ErrorOpenDialogPayload))
                 {
-                    if (_displayedDialogPayload != null && IsSameDialog(openDialogPayload, _displayedDialogPayload))
+                    if (_displayedDialogPayload != null && payloadType == _displayedDialogPayload.GetType())
                         return;
 
                     foreach (var alreadyInQueue in _normalPriorityDialogQueue)
-                        if (IsSameDialog(openDialogPayload, alreadyInQueue))
+                        if (alreadyInQueue.GetType() == payloadType)
                             return;
 
                     foreach (var alreadyInQueue in _highPriorityDialogQueue)
-                        if (IsSameDialog(openDialogPayload, alreadyInQueue))
+                        if (alreadyInQueue.GetType() == payloadType)
                             return;
                 }
 
@@ -215,19 +214,6 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
                 _currentDisplayedDialog = InternalInstantiateDialog(dialogName).GetComponent<BaseDialog>();
                 _currentDisplayedDialog.Initialize(openDialogPayload);
             }
-        }
-
-        /// <summary>
-        /// Same runtime type and equal values in every public property.
-        /// </summary>
-        private static bool IsSameDialog(BaseOpenDialogPayload payload, BaseOpenDialogPayload other)
-        {
-            var payloadType = payload.GetType();
-            if (payloadType != other.GetType())
-                return false;
-
-            return payloadType.GetProperties().Where(p => p.GetIndexParameters().Length == 0)
-                .All(p => Equals(p.GetValue(payload, null), p.GetValue(other, null)));
         }
 
         private void RegisterNewOpenDialogEvent(BaseOpenDialogPayload baseOpenDialogPayload)
