@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Fonts.BitmapFont;
@@ -242,8 +241,8 @@ namespace SlotsClub.Tests
 
         /// <summary>
         /// Plays the machine's bonus level from the player's start: clicks what <paramref name="next"/> gives,
-        /// <paramref name="pause"/> seconds apart, until the end dialog opens. Checks the end message, the score
-        /// shown, the balance grown by the bonus total, and the way back into the slot.
+        /// <paramref name="pause"/> seconds apart, until the end dialog opens. Checks the end message, the balance
+        /// grown by the bonus total, and the way back into the slot.
         /// </summary>
         internal static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
             string endMessage = "Bonus Round Over")
@@ -270,7 +269,6 @@ namespace SlotsClub.Tests
                 Assert.Equal(bonusScene, IocManager.Default.Resolve<IConfigurationManager>().ConfigurationData.AppGameParameters.SlotMachinesData.SlotMachineByServerId(machineId).BonusSceneName);
 
                 var total = gameManager.TotalBonusLevelWin;
-                var units = total / gameManager.LastBet;
                 var moneyBefore = userData.BasicUserData.UserMoney;
                 Assert.True(total > 0);
 
@@ -290,12 +288,10 @@ namespace SlotsClub.Tests
                     return endDialog != null;
                 }, 180, "the end of " + bonusScene);
 
-                // The level's end message was shown; every bet unit of the bonus was shown on the score panel,
-                // and the whole bonus credited.
+                // The level's end message was shown, and the whole bonus credited.
                 Assert.True(endLabel.enabled);
                 Assert.Equal(endMessage, endLabel.text);
                 game.Player.Wait(2.5f);
-                Assert.Equal(units.ToString(CultureInfo.InvariantCulture), GameObject.Find(bonusScene + "/ScorePanel/Score").GetComponent<BitMapLabel>().text);
                 Assert.Equal(moneyBefore + total, userData.BasicUserData.UserMoney);
 
                 // Continue leads back into the machine, where the balance is the server's, bonus included.

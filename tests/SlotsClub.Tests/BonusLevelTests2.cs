@@ -20,7 +20,7 @@ namespace SlotsClub.Tests
     /// <summary>
     /// The bonus levels of part 2, each played from the player's start: the machine, a spin forced to a bonus
     /// (the server stand-in's cheat 3), the start dialog, the level's clicks until its end, the end dialog and
-    /// back in the slot, with the balance grown by the level's total and every bet unit of it shown.
+    /// back in the slot, with the balance grown by the level's total.
     /// </summary>
     [Collection("Player")]
     public class BonusLevelTests2

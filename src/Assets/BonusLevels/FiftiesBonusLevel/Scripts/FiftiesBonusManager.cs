@@ -109,11 +109,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.FiftiesBonusLevel.Scripts
             int totalWins = (int)(GameMan.TotalBonusLevelWin / GameMan.LastBet);
             int[] numberOfRooms = { 1, 0, 1 };
             int[] numberOfCakesPerRooms = { 4 };
-            // The cakes per room spread around the luck's share as the clicks do: by the round's
-            // clicks factor, a 0..1 fraction of the range.
-            float stepRandomFactor = (float)AppConfig.ConfigurationData.AppGameParameters.SlotMachinesData.SlotMachineByServerId(GameMan.CurrentMachineId).SlotBonusRoundsById[1].ClicksFactor;
+            float avarageWin = totalWins / GameMan.LastLines;
 
-            AllWins = Randomizer.GetWinsSplittedToRooms(totalWins, numberOfRooms, numberOfCakesPerRooms, stepRandomFactor);
+            AllWins = Randomizer.GetWinsSplittedToRooms(totalWins, numberOfRooms, numberOfCakesPerRooms, avarageWin);
             // Must run before the step count is read, because removing zeros shortens rooms.
             FixAllWins();
             _currentRoom = 0;

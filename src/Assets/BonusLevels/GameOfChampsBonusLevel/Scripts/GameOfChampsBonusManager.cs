@@ -81,11 +81,11 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.GameOfChampsBonusLevel.Scripts
             Randomizer = BonusLevelRandomizerFactory.GetSlotsClubRandomizer(gameMachine.BonusMin, gameMachine.BonusMax,
                 luck, MinimumClicks, MaximumClicks, _bigWin);
 
-            // The randomizer fills one click fewer with the rest of the win, and the big win is
-            // then appended. The count comes back to MaximumClicks with the big win last, which
-            // the plan stage pays.
+            // The randomizer fills one click fewer, and the big win is then appended. The count
+            // comes back to MaximumClicks with the big win last, which is the entry the plan stage
+            // reads.
             var newMaxClicks = MaximumClicks - 1;
-            WinningsList = Randomizer.GetWinnings(totalWin - _bigWin, newMaxClicks, false, winFactor);
+            WinningsList = Randomizer.GetWinnings(_bigWin, newMaxClicks, false, winFactor);
 
             WinningsList.Add(_bigWin);
 
@@ -371,9 +371,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.GameOfChampsBonusLevel.Scripts
             {
                 Publish(new SlotBonusPlaySoundPayload(GameOfChampsBonusSoundKeys.BigWin, false, true, false, 0));
 
-                // LastElementLogic did not advance _mCurStepNum, so the plan pays every entry from
-                // the one that decided the win on. In a rebuilt list these end with the big win.
-                var winValue = WinningsList.Skip(_mCurStepNum).Sum();
+                // LastElementLogic did not advance _mCurStepNum, so this reads the entry that
+                // decided the win. In a rebuilt list that entry is the big win.
+                var winValue = WinningsList[_mCurStepNum];
                 TextManager.ShowBigWin(winValue);
                 UpdateScorePanel(winValue);
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using SoundPayloads = cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
@@ -87,9 +86,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.SherwoodCatsBonusLevel.Scripts
             _mGameStepsNum = Randomizer.GetClicksCount(bonus.ClicksFactor);
             Randomizer.SetupDebug(Debug.LogWarning);
 
-            // One big win fewer than the clicks at most, so a normal click is left for the rest
-            // of the total.
-            _bigWins = Randomizer.GetBigWinnings(totalBonusMusk, _mGameStepsNum - 1, 2, 0.5f, 0.6f);
+            _bigWins = Randomizer.GetBigWinnings(totalBonusMusk, _mGameStepsNum, 2, 0.5f, 0.6f);
             this.DebugList(_bigWins, "_bigWins");
             // _bigClicks holds step indices. The click made at one of these steps becomes a big
             // win.
@@ -97,17 +94,18 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.SherwoodCatsBonusLevel.Scripts
             this.DebugList(_bigClicks, "_bigClicks");
 
             //prepare common winnings
-            // Size _wins so it is used up exactly. A big click takes _itemsPerRow - 1 values from
-            // the front: its big win split over the row. A normal click takes 1 from the back: the
-            // rest of the total split over the normal clicks. For example, 4 steps with 1 big
-            // click gives 2 + 3 = 5 values.
-            _wins = new List<int>();
-            foreach (var bigWin in _bigWins)
+            var wins = _mGameStepsNum;
+            // Size _wins so it is used up exactly. A normal click takes 1 value and a big click
+            // takes _itemsPerRow - 1. For example, 4 steps with 1 big click gives 4 + 2 - 1 = 5
+            // values: 3 for normal clicks and 2 for the big win.
+            for (var i = 0; i < _bigClicks.Count; i++)
             {
-                _wins.AddRange(Randomizer.GetWinnings(bigWin, _itemsPerRow - 1));
+                wins += _itemsPerRow - 1;
             }
 
-            _wins.AddRange(Randomizer.GetWinnings(totalBonusMusk - _bigWins.Sum(), _mGameStepsNum - _bigClicks.Count));
+            wins -= _bigClicks.Count;
+
+            _wins = Randomizer.GetWinnings(totalBonusMusk, wins);
             _mCurStepNum = 0;
             this.DebugList(_wins, "_wins");
         }
@@ -211,8 +209,6 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.SherwoodCatsBonusLevel.Scripts
                 {
                     sender.SherwoodItemState = SherwoodItemManager.ItemState.LastWin;
                     sender.UpdateState();
-                    // The tower pays the wins of the steps left.
-                    UpdateScorePanel(_wins.Sum());
 
                     StartCoroutine(EndBonus(true));
                     // After a win every untouched item shows FakeLose. After a loss one of them

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SoundPayloads;
@@ -301,8 +300,8 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.TheSlotfatherBonusLevel.Scripts
             building.IsClickable = false;
             _currentBuilding = building.ElementType;
 
-            // The shop pick does not advance the step. FinelAnimationSequence pays the shop prize
-            // from the same index on.
+            // The shop pick does not advance the step. FinelAnimationSequence reads the same index
+            // again for the shop prize.
             if (_mCurStepNum < _mGameStepsNum)
             {
                 this.Publish(new SlotBonusPlaySoundPayload(SlotFatherBonusSoundKeys.ShopWin, false, true, false, 0u));
@@ -342,8 +341,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.TheSlotfatherBonusLevel.Scripts
 
                 yield return new WaitForSeconds(1.5f);
 
-                // The shop is the last pick, so it pays every entry left.
-                var winValue = WinningsList.Skip(_mCurStepNum).Sum();
+                var winValue = WinningsList[_mCurStepNum];
                 currentBuilding.Text.UpdateWinText(winValue.ToString());
                 currentBuilding.Text.ShowWinText(false);
                 UpdateScorePanel(winValue);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using cyreno.SlotsClub.Assets.BonusLevels.CommonBonusLevel.Scripts;
 using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Configuration.AppConfig.DataObjects;
@@ -90,9 +89,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.St.PatricksBonusLevel.Scripts
 
             Randomizer.SetupDebug(Debug.LogWarning);
 
-            // One big win fewer than the clicks at most, so a normal click is left for the rest
-            // of the total.
-            _bigWins = Randomizer.GetBigWinnings(bonusWin, _mGameStepsNum - 1, 2, 0.5f, 0.6f);
+            _bigWins = Randomizer.GetBigWinnings(bonusWin, _mGameStepsNum, 2, 0.5f, 0.6f);
 
             DebugList(_bigWins, "_bigWins");
 
@@ -100,18 +97,20 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.St.PatricksBonusLevel.Scripts
 
             DebugList(_bigClicks, "_bigClicks");
 
-            // A big win consumes _itemsPerRow-1 values (3 with 4 items) from the front of _wins:
-            // its big win split over the row. A normal win consumes one value from the back: the
-            // rest of the total split over the normal picks. For example, 6 steps with 2 big
-            // clicks gives 2*3 + 4 = 10 values.
-            _wins = new List<int>();
+            // A normal win consumes one value from _wins, and a big win consumes _itemsPerRow-1
+            // values (3 with 4 items). So winsCount = steps + bigClicks*(_itemsPerRow-2). For
+            // example, 6 steps with 2 big clicks gives 6 + 2*3 - 2 = 10, that is 4 normal picks
+            // plus 2*3.
+            int winsCount = _mGameStepsNum;
 
-            foreach (int bigWin in _bigWins)
+            for (int i = 0; i < _bigClicks.Count; i++)
             {
-                _wins.AddRange(Randomizer.GetWinnings(bigWin, _itemsPerRow - 1, false, 0.2f));
+                winsCount += (_itemsPerRow - 1);
             }
+            winsCount -= _bigClicks.Count;
 
-            _wins.AddRange(Randomizer.GetWinnings(bonusWin - _bigWins.Sum(), _mGameStepsNum - _bigClicks.Count, false, 0.2f));
+
+            _wins = Randomizer.GetWinnings(bonusWin, winsCount, false, 0.2f);
 
             _mCurStepNum = 0;
 
