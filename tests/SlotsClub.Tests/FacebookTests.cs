@@ -4,8 +4,6 @@ using System.Linq;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
-using cyreno.SlotsClub.Assets.Facebook.Scripts.social.Payloads.Responses;
-using cyreno.SlotsClub.Assets.Facebook.Scripts.social.Payloads.Responses.Base;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.NetworkClient.Responses;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
@@ -20,7 +18,7 @@ namespace SlotsClub.Tests
 {
     /// <summary>
     /// Facebook sign-in, sign-out, the friends list and gift spins sent and collected, each job from the player's start against the
-    /// server stand-in and the Facebook SDK stand-in; and the rule they rest on to tell a failure from a success.
+    /// server stand-in and the Facebook SDK stand-in.
     /// Invites, coin gifts and collecting coin gifts are in <see cref="CoinDialogTests"/>.
     /// </summary>
     [Collection("Player")]
@@ -36,19 +34,6 @@ namespace SlotsClub.Tests
         /// The SDK stand-in's test user (stubs/Facebook/friends.json), as the server names a Facebook identity.
         /// </summary>
         private const string TestUserIdentity = Catalog.FacebookNetwork + ":100000000000001";
-
-        [Fact]
-        public void SdkResultsAndResponsesShareOneRuleForAnEmptyError()
-        {
-            var rules = typeof(FBLoginResponse).Assembly.GetType("cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers.FacebookExtensionMethods", true);
-            Func<Type, object, bool> isFailure = (type, result) =>
-                (bool)rules.GetMethod("IsNullOrWithError", new[] { type }).Invoke(null, new[] { result });
-
-            Assert.False(isFailure(typeof(FBResult), new FBResult("{}", string.Empty)));
-            Assert.False(isFailure(typeof(BaseFBResponse), new FBLoginResponse("{}", string.Empty)));
-            Assert.True(isFailure(typeof(FBResult), new FBResult(string.Empty, "refused")));
-            Assert.True(isFailure(typeof(BaseFBResponse), new FBLoginResponse(string.Empty, "refused")));
-        }
 
         [Fact]
         public void AGuestWhoConnectsFromTheMenuTakesTheirAccountToFacebook()

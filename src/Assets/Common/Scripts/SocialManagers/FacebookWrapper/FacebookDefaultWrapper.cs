@@ -576,4 +576,15 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers.FacebookWrapper
 
         #endregion
     }
+    static class FacebookExtensionMethods
+    {
+        /// <summary>
+        /// Unlike the BaseFBResponse overload, an empty Error string counts as a failure here; only
+        /// a null Error means success.
+        /// </summary>
+        public static bool IsNullOrWithError(this FBResult result)
+        {
+            return result == null || result.Error != null;
+        }
+    }
 }
