@@ -308,7 +308,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
 
         // helpers /////////////////////////////////////////////////////////
 
-        private void CreateTransition(int machineId, GameState state, long totalBonusWin, LoaderType loaderType, bool isWithFade)
+        private void CreateTransition(int machineId, GameState state, long totalBonusWin)
         {
             // Stored for Update, which uses it in the transition published on Complete.
             _requestState = state;
@@ -318,7 +318,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     // Login transitions at once. When the sales layer is on, bundle -3 then
                     // downloads without a loader, and Update publishes a second Login transition
                     // for it when it is done.
-                    var transitionPayloadVid = new GameTransitionPayload(GameState.Login, -100, -1, loaderType, isWithFade);
+                    var transitionPayloadVid = new GameTransitionPayload(GameState.Login, -100);
                     Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadVid);
                     if (UseBundles)
                     {
@@ -338,14 +338,13 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                 case GameState.Lobby:
                     if (UseBundles)
                     {
-                        // The lobby's call runs last, so _requestId is the lobby bundle that
-                        // Update watches; the tools bundle (-4) downloads alongside.
-                        StartDownloadSingle(-4, false, true, null);
+                        // The -4 call runs last, so it is the one that sets _requestId.
                         StartDownloadSingle(machineId, true, true, null);
+                        StartDownloadSingle(-4, false, true, null);
                     }
                     else
                     {
-                        var transitionPayloadLobby = new GameTransitionPayload(state, machineId, -1, loaderType, isWithFade);
+                        var transitionPayloadLobby = new GameTransitionPayload(state, machineId);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadLobby);
                     }
                     break;
@@ -356,7 +355,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     }
                     else
                     {
-                        var transitionPayloadSlot = new GameTransitionPayload(state, machineId, -1, loaderType, isWithFade);
+                        var transitionPayloadSlot = new GameTransitionPayload(state, machineId);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadSlot);
                     }
                     break;
@@ -365,17 +364,17 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     // download.
                     if (UseBundles)
                     {
-                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin, loaderType, isWithFade);
+                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadBonusLevel);
                     }
                     else
                     {
-                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin, loaderType, isWithFade);
+                        var transitionPayloadBonusLevel = new GameTransitionPayload(state, machineId, totalBonusWin);
                         Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadBonusLevel);
                     }
                     break;
                 case GameState.Back:
-                    var transitionPayloadBack = new GameTransitionPayload(state, machineId, -1, loaderType, isWithFade);
+                    var transitionPayloadBack = new GameTransitionPayload(state, machineId);
                     Singleton<IMessenger, Messenger>.Default.Publish(transitionPayloadBack);
                     break;
             }
@@ -905,7 +904,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
             }
             else
             {
-                InternalTransit(transitionBackPayload, -100, GameState.Back);
+                InternalTransit(null, -100, GameState.Back);
             }
         }
 
@@ -948,11 +947,11 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                     // The cast needs a TransitionToBonusLevelPayload for BonusLevel, which
                     // TransitRequestBonusLevel always passes.
                     var transitToBonusLevelPayload = (TransitionToBonusLevelPayload)transitionToLoginPayload;
-                    CreateTransition(bundleId, gameState, transitToBonusLevelPayload.TotalBonusLevelWin, transitionToLoginPayload.LoaderType, transitionToLoginPayload.IsWithFade);
+                    CreateTransition(bundleId, gameState, transitToBonusLevelPayload.TotalBonusLevelWin);
                 }
                 else
                 {
-                    CreateTransition(bundleId, gameState, -1, transitionToLoginPayload.LoaderType, transitionToLoginPayload.IsWithFade);
+                    CreateTransition(bundleId, gameState, -1);
                 }
             }
         }
