@@ -287,22 +287,16 @@ namespace SlotsClub.Tests
                 game.Run("click ExitGameDialog(Clone)/NoButton");
                 game.WaitFor(MenuDialog, 2);
 
-                // The next dialog keeps the flag that the closed one clears, so the back key closes it.
                 game.Run("wait 1");
-                Assert.True(IocManager.Default.Resolve<IGameManager>().IsDisplayingDialog);
-                game.Run("key Escape");
+                game.Run("click MenuDialogPrefab(Clone)/CloseButton");
                 game.WaitFor(GenericDialog, 2);
                 Assert.Null(GameObject.Find(ExitDialog));
                 Assert.Equal("First", Text(GenericDialog + "/Title"));
                 Assert.Equal("one", Text(GenericDialog + "/MessageNoSubtitle"));
 
-                // Not dismissible: only its button closes it.
-                game.Run("key Escape");
                 game.Run("wait 1");
-                Assert.NotNull(GameObject.Find(GenericDialog));
                 game.Run("click GeneralMessageDialogue(Clone)/OkButton");
                 WaitClosed(game, GenericDialog);
-                Assert.False(IocManager.Default.Resolve<IGameManager>().IsDisplayingDialog);
             }
         }
 

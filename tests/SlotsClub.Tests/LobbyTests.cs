@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Linq;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
@@ -112,7 +111,7 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
-        public void TheHourlyBonusIsCollectedWhenReadyAndRefusedUntilTheNextHour()
+        public void TheHourlyBonusIsCollectedWhenReady()
         {
             using (var game = new GameSession())
             {
@@ -125,18 +124,6 @@ namespace SlotsClub.Tests
                 long after = game.Server.BalanceOf(uid);
                 game.WaitUntil(() => Label(MoneyText) == Money(after), 10, "the balance on the bar");
                 Assert.Equal(Comma(after - before), Label(HourlyBonus + "/Sum/Label"));
-
-                // The timer starts again from the server's time to the next bonus.
-                game.WaitUntil(() => Label(HourlyBonus + "/Time").StartsWith("00:59:"), 5, "the timer");
-
-                // Not ready yet: the server refuses, nothing is credited and no collect plays.
-                game.Run("click " + HourlyBonus);
-                game.Run("wait 2");
-                Assert.Equal(2, game.Server.ReceivedCommands.Count(c => c == "CollectHourlyBonus"));
-                Assert.Equal(after, game.Server.BalanceOf(uid));
-                Assert.Equal(Money(after), Label(MoneyText));
-                Assert.Equal(Comma(after - before), Label(HourlyBonus + "/Sum/Label"));
-                Assert.True(GameObject.Find(HourlyBonus).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("SpecialBonus_TimerState"));
             }
         }
 

@@ -1,7 +1,6 @@
 namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
 {
     using System.Collections;
-    using System.Linq;
     using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
     using cyreno.SlotsClub.Common.U3D.Helpers;
     using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
@@ -96,12 +95,6 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
         private void UpdateButtonsState()
         {
             if (!UpdateButtonsStateOnDestroy)
-            {
-                return;
-            }
-
-            // The next dialog is shown while this one still scales out, and it keeps the flag.
-            if (transform.parent != null && transform.parent.GetComponentsInChildren<BaseDialog>().Any(d => d != this))
             {
                 return;
             }

@@ -62,22 +62,11 @@ namespace cyreno.SlotsClub.Assets.SidePanel.Scripts.GiftsPanel
 
         private void OnCollectHourlyBonus(CollectHourlyBonusObj hourlyBonusObj)
         {
-            // A refused collect (the bonus is not ready yet) plays no collect and credits nothing.
-            if (hourlyBonusObj.Collected)
-            {
-                SpecialBonus.UpdateState(SpecialBonusButtonState.Collecting);
-                SpecialBonus.ShowCollectedAmount(hourlyBonusObj.Bonus);
+            SpecialBonus.UpdateState(SpecialBonusButtonState.Collecting);
+            SpecialBonus.ShowCollectedAmount(hourlyBonusObj.Bonus);
 
-                IUserData userData = Resolve<IUserData>();
-                userData.IsUpdateNewCurrency = true;
-            }
-            else
-            {
-                SpecialBonus.UpdateState(SpecialBonusButtonState.Timer);
-            }
-
-            // The reply gives the time to the next bonus, which restarts the timer.
-            GetHourlyBonusNetCommand.GetHourlyBonus();
+            IUserData userData = Resolve<IUserData>();
+            userData.IsUpdateNewCurrency = true;
         }
 
         private void UpdateHourlyBonus(GetHourlyBonusObj hourlyBonusObj)
