@@ -69,7 +69,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.FreeSpinsEnd.Scripts
             _moneyCounter.StartCounting(0, _freeSpinsPayload.TotalWin, AnimationTime, EasingFunctionType.Linear, true, "general_money_up");
             SetFreeSpinsNum(_freeSpinsPayload.TotalFreeSpins);
 
-            ContinueButton.CreateGenericButtonCommand(DismissDialog, SceneTextureContainers.DialogButton);
+            ContinueButton.CreateGenericButtonCommand(DismissDialog);
             InitShareButton();
         }
 

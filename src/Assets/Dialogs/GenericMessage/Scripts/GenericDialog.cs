@@ -53,7 +53,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.GenericMessage.Scripts
                 Messsage.text = _genericPayload.Message;
             }
             
-            OkButton.CreateGenericButtonCommand(DismissDialog, SceneTextureContainers.DialogButton);
+            OkButton.CreateGenericButtonCommand(DismissDialog);
         }
 
         public override void OnDismissDialog()

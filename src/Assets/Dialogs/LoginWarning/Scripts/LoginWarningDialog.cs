@@ -18,7 +18,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.LoginWarning.Scripts
     public class LoginWarningDialog : BaseDialog
     {
         #region Constants
-        private const string FacebookLoginMsg = "When switching to a Facebook account, please note: All coins, experience, etc. won or earned in Guest account can not be added or transferred to your Facebook account. Guest and Facebook accounts are separate entities.";
+        private const string FacebookLoginMsg = "When switching to a Facebook account, please note: All coins, experience, etc. won or earned in Guest account can not be added or transferred to your\tFacebook account. Guest and Facebook accounts are separate entities.";
         private const string GuestLoginMsg = "When switching to a Guest account, please note: All coins, experience, etc. won or earned in Facebook account can not be added or transferred to your Guest account. Guest and Facebook accounts are separate entities.";
         
         #endregion

@@ -249,7 +249,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
         /// </summary>
         private void OpenDialog()
         {
-            Publish<BaseOpenDialogPayload>(new JackpotOpenDialogPayload(DialogPriority.Normal, _mainJackpotAmount, _machineId, "mega"));
+            Publish(new JackpotOpenDialogPayload(DialogPriority.Normal, _mainJackpotAmount, _machineId, "mega"));
             JackpotElements[0].gameObject.SetActive(false);
         }
         #endregion

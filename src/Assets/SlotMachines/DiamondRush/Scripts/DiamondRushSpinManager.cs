@@ -237,7 +237,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
             // A fixed 2.23-second wait before the animation is hidden and the dialog opens.
             yield return new WaitForSeconds(2.23f);
             MiniJackpotAnimation.gameObject.SetActive(false);
-            Publish<BaseOpenDialogPayload>(new JackpotOpenDialogPayload(DialogPriority.Normal, WinMiniJackpotAmount, _machineId, string.Empty));
+            Publish(new JackpotOpenDialogPayload(DialogPriority.Normal, WinMiniJackpotAmount, _machineId, string.Empty));
             // Resetting to 0 releases WaitForWinAnimationEnd in the machine manager, which then
             // refreshes the mini jackpot label. The spin ends when the jackpot dialog is
             // dismissed.
