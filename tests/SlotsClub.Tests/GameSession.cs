@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
+using cyreno.Unity.Infrastructure.Purchasing;
 using Facebook;
 using GameServer;
 using UnityEngine;
@@ -88,14 +89,16 @@ namespace SlotsClub.Tests
         }
 
         /// <summary>
-        /// A quit program leaves nothing behind in a new process; here the container and the bus live on in the test
-        /// process, so they forget the quit program's registrations and subscribers, and the next start builds its own.
-        /// The device's Facebook session ends with it, and its test user accepts again.
+        /// A quit program leaves nothing behind in a new process; here the container, the bus and the billing singleton
+        /// live on in the test process, so they forget the quit program's registrations, subscribers and store
+        /// connection, and the next start builds its own. The device's Facebook session ends with it, and its test
+        /// user accepts again.
         /// </summary>
         private static void ForgetTheProgram()
         {
             Clear(IocManager.Default, "_registrations");
             Clear(Messenger.Default, "_subscriptions");
+            typeof(Billing).GetField("_defaultInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             FB.Logout();
             FB.LoginAnswer = TestLoginAnswer.Accept;
         }

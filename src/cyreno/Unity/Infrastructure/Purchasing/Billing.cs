@@ -63,7 +63,7 @@ namespace cyreno.Unity.Infrastructure.Purchasing {
     }
 
     /// <summary>
-    /// Throws on a null observer. A second call hands the one engine to the new observer.
+    /// Throws on a null observer and on any second call.
     /// </summary>
     public static void Create(BillingObserverBase observer) {
       if (observer == null) {
@@ -74,7 +74,7 @@ namespace cyreno.Unity.Infrastructure.Purchasing {
         _defaultInstance = new Billing(observer);
       }
       else {
-        _defaultInstance.InitializeBillingEngine(_defaultInstance._billingEngine, observer);
+        throw new InvalidOperationException("Attempt to create instance of singletonned Billing");
       }
     }
 
