@@ -198,21 +198,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 
 			SendRequest(request, null, 0, true);
 		}
-
-		/// <summary>
-		/// Only logs; the report is sent fire-and-forget, so this runs only for a SentGifts element
-		/// in another reply.
-		/// </summary>
-		public static void HandleReportSentGiftsResponse(string command, string response, string error)
-		{
-			LogHelper.Log(LogOperationType.Trace, "GiftsNetCommand::HandleReportSentGiftsResponse");
-
-			string errorMessage;
-			if (!IsResponseValidStr(response, error, out errorMessage))
-			{
-				LogHelper.LogError(LogOperationType.ServerRespose, errorMessage, LogTarget.Console | LogTarget.File);
-			}
-		}
 		#endregion
 	}
 

@@ -45,20 +45,6 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 
         #region Response Handlers
 
-        /// <summary>
-        /// Only logs. The reset user's data arrives in the other elements of the same reply.
-        /// </summary>
-        public static void HandleResetUserResponse(string command, string response, string error)
-        {
-            LogHelper.Log(LogOperationType.Trace, "UserDataNetCommand::HandleResetUserResponse");
-
-            string errorMessage;
-            if (!IsResponseValidStr(response, error, out errorMessage))
-            {
-                LogHelper.LogError(LogOperationType.ServerRespose, errorMessage);
-            }
-        }
-
         public static void HandleUserInfoResponse(string command, string response, string error)
         {
             LogHelper.Log(LogOperationType.Trace, "UserDataNetCommand::HandleUserInfoResponse");

@@ -24,17 +24,5 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands {
 
 			SendRequest(request);
 		}
-
-		/// <summary>
-		/// Only logs. The new level arrives in the other elements of the same reply.
-		/// </summary>
-		public static void HandleResetUserLevelResponse(string command, string response, string error) {
-			LogHelper.Log(LogOperationType.Trace, "UserLevelNetCommand::HandleResetUserLevelResponse");
-
-			string errorMessage;
-			if (!IsResponseValidStr(response, error, out errorMessage)) {
-				LogHelper.LogError(LogOperationType.ServerRespose, errorMessage, LogTarget.Console | LogTarget.File);
-			}
-		}
 	}
 }
