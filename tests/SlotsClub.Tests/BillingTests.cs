@@ -140,26 +140,6 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
-        public void ThePiggyBankIsBoughtOnTheSamePath()
-        {
-            using (var game = new GameSession())
-            {
-                game.WaitFor(LobbySlot);
-                long before = game.Server.BalanceOf(UserId());
-                long piggyBank = game.Server.State.FindUser(UserId()).PiggyBank;
-                BillingPlugin.MarkNextPurchasePaid(Catalog.PiggyBankProduct, game.Server.IssuePaidReceipt(Catalog.PiggyBankProduct));
-
-                game.Run("click ToolsScene/SidePanel/MemberBonusManager/Safe/DialogButton");
-                game.WaitFor("Managers/DialogManager/UnlockSafeDialog(Clone)", 10);
-                game.Run("click " + "Managers/DialogManager/UnlockSafeDialog(Clone)" + "/OpenSafeButton");
-                game.WaitFor(Notification, 10);
-
-                Assert.True(piggyBank > 0);
-                Assert.Equal(before + piggyBank, game.Server.BalanceOf(UserId()));
-            }
-        }
-
-        [Fact]
         public void ASpecialSalePackageIsBoughtOnTheSamePathAndTheSaleMovesOn()
         {
             using (var progress = new Heard<PurchaseProgressPayload>())

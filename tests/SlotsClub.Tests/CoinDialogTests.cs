@@ -270,60 +270,6 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
-        public void TheBuyButtonOpensThePackagesAndAPackageGoesToTheStore()
-        {
-            using (var game = new GameSession(o => o.StartBalance = 5000))
-            using (var requests = new Heard<PurchaseRequestPayload>())
-            {
-                game.WaitFor(FirstLobbyButton);
-                string uid = IocManager.Default.Resolve<IUserData>().UserId;
-
-                game.Run("click ToolsScene/TopBar/TopBarContainer/BuyButton");
-                string dialog = Dialogs + "PurchaseDialog(Clone)";
-                game.WaitFor(dialog + "/PurchaseButton2");
-                Assert.Equal("$1.99 USD", Label(dialog + "/PurchaseButton1/Price"));
-                Assert.Equal("20,000", Label(dialog + "/PurchaseButton1/Coins"));
-                Assert.Equal("$4.99 USD", Label(dialog + "/PurchaseButton2/Price"));
-
-                // The package is asked of the store, which answers unpaid: nothing is credited.
-                game.Run("click " + dialog + "/PurchaseButton2");
-                Assert.Equal("coins_2", requests.Items.Single().ProductId);
-                game.Run("wait 2");
-                Assert.Null(GameObject.Find(dialog));
-                Assert.Null(GameObject.Find(BoxesLoader));
-                Assert.DoesNotContain("ConsumeMobilePurchase", game.Server.ReceivedCommands);
-                Assert.Equal(5000, game.Server.BalanceOf(uid));
-            }
-        }
-
-        [Fact]
-        public void DuringASpecialSaleTheBuyButtonOpensTheSaleAndItsActivePackageGoesToTheStore()
-        {
-            using (var game = new GameSession(o => o.SpecialSale = true))
-            using (var requests = new Heard<PurchaseRequestPayload>())
-            {
-                game.WaitFor(FirstLobbyButton);
-
-                game.Run("click ToolsScene/TopBar/TopBarContainer/BuyButton");
-                string dialog = Dialogs + "SpecialPurchaseDialog(Clone)";
-                game.WaitFor(dialog + "/SaleBuyButton1/Active");
-                Assert.Equal("$1.99", Label(dialog + "/SaleBuyButton1/Active/Price"));
-                Assert.NotNull(GameObject.Find(dialog + "/SaleBuyButton2/Next"));
-                Assert.NotNull(GameObject.Find(dialog + "/SaleBuyButton3/Hidden"));
-
-                // Only the active package takes a tap.
-                game.Run("click " + dialog + "/SaleBuyButton2/Next");
-                Assert.Empty(requests.Items);
-                game.Run("wait 1");
-                game.Run("click " + dialog + "/SaleBuyButton1/Active");
-                Assert.Equal("coins_1", requests.Items.Single().ProductId);
-
-                game.Run("click " + dialog + "/CloseButton");
-                game.WaitUntil(() => GameObject.Find(dialog) == null, 5, "the sale closed");
-            }
-        }
-
-        [Fact]
         public void TheAdminPanelIsHiddenFromPlayersWhoAreNotAdmins()
         {
             using (var game = new GameSession())

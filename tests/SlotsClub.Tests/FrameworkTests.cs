@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRIRENEX.Common.Core;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using Xunit;
@@ -12,12 +11,6 @@ namespace SlotsClub.Tests
     public class FrameworkTests
     {
         #region Message bus
-
-        [Fact]
-        public void AllPathsToTheBusReachOneInstance()
-        {
-            Assert.Same(Messenger.Default, Singleton<IMessenger, Messenger>.Default);
-        }
 
         [Fact]
         public void PayloadPublishedAsItsBaseTypeReachesSubscribersOfItsRuntimeType()

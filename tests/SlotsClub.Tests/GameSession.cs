@@ -10,9 +10,18 @@ using Facebook;
 using GameServer;
 using UnityEngine;
 using UnityPlayer;
+using Xunit;
 
 namespace SlotsClub.Tests
 {
+    /// <summary>
+    /// The engine's state is static: every test that starts a player runs in this collection, one at a time.
+    /// </summary>
+    [CollectionDefinition("Player", DisableParallelization = true)]
+    public class PlayerCollection
+    {
+    }
+
     /// <summary>
     /// The program as a person starts it: the server stand-in on the port that the app config names, then the player
     /// with a fresh data folder. Frames run in game time; <see cref="WaitUntil"/> runs them until the game gets there.
