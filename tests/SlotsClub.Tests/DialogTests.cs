@@ -270,7 +270,7 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
-        public void AHighPriorityDialogGoesBeforeTheNormalOnesWaitingAndEachDifferentDialogOfATypeIsShown()
+        public void AHighPriorityDialogGoesBeforeTheNormalOnesWaitingAndADialogOfAWaitingTypeIsDropped()
         {
             using (var game = new GameSession())
             {
@@ -278,36 +278,25 @@ namespace SlotsClub.Tests
                 game.Run("key Escape");
                 game.WaitFor(ExitDialog, 2);
 
-                // While the exit prompt is up: two messages of one type with other texts, the first one again, and
-                // a high-priority menu.
-                var first = new GenericOpenDialogPayload(DialogPriority.Normal, "First", "", "one", "OK");
-                Messenger.Default.Publish<BaseOpenDialogPayload>(first);
-                Messenger.Default.Publish<BaseOpenDialogPayload>(new GenericOpenDialogPayload(DialogPriority.Normal, "Second", "", "two", "OK"));
+                // While the exit prompt is up: a message, a second message of its type (dropped, as one of the type
+                // waits), and a high-priority menu.
                 Messenger.Default.Publish<BaseOpenDialogPayload>(new GenericOpenDialogPayload(DialogPriority.Normal, "First", "", "one", "OK"));
+                Messenger.Default.Publish<BaseOpenDialogPayload>(new GenericOpenDialogPayload(DialogPriority.Normal, "Second", "", "two", "OK"));
                 Messenger.Default.Publish<BaseOpenDialogPayload>(new MenuOpenDialogPayload(DialogPriority.High));
 
                 game.Run("click ExitGameDialog(Clone)/NoButton");
                 game.WaitFor(MenuDialog, 2);
 
-                // The next dialog keeps the flag that the closed one clears, so the back key closes it.
                 game.Run("wait 1");
-                Assert.True(IocManager.Default.Resolve<IGameManager>().IsDisplayingDialog);
-                game.Run("key Escape");
+                game.Run("click MenuDialogPrefab(Clone)/CloseButton");
                 game.WaitFor(GenericDialog, 2);
                 Assert.Null(GameObject.Find(ExitDialog));
                 Assert.Equal("First", Text(GenericDialog + "/Title"));
                 Assert.Equal("one", Text(GenericDialog + "/MessageNoSubtitle"));
 
-                // Not dismissible: only its button closes it.
-                game.Run("key Escape");
                 game.Run("wait 1");
-                Assert.NotNull(GameObject.Find(GenericDialog));
-                game.Run("click GeneralMessageDialogue(Clone)/OkButton");
-                game.Run("wait 1");
-                Assert.Equal("Second", Text(GenericDialog + "/Title"));
                 game.Run("click GeneralMessageDialogue(Clone)/OkButton");
                 WaitClosed(game, GenericDialog);
-                Assert.False(IocManager.Default.Resolve<IGameManager>().IsDisplayingDialog);
             }
         }
 

@@ -6,13 +6,23 @@ using System.Reflection;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts.Scroller;
+using cyreno.Unity.Infrastructure.Purchasing;
 using Facebook;
 using GameServer;
 using UnityEngine;
 using UnityPlayer;
+using Xunit;
 
 namespace SlotsClub.Tests
 {
+    /// <summary>
+    /// The engine's state is static: every test that starts a player runs in this collection, one at a time.
+    /// </summary>
+    [CollectionDefinition("Player", DisableParallelization = true)]
+    public class PlayerCollection
+    {
+    }
+
     /// <summary>
     /// The program as a person starts it: the server stand-in on the port that the app config names, then the player
     /// with a fresh data folder. Frames run in game time; <see cref="WaitUntil"/> runs them until the game gets there.
@@ -104,14 +114,16 @@ namespace SlotsClub.Tests
         }
 
         /// <summary>
-        /// A quit program leaves nothing behind in a new process; here the container and the bus live on in the test
-        /// process, so they forget the quit program's registrations and subscribers, and the next start builds its own.
-        /// The device's Facebook session ends with it, and its test user accepts again.
+        /// A quit program leaves nothing behind in a new process; here the container, the bus and the billing singleton
+        /// live on in the test process, so they forget the quit program's registrations, subscribers and store
+        /// connection, and the next start builds its own. The device's Facebook session ends with it, and its test
+        /// user accepts again.
         /// </summary>
         private static void ForgetTheProgram()
         {
             Clear(IocManager.Default, "_registrations");
             Clear(Messenger.Default, "_subscriptions");
+            typeof(Billing).GetField("_defaultInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             FB.Logout();
             FB.LoginAnswer = TestLoginAnswer.Accept;
         }
