@@ -131,6 +131,9 @@ namespace SlotsClub.Tests
                 long after = game.Server.BalanceOf(uid);
                 game.WaitUntil(() => Label(MoneyText) == Money(after), 10, "the balance on the bar");
                 Assert.Equal(Comma(after - before), Label(HourlyBonus + "/Sum/Label"));
+
+                // The timer starts again from the server's time to the next bonus.
+                game.WaitUntil(() => Label(HourlyBonus + "/Time").StartsWith("00:59:"), 5, "the timer");
             }
         }
 

@@ -59,7 +59,7 @@ namespace GameServer
             user.NextHourlyBonusAt = State.Now.AddSeconds(Catalog.HourlyBonusIntervalSec);
             reply["collected"] = true;
             reply["bonus"] = bonus;
-            return Elements(reply, ReplyElements.UserCurrency(user));
+            return Elements(reply, ReplyElements.UserCurrency(user), ReplyElements.HourlyBonus(State, user));
         }
 
         /// <summary>
