@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
+using com.unity3d.player;
 using UnityEngine;
 
 namespace AndroidBilling
@@ -18,7 +19,6 @@ namespace AndroidBilling
     {
         #region Fields
 
-        private static readonly List<PendingMessage> Pending = new List<PendingMessage>();
         private static readonly Dictionary<string, Queue<string>> PaidReceipts = new Dictionary<string, Queue<string>>();
         private static readonly List<string> ConsumedReceiptList = new List<string>();
 
@@ -125,53 +125,16 @@ namespace AndroidBilling
         #region Delivery
 
         /// <summary>
-        /// UnitySendMessage: queued now, delivered on the next frame to the object named at Init, if it still exists.
+        /// UnitySendMessage to the object named at Init.
         /// </summary>
         private static void Send(string methodName, string argument)
         {
-            var target = _callbackObjectName == null ? null : GameObject.Find(_callbackObjectName);
-            Pending.Add(new PendingMessage(target, Time.frameCount, methodName, argument));
-            PlayerLoop.Ticked -= Deliver;
-            PlayerLoop.Ticked += Deliver;
-        }
-
-        private static void Deliver()
-        {
-            var due = Pending.FindAll(m => m.Frame < Time.frameCount);
-            Pending.RemoveAll(m => m.Frame < Time.frameCount);
-            foreach (var message in due)
-            {
-                if (message.Target == null)
-                {
-                    Log("no receiver for " + message.MethodName);
-                    continue;
-                }
-                message.Target.SendMessage(message.MethodName, message.Argument);
-            }
+            UnityPlayer.UnitySendMessage(_callbackObjectName, methodName, argument);
         }
 
         private static void Log(string message)
         {
             Debug.Log("[android billing plug-in] " + message);
-        }
-
-        private sealed class PendingMessage
-        {
-            public PendingMessage(GameObject target, int frame, string methodName, string argument)
-            {
-                Target = target;
-                Frame = frame;
-                MethodName = methodName;
-                Argument = argument;
-            }
-
-            public GameObject Target { get; }
-
-            public int Frame { get; }
-
-            public string MethodName { get; }
-
-            public string Argument { get; }
         }
 
         #endregion

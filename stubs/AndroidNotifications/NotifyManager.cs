@@ -1,7 +1,7 @@
 // Stand-in for the Android notifications plug-in (the Java class notifications.NotifyManager over Google Cloud
 // Messaging and the device's notifications, which the game reaches through JNI): the plug-in and GCM are not on these
 // machines. The engine's JNI stand-in hands the game's calls on that class to this one.
-using System;
+using com.unity3d.player;
 using UnityEngine;
 
 namespace notifications
@@ -71,28 +71,11 @@ namespace notifications
         #region Delivery
 
         /// <summary>
-        /// UnitySendMessage: delivered on the next frame to the callback object, if it exists then.
+        /// UnitySendMessage to the game's callback object.
         /// </summary>
         private static void Send(string methodName, string argument)
         {
-            int frame = Time.frameCount;
-            Action deliver = null;
-            deliver = () =>
-            {
-                if (Time.frameCount <= frame)
-                {
-                    return;
-                }
-                PlayerLoop.Ticked -= deliver;
-                GameObject target = GameObject.Find(CallbackObjectName);
-                if (target == null)
-                {
-                    Log("no receiver for " + methodName);
-                    return;
-                }
-                target.SendMessage(methodName, argument);
-            };
-            PlayerLoop.Ticked += deliver;
+            UnityPlayer.UnitySendMessage(CallbackObjectName, methodName, argument);
         }
 
         private static void Log(string message)
