@@ -1,6 +1,7 @@
 // Stand-in for the Android notifications plug-in (the Java class notifications.NotifyManager over Google Cloud
 // Messaging and the device's notifications, which the game reaches through JNI): the plug-in and GCM are not on these
 // machines. The engine's JNI stand-in hands the game's calls on that class to this one.
+using System;
 using com.unity3d.player;
 using UnityEngine;
 
@@ -9,7 +10,8 @@ namespace notifications
     /// <summary>
     /// The plug-in's calls, by their Java names. registerGcm answers as the plug-in does, with UnitySendMessage to the
     /// game's object "AndroidNotificationCallback" on a later frame (never from inside the call): OnIdReceived with a
-    /// registration id made from the sender id and this device, or OnRegistrationError when there is no sender id.
+    /// registration id made from the sender id and this device, once GCM's round trip has taken its time, or
+    /// OnRegistrationError when there is no sender id.
     /// The user data and the member bonus service are kept as given.
     /// </summary>
     public class NotifyManager
@@ -17,6 +19,11 @@ namespace notifications
         #region Fields
 
         private const string CallbackObjectName = "AndroidNotificationCallback";
+
+        /// <summary>
+        /// Game time that a registration with GCM's servers takes.
+        /// </summary>
+        private const float RegistrationSeconds = 2f;
 
         private static readonly NotifyManager Instance = new NotifyManager();
 
@@ -49,7 +56,18 @@ namespace notifications
                 Send("OnRegistrationError", "INVALID_SENDER");
                 return;
             }
-            Send("OnIdReceived", senderId + ":" + SystemInfo.deviceUniqueIdentifier);
+            string registrationId = senderId + ":" + SystemInfo.deviceUniqueIdentifier;
+            float due = Time.time + RegistrationSeconds;
+            Action registered = null;
+            registered = () =>
+            {
+                if (Time.time >= due)
+                {
+                    PlayerLoop.Ticked -= registered;
+                    Send("OnIdReceived", registrationId);
+                }
+            };
+            PlayerLoop.Ticked += registered;
         }
 
         public void storeUserData(string userId, string userSignature)

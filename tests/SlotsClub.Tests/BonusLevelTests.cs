@@ -262,7 +262,11 @@ namespace SlotsClub.Tests
                 var serverBefore = game.Server.BalanceOf(uid);
                 gameManager.CurrentCheatNumber = BonusCheat;
                 game.Run("click " + slotScene + "/BottomBar/SpinButton");
+                // Not dismissible: the back key leaves it, only Play leads into the level.
                 var startDialog = WaitForActive(game, "BonusLevelStartDialog(Clone)", 30);
+                game.Run("key Escape");
+                game.Run("wait 1");
+                Assert.True(startDialog.activeInHierarchy);
                 game.Run("click " + SceneView.PathOf(startDialog) + "/PlayBonusButton");
                 // The transition initializes the level after loading it; the end label is hidden then.
                 var endLabel = game.WaitFor(bonusScene + "/GameOverFontRenderer/Label GameOver", 30).GetComponent<BitMapLabel>();
@@ -294,6 +298,8 @@ namespace SlotsClub.Tests
                 Assert.Equal(endMessage, endLabel.text);
                 game.Player.Wait(2.5f);
                 Assert.Equal(moneyBefore + total, userData.BasicUserData.UserMoney);
+                Assert.Equal("$" + total.ToString("N0", System.Globalization.CultureInfo.InvariantCulture),
+                    endDialog.transform.Find("TotalWon").GetComponent<BitMapLabel>().text);
 
                 // Continue leads back into the machine, where the balance is the server's, bonus included.
                 game.Run("click " + SceneView.PathOf(endDialog) + "/ContinueButton");

@@ -51,12 +51,13 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
-        public void AnAdminMessageComesWithTheLoginAndOkClosesIt()
+        public void AdminMessagesComeWithTheLoginOneAfterAnotherAndOkClosesEach()
         {
             using (var game = new GameSession())
             {
                 string uid = ReturningPlayer(game);
                 game.Server.AddAdminMessage(uid, "Maintenance", "Tonight", "The club closes at midnight for an hour.");
+                game.Server.AddAdminMessage(uid, "Tournament", "Sunday", "Spin for the weekly prize.");
                 game.RestartPlayer();
 
                 string dialog = Dialogs + "AdminMessageDialog(Clone)";
@@ -65,8 +66,13 @@ namespace SlotsClub.Tests
                 Assert.Equal("Tonight", Label(dialog + "/SubTitle"));
                 Assert.Equal("The club closes at midnight for an hour.", Label(dialog + "/Message"));
 
+                // The second message waits behind the first.
                 game.Run("click " + dialog + "/OkButton");
-                game.WaitUntil(() => GameObject.Find(dialog) == null, 5, "the message closed");
+                game.WaitUntil(() => GameObject.Find(dialog + "/Title") != null && Label(dialog + "/Title") == "Tournament", 5, "the second message");
+                Assert.Equal("Spin for the weekly prize.", Label(dialog + "/Message"));
+
+                game.Run("click " + dialog + "/OkButton");
+                game.WaitUntil(() => GameObject.Find(dialog) == null, 5, "the messages closed");
             }
         }
 

@@ -38,15 +38,11 @@ namespace SlotsClub.Tests
         private const string LevelUpDialog = "Managers/DialogManager/LevelUpDialog(Clone)";
         private const string SlotUnlockedDialog = "Managers/DialogManager/SlotUnlocked(Clone)";
         private const string PaytableDialog = "Managers/DialogManager/PaytablePrefab(Clone)";
-        private const string JackpotDialog = "Managers/DialogManager/Jackpot(Clone)";
-        private const string FreeSpinsEndDialog = "Managers/DialogManager/FreeSpinsEndDialog(Clone)";
         private const string RateUsDialog = "Managers/DialogManager/RateUsDialog(Clone)";
         private const string MemberCardDialog = "Managers/DialogManager/MemberCardDialog(Clone)";
         private const string RankUpDialog = "Managers/DialogManager/NewRankDialog(Clone)";
         private const string HotSymbolStartDialog = "Managers/DialogManager/HotSymbolDialogue(Clone)";
         private const string HotSymbolStatusDialog = "Managers/DialogManager/HotSymbolPanel(Clone)";
-        private const string BonusStartDialog = "Managers/DialogManager/BonusLevelStartDialog(Clone)";
-        private const string BonusEndDialog = "Managers/DialogManager/BonusLevelEndDialog(Clone)";
 
         [Fact]
         public void AnInvalidConfigShowsTheConnectionErrorAndRetryRunsTheStartAgain()
@@ -382,109 +378,6 @@ namespace SlotsClub.Tests
                         .Count(p => !p.activeSelf && p.transform.parent.name == "MedievalCrown"));
                     Assert.True(SpinButtonEnabled("MedievalCrown"));
                 }
-            }
-        }
-
-        [Fact]
-        public void AJackpotCountsUpToTheServersAmountAndContinueEndsTheSpin()
-        {
-            using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
-            {
-                EnterSlot(game, 2, "PiratesJackpot");
-                Cheat("0");
-                game.Run("click PiratesJackpot/BottomBar/SpinButton");
-
-                game.WaitFor(JackpotDialog, 30);
-                string uid = IocManager.Default.Resolve<IUserData>().UserId;
-                // What the server paid for the spin (bet 20) is the jackpot.
-                long won = game.Server.BalanceOf(uid) - (5000 - 20);
-                game.WaitUntil(() => Text(JackpotDialog + "/TotalWon") == won.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), 5, "the jackpot counted up");
-                Assert.True(won > ServerState.JackpotSeedOf(2));
-
-                // Not dismissible: the back key leaves it; Continue closes it and gives the bar back.
-                game.Run("key Escape");
-                game.Run("wait 1");
-                Assert.NotNull(GameObject.Find(JackpotDialog));
-                game.Run("click Jackpot(Clone)/ContinueButton");
-                game.WaitUntil(() => GameObject.Find(JackpotDialog) == null, 1, "the jackpot dialog gone");
-
-                // The wilds' line of five also made a hot symbol: its dialog, queued behind, shows the symbol.
-                game.WaitFor(HotSymbolStartDialog, 2);
-                Assert.NotNull(GameObject.Find(HotSymbolStartDialog + "/Icon").GetComponent<SpriteRenderer>().sprite);
-                game.Run("click HotSymbolDialogue(Clone)/StartButton");
-                WaitClosed(game, HotSymbolStartDialog);
-                game.WaitUntil(() => SpinButtonEnabled("PiratesJackpot"), 10, "the spin button back");
-                AssertServersBalance(game);
-            }
-        }
-
-        [Fact]
-        public void FreeSpinsEndWithTheirTotalWhichTheBalanceShowsOnceClosed()
-        {
-            using (var game = new GameSession(o => o.AdminUsers = true))
-            {
-                EnterSlot(game, 1, "MedievalCrown");
-                string uid = IocManager.Default.Resolve<IUserData>().UserId;
-                Cheat("2");
-                game.Run("click MedievalCrown/BottomBar/SpinButton");
-
-                game.WaitFor(FreeSpinsEndDialog, 180);
-                Assert.Equal("10", Text(FreeSpinsEndDialog + "/FreeSpinsNum"));
-                long serverBalance = game.Server.BalanceOf(uid);
-                game.Run("wait 1.5");
-                string total = Text(FreeSpinsEndDialog + "/TotalWin");
-                Assert.NotEqual("$0", total);
-
-                // Dismissible: the back key closes it, and the balance shown is the server's.
-                game.Run("key Escape");
-                WaitClosed(game, FreeSpinsEndDialog);
-                game.WaitUntil(() => Text(TopBar + "MoneyBar/MoneyText") == "$" + serverBalance.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), 10, "the balance shown");
-                Assert.True(SpinButtonEnabled("MedievalCrown"));
-            }
-        }
-
-        [Fact]
-        public void ABonusLevelStartsFromItsDialogAndItsEndDialogShowsTheWinAndLeadsBack()
-        {
-            using (var game = new GameSession(o => o.AdminUsers = true))
-            {
-                EnterSlot(game, 2, "PiratesJackpot");
-                var gameManager = IocManager.Default.Resolve<IGameManager>();
-                Cheat("3");
-                game.Run("click PiratesJackpot/BottomBar/SpinButton");
-
-                // Not dismissible: only Play leads into the level.
-                game.WaitFor(BonusStartDialog, 30);
-                game.Run("key Escape");
-                game.Run("wait 1");
-                Assert.NotNull(GameObject.Find(BonusStartDialog));
-                game.Run("click BonusLevelStartDialog(Clone)/PlayBonusButton");
-                game.WaitFor("PiratesBonusLevel", 30);
-
-                game.WaitUntil(() =>
-                {
-                    if (GameObject.Find(BonusEndDialog) != null)
-                    {
-                        return true;
-                    }
-                    var chest = UnityEngine.Object.FindObjectsOfType<cyreno.SlotsClub.Assets.BonusLevels.PiratesBonusLevel.Scripts.ChestManager>().FirstOrDefault(c => c.Clickable);
-                    if (chest != null)
-                    {
-                        game.Player.Run("click " + UnityPlayer.SceneView.PathOf(chest.gameObject), 0);
-                    }
-                    game.Player.Wait(1f);
-                    return false;
-                }, 180, "the bonus end dialog");
-
-                long total = gameManager.TotalBonusLevelWin;
-                game.Run("wait 1.5");
-                Assert.Equal("$" + total.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Text(BonusEndDialog + "/TotalWon"));
-
-                // Dismissible: the X closes it, and closing goes back into the machine.
-                game.Run("click BonusLevelEndDialog(Clone)/CloseButton");
-                game.WaitFor("PiratesJackpot/BottomBar/SpinButton", 30);
-                game.WaitUntil(() => GameObject.Find("PiratesBonusLevel") == null, 10, "the bonus scene gone");
-                Assert.Null(GameObject.Find(BonusEndDialog));
             }
         }
 

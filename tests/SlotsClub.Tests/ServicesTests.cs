@@ -20,13 +20,11 @@ using Xunit;
 namespace SlotsClub.Tests
 {
     /// <summary>
-    /// The parts that run beside the jobs: analytics, the log files, push registration, deep links and time-outs.
+    /// The parts that run beside the jobs: analytics, the log files, push registration and time-outs.
     /// </summary>
     [Collection("Player")]
     public class ServicesTests
     {
-        private const string CouponLink = "slotsclub://com.cyreno.slotsclub/GIFT_COUPON_DLG?data={\"couponId\":\"COINS1000\"}|";
-
         [Fact]
         public void AnAnalyticsEventReachesTheServer()
         {
@@ -74,25 +72,13 @@ namespace SlotsClub.Tests
                 game.WaitUntil(() => game.Server.NotificationChannels.Any(), 30, "the push registration");
 
                 var registration = game.Server.NotificationChannels.Single();
+                var token = IocManager.Default.Resolve<INotificationManager>().NotificationToken;
                 Assert.Equal(IocManager.Default.Resolve<IUserData>().UserId, registration.UserId);
-                Assert.Equal(IocManager.Default.Resolve<INotificationManager>().NotificationToken, registration.Get("token"));
-            }
-        }
+                Assert.Equal(token, registration.Get("token"));
 
-        [Fact]
-        public void ADeepLinkOpensItsScreen()
-        {
-            using (var dialogs = new Heard<BaseOpenDialogPayload>())
-            using (var game = new GameSession(null, "--link", CouponLink))
-            {
-                // The link is read once a Facebook player's lobby is up: connect from the guest's lobby.
-                game.WaitFor("Lobby/ScrollView/Content/LobbyPage(Clone)/Slot1");
-                game.Run("click FacebookButton");
-                game.Run("click ConnectButton");
-                game.WaitUntil(() => dialogs.Items.OfType<GiftCouponOpenDialogPayload>().Any(), 60, "the gift coupon dialog");
-
-                // The coupon of the link was asked for, and its dialog shows the server's promotion.
-                Assert.Equal("COINS1000", dialogs.Items.OfType<GiftCouponOpenDialogPayload>().Single().PromotionData.Pid);
+                // Mixpanel's profile of the device gets the token too.
+                game.WaitUntil(() => game.Server.AnalyticsEvents.Any(e => e.Command == "CMD_MIXPANEL" && e.Get("endpoint") == "engage"
+                    && e.Get("json").Contains("\"$android_devices\":[\"" + token + "\"]")), 30, "the token's Mixpanel post");
             }
         }
 

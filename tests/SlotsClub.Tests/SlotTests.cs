@@ -8,6 +8,7 @@ using BRIRENEX.Common.Modularity;
 using cyreno.SlotsClub.Assets.Common.Scripts;
 using cyreno.SlotsClub.Assets.Common.Scripts.Buttons;
 using cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts;
+using cyreno.SlotsClub.Common.U3D.CommonBase.Logger;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.BillingPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
@@ -72,6 +73,10 @@ namespace SlotsClub.Tests
                 string[] layout = SlotEngine.CheatLayout("5");
                 Assert.Equal(layout, result.ListSymbols);
                 Assert.Equal(layout.Select(s => "Icon" + s).ToArray(), VisibleSymbols());
+
+                // The machine's first spin was reported with its name and unlock level.
+                var firstSpin = game.Server.AnalyticsEvents.Single(e => e.Get("data") == ((int) MixPanelEvent.MACHINE_FIRST_SPIN).ToString());
+                Assert.Contains("\"Machine Name\":\"MedievalCrown\",\"Machine Unlock Level\":1,", firstSpin.Fields[1].Value);
 
                 // The win is the server's, its lines show in turn, and the balance and experience follow.
                 long win = SlotEngine.EvaluateLines(layout, 20, 1).Sum(l => l.Amount);
@@ -159,6 +164,16 @@ namespace SlotsClub.Tests
                 Assert.Equal(10, end.TotalFreeSpins);
                 Assert.Equal(5000 - 20 + trigger.TotalWon + trigger.FreeSpinsWon, game.Server.BalanceOf(uid));
                 Assert.Null(GameObject.Find("MedievalCrown/FreeSpins/CountPanel"));
+
+                // The end dialog shows the round and its total; the back key closes it, and the bar shows the server's balance.
+                string endDialog = "Managers/DialogManager/FreeSpinsEndDialog(Clone)";
+                game.WaitFor(endDialog, 10);
+                Assert.Equal("10", Label(endDialog + "/FreeSpinsNum"));
+                game.WaitUntil(() => Label(endDialog + "/TotalWin") == Money(trigger.FreeSpinsWon), 5, "the total counted up");
+                game.Run("key Escape");
+                game.WaitUntil(() => GameObject.Find(endDialog) == null, 2, "the end dialog closed");
+                game.WaitUntil(() => IsSpinButtonEnabled("MedievalCrown"), 10, "spin button enabled");
+                AssertServersBalance(game);
             }
         }
 
@@ -178,9 +193,16 @@ namespace SlotsClub.Tests
                 var dialog = (JackpotOpenDialogPayload)log.WaitFor(game, p => p is JackpotOpenDialogPayload, 10);
                 Assert.Equal(jackpot.TotalWon, dialog.JackpotAmount);
                 Assert.True(dialog.JackpotAmount > ServerState.JackpotSeedOf(2));
+                string jackpotDialog = "Managers/DialogManager/Jackpot(Clone)";
+                game.WaitUntil(() => Label(jackpotDialog + "/TotalWon") == Money(dialog.JackpotAmount).Substring(1), 15, "the jackpot counted up");
 
-                // Dismissing the dialog ends the spin; the bar shows the server's balance.
+                // Not dismissible: the back key leaves it. Continue ends the spin; the wilds' line of five also made
+                // a hot symbol, whose dialog waited behind. The bar shows the server's balance.
+                game.Run("key Escape");
+                game.Run("wait 1");
+                Assert.NotNull(GameObject.Find(jackpotDialog));
                 DismissDialog(game, "Jackpot(Clone)/ContinueButton");
+                DismissDialog(game, "HotSymbolDialogue(Clone)/StartButton");
                 game.WaitUntil(() => IsSpinButtonEnabled("PiratesJackpot"), 10, "spin button enabled");
                 AssertServersBalance(game);
 

@@ -7,12 +7,13 @@ namespace cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads
 {
     /// <summary>
     /// Opens the admin message dialog with one message: from the server's GetAdminMessages reply,
-    /// from the admin panel, or from a deep link.
+    /// from the admin panel, or from a deep link. It is force-queued, since the reply opens one
+    /// dialog per message.
     /// </summary>
     public class AdminMessageOpenDialogPayload : BaseOpenDialogPayload
     {
         public AdminMessageOpenDialogPayload(DialogPriority priority, AdminMessage adminMessage)
-            : base(DialogNames.AdminMessageDialog, priority)
+            : base(DialogNames.AdminMessageDialog, priority, true)
         {
             AdminMessage = adminMessage;
         }

@@ -421,8 +421,8 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 			try
 			{
 				var metricsData = Resolve<IMetricsData>();
-	    		metricsData.MachineClickedName = _currentMachineName;
-				metricsData.MachineClickedUnlockLevel = machine.UnlockedLevel;
+	    		metricsData.MachineFsName = _currentMachineName;
+				metricsData.MachineFsUnlockLevel = machine.UnlockedLevel;
 				metricsData.SendMachineFirstSpinMetric();
 			}
 			catch (Exception e)
