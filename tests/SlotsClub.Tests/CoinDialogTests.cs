@@ -5,6 +5,7 @@ using System.Linq;
 using BRIRENEX.Common.Fonts.BitmapFont;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
+using cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.BillingPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
@@ -164,11 +165,21 @@ namespace SlotsClub.Tests
                 Assert.Equal("50 friends selected", Label(dialog + "/SelectedFriends"));
                 Assert.Equal("You've invited 0 out of 50 friends", Label(dialog + "/InvitedOutOf"));
 
-                // Unchecking one frees a place; checking it again reaches the limit, which locks the
-                // friends: another tap changes nothing. (A row's first panel measures the row, which
-                // leaves its button's collider off: it takes no taps.)
+                // Dragged down past a row, the list moves its first row to the end; dragged back, the row
+                // shows the first friends again.
+                game.Run("drag " + dialog + "/Friends/ScrollView 0 150");
+                Assert.Equal("Friend 7", Label(row + "/Panel1/PanelButton/FriendName"));
+                game.Run("drag " + dialog + "/Friends/ScrollView 0 -150");
+                Assert.Equal("Friend 1", Label(row + "/Panel1/PanelButton/FriendName"));
+                Assert.Equal("Friend 2", Label(row + "/Panel2/PanelButton/FriendName"));
+
+                // Unchecking a row's left and right friends frees two places; checking them again reaches
+                // the limit, which locks the friends: another tap changes nothing.
+                string[] picked = new[] { "/Panel1", "/Panel2" }.Select(p => GameObject.Find(row + p).GetComponent<FriendPanel>().FriendData.Id).ToArray();
+                game.Run("click " + row + "/Panel1/PanelButton");
                 game.Run("click " + row + "/Panel2/PanelButton");
-                Assert.Equal("49 friends selected", Label(dialog + "/SelectedFriends"));
+                Assert.Equal("48 friends selected", Label(dialog + "/SelectedFriends"));
+                game.Run("click " + row + "/Panel1/PanelButton");
                 game.Run("click " + row + "/Panel2/PanelButton");
                 Assert.Equal("50 friends selected", Label(dialog + "/SelectedFriends"));
                 game.Run("click " + dialog + "/Friends/ScrollView/Content/FriendRow(Clone)1/Panel2/PanelButton");
@@ -180,6 +191,7 @@ namespace SlotsClub.Tests
                 {
                     Assert.Equal(50, game.Server.State.UsersByCid[uid].InvitedTokens.Count);
                 }
+                Assert.Subset(new HashSet<string>(FB.AppRequests.Last().To), new HashSet<string>(picked));
                 game.WaitUntil(() => Label(MoneyText) == Money(5000 + 50 * Catalog.CoinsPerInvitedFriend), 10, "the balance on the bar");
             }
         }
@@ -215,6 +227,8 @@ namespace SlotsClub.Tests
                 string tab = Dialogs + "Gifts&Inbox(Clone)/GiftsTab";
                 string row = tab + "/Friends/ScrollView/Content/FriendRow(Clone)0";
                 game.WaitFor(row + "/Panel2/PanelButton");
+                game.Run("drag " + tab + "/Friends/ScrollView 0 150");
+                Assert.True(GameObject.Find(tab + "/Friends/ScrollView/Content").transform.localPosition.y > 100, "the list follows a drag");
                 string uncheckedFriend = Label(row + "/Panel2/PanelButton/FriendName");
                 game.Run("click " + row + "/Panel2/PanelButton");
                 game.Run("click " + tab + "/SendButton");

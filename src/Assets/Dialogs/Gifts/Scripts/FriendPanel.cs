@@ -26,13 +26,14 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
             get
             {
                 // Measured once and then cached. The collider is enabled briefly because a
-                // disabled Unity collider reports empty bounds. A zero size remeasures on every
-                // call.
+                // disabled Unity collider reports empty bounds, then left as it was. A zero size
+                // remeasures on every call.
                 if (_size == default(Vector2))
                 {
+                    bool wasEnabled = PanelButton.enabled;
                     PanelButton.enabled = true;
                     _size = PanelButton.bounds.size;
-                    PanelButton.enabled = false;
+                    PanelButton.enabled = wasEnabled;
                 }
 
                 return _size;
