@@ -16,7 +16,7 @@ namespace UnityEngine
     /// An HTTP request (GET, or POST with a form or bytes) done for real in the background; a coroutine can yield it to
     /// wait until it is done. While one is in flight the frame loop moves game time no faster than the wall clock since it
     /// was sent, so a reply that comes is in before game time passes it, and one that never comes lets the game's own
-    /// time-outs run out.
+    /// time-outs run out. A reply is taken in at the start of a frame, never during the frame that sent the request.
     /// </summary>
     public class WWW : IDisposable
     {
@@ -161,7 +161,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Blocks until the reply is in, or until the wall clock has run since the request was sent as long as the
-        /// stand-in's clock (unscaled) will have run at <paramref name="unscaledTime"/>.
+        /// stand-in's clock (unscaled) will have run at <paramref name="unscaledTime"/>; a reply in by then is done.
         /// </summary>
         internal void Wait(double unscaledTime)
         {
@@ -170,6 +170,7 @@ namespace UnityEngine
             {
                 m_Finished.Wait(left);
             }
+            m_IsDone = m_Finished.IsSet;
         }
 
         private async Task Run(string address, byte[] postData, Dictionary<string, string> headers)
@@ -265,7 +266,6 @@ namespace UnityEngine
             m_Bytes = body;
             m_Error = failure;
             m_ResponseHeaders = responseHeaders;
-            m_IsDone = true;
             m_Finished.Set();
         }
     }
