@@ -202,6 +202,8 @@ namespace SlotsClub.Tests
                 game.Run("wait 1");
                 Assert.NotNull(GameObject.Find(jackpotDialog));
                 DismissDialog(game, "Jackpot(Clone)/ContinueButton");
+                game.WaitFor("Managers/DialogManager/HotSymbolDialogue(Clone)/StartButton", 10);
+                Assert.NotNull(GameObject.Find("Managers/DialogManager/HotSymbolDialogue(Clone)/Icon").GetComponent<SpriteRenderer>().sprite);
                 DismissDialog(game, "HotSymbolDialogue(Clone)/StartButton");
                 game.WaitUntil(() => IsSpinButtonEnabled("PiratesJackpot"), 10, "spin button enabled");
                 AssertServersBalance(game);
