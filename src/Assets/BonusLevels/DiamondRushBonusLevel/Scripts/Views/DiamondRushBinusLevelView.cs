@@ -107,9 +107,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         private IDiamondRushBonusLevelController Controller;
 
         /// <summary>
-        /// Last win amount.
+        /// Win amounts waiting for their delayed score panel update, in hit order.
         /// </summary>
-        private int _lastWinAmount;
+        private readonly Queue<int> _pendingWinAmounts = new Queue<int>();
 
         #region Logic
 
@@ -232,9 +232,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
             // Invariant culture keeps the label text independent of device locale.
             _bonusTextEffects.UpdateWinText(winAmount.ToString(CultureInfo.InvariantCulture));
             _bonusTextEffects.ShowWinText(true, false);
-            // UpdateScorePanelWinAmount reads this 0.8 s later. A second hit inside that window
-            // overwrites it, so both delayed updates use the newer amount.
-            _lastWinAmount = winAmount;
+            // Each amount is queued, and UpdateScorePanelWinAmount takes it 0.8 s later, in hit
+            // order.
+            _pendingWinAmounts.Enqueue(winAmount);
 
             // Called by name, like ShowEndMsg, so renaming UpdateScorePanelWinAmount is not caught
             // by the compiler.
@@ -246,7 +246,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         /// </summary>
         private void UpdateScorePanelWinAmount()
         {
-            UpdateScorePanel(_lastWinAmount);
+            UpdateScorePanel(_pendingWinAmounts.Dequeue());
         }
 
         /// <summary>
