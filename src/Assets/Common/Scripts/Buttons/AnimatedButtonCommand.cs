@@ -87,7 +87,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Buttons
                                 .AddScaleAnimation(transform.localScale * 0.95f, AnimationTime, 0, 0)
                                 .AddColorAnimation(pressedColor, AnimationTime, 0, 0)
                        .EndAnimationPipeline();
-            // OnInput stops and plays the clip by this same name, so the names must match.
+            // OnInput stops and plays the clip by the name of this state.
             _inputAnimation = animation["Scripted Animation"];        
         }
 
@@ -123,11 +123,11 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Buttons
 
                         if (_inputAnimation != null)
                         {
-                            animation.Stop("Scripted Animation");
+                            animation.Stop(_inputAnimation.name);
                             _inputAnimation.normalizedTime = 0.0f;
                             _inputAnimation.speed = 1;
                             EffectedElementPressedStateHandle();
-                            animation.Play("Scripted Animation");
+                            animation.Play(_inputAnimation.name);
                         }
                     }
                     break;
@@ -141,13 +141,13 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Buttons
                         _isInputUpEnabled = true;
                         if (_inputAnimation != null)
                         {                            
-                            animation.Stop("Scripted Animation");
+                            animation.Stop(_inputAnimation.name);
                             // Release plays backwards from the end at double speed, so it takes
                             // half as long as the press.
                             _inputAnimation.normalizedTime = 1.0f;
                             _inputAnimation.speed = -2;
                             EffectedElementNormalStateHandle();
-                            animation.Play("Scripted Animation");
+                            animation.Play(_inputAnimation.name);
                         }
                     }
                     break;
