@@ -192,6 +192,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Managers
             // Clearing the picture makes the next read of UserProfilePicture fetch the new user's
             // image.
             _userProfilePicture = null;
+            _allSocialFriends = null;
             var userData = Resolve<IUserData>();
             userData.Reset();
             var gameManager = Resolve<IGameManager>();
