@@ -54,6 +54,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
         {
             MeshF = GetComponent<MeshFilter>();
             InitLinear();
+            vertCount = ColorsAtVertsInternal.Count * 4;
         }
 
         public void InitLinear()
@@ -62,6 +63,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
             UpdateLists();
             // Subscribes to the instance UpdateLists left in place. A collection assigned later
             // through the property gets no handler from here.
+            ColorsAtVertsInternal.CollectionChanged -= colorsColl_CollectionChanged;
             ColorsAtVertsInternal.CollectionChanged += colorsColl_CollectionChanged;
         }
         public void UpdateMesh()
@@ -178,7 +180,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
         #endregion
 
         /// <summary>
-        /// Leaves at least two entries, the first at -1 and the last at 1. Any exception is logged
+        /// Leaves at least two entries, the lowest at -1 and the highest at 1. Any exception is logged
         /// and not rethrown, so callers carry on with whatever state was reached.
         /// </summary>
         void UpdateLists()
@@ -215,6 +217,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
                 // default pair, and that entry is dropped.
                 if (ColorsAtVertsInternal.Count < 2)
                 {
+                    ColorsAtVertsInternal.CollectionChanged -= colorsColl_CollectionChanged;
                     ColorsAtVertsInternal = new ObservableCollectionEx<ColorAtVert>()
                             {
                                 new ColorAtVert()
@@ -229,12 +232,13 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
                                     TheVertPos = 1f 
                                 },
                             };
+                    ColorsAtVertsInternal.CollectionChanged += colorsColl_CollectionChanged;
                 }
 
-                // Pinning runs before the sort, so it applies to whichever entries are first and
-                // last in the current order.
-                ColorsAtVertsInternal[0].TheVertPos = -1;
-                ColorsAtVertsInternal[ColorsAtVertsInternal.Count - 1].TheVertPos = 1;
+                // Pinning runs before the sort and applies to the entries with the lowest and
+                // highest TheVertPos.
+                ColorsAtVertsInternal.OrderBy(c => c.TheVertPos).First().TheVertPos = -1;
+                ColorsAtVertsInternal.OrderBy(c => c.TheVertPos).Last().TheVertPos = 1;
 
                 //sort by the value
                 ColorsAtVertsInternal.Sort(ListSortDirection.Ascending, false);
