@@ -320,7 +320,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Scroller
             }
             _mouseSpeeds.Clear();
 
-            float currentPosition = GetPositionInVector(Content.transform.position);
+            float currentPosition = GetPositionInVector(Content.localPosition);
             float rubberbandOffset = GetRubberBandOffset(currentPosition);
             if (_isPaged)
             {
