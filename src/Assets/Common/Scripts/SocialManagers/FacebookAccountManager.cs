@@ -370,7 +370,8 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.SocialManagers
             if (fbAppRequestResponse.IsNullOrWithError())
             {
                 var error = fbAppRequestResponse != null ? fbAppRequestResponse.Error : "fbAppRequestResponse is null";
-                Singleton<IMessenger, Messenger>.Default.Publish(new AppRequestEventPayload { SocialRequestType = SocialRequestType.CoinsGift, Error = "Gift app request failed!" + error });
+                var giftType = fbAppRequestResponse != null ? (SocialRequestType)fbAppRequestResponse.GiftType : SocialRequestType.CoinsGift;
+                Singleton<IMessenger, Messenger>.Default.Publish(new AppRequestEventPayload { SocialRequestType = giftType, Error = "Gift app request failed!" + error });
                 return;
             }
 

@@ -180,9 +180,9 @@ namespace cyreno.SlotsClub.Assets.Dialogs.ShareGifts.Scripts
             if (appRequestEventPayload.SocialRequestType != _dialogType)
                 return;
 
-            // On cancel the dialog stays open and the pending list is kept, so the player can send
-            // again.
-            if (appRequestResponseData.IsCancelled)
+            // On a failure (no response data) or a cancel the dialog stays open and the pending
+            // list is kept, so the player can send again.
+            if (appRequestResponseData == null || appRequestResponseData.IsCancelled)
                 return;
 
             var userData = Resolve<IUserData>();
