@@ -25,7 +25,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.UnityGrid
                 Mesh meshObject = obj.GetComponent<MeshFilter>().mesh;
                 if (meshObject != null)
                 {
-                    objPosition = new Vector3(objPosition.x - meshObject.bounds.size.x * obj.transform.localScale.x * 0.5f,
+                    objPosition = new Vector3(objPosition.x + meshObject.bounds.size.x * obj.transform.localScale.x * 0.5f,
                     objPosition.y - meshObject.bounds.size.y * obj.transform.localScale.y * 0.5f,
                     objPosition.z);
                 }
