@@ -155,7 +155,7 @@ namespace Assets.Common.Scripts.UnityGrid
 
             set
             {
-                this.Insert(index, (T)value);
+                this[index] = (T)value;
             }
         }
 
@@ -314,6 +314,11 @@ namespace Assets.Common.Scripts.UnityGrid
         {
             this.OnVerifyWriteAccess();
 
+            for (var i = this.Count - 1; i >= 0; --i)
+            {
+                this.OnDisconnectChild((T)this._items[i]);
+            }
+
             this._items.Clear();
 
             this.OnModified();
@@ -408,6 +413,8 @@ namespace Assets.Common.Scripts.UnityGrid
         /// <inheritdoc/>
         public bool Remove(T value)
         {
+            this.OnVerifyWriteAccess();
+
             // Returns false without removing for an item of another owner. Null or a wrong type
             // throws.
             var result = this.OnValidateValueForRemoval(value);
