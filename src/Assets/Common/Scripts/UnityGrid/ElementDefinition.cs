@@ -240,9 +240,9 @@ namespace Assets.Common.Scripts.UnityGrid
                         }
                         // The Contains checks keep repeated invalidation from placing an object in
                         // the same column or row again.
-                        if (!Grid.Columns[element.ColumnIndex].Contains(currentElement.transform))
+                        if (element.ColumnIndex >= 0 && !Grid.Columns[element.ColumnIndex].Contains(currentElement.transform))
                             Grid.SetColumnIndex(currentElement.transform, element.ColumnIndex, element.ColumnSpan);
-                        if (!Grid.Rows[element.RowIndex].Contains(currentElement.transform))
+                        if (element.RowIndex >= 0 && !Grid.Rows[element.RowIndex].Contains(currentElement.transform))
                             Grid.SetRowIndex(currentElement.transform, element.RowIndex, element.RowSpan);
                     }
                 }
