@@ -726,7 +726,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.UnityGrid
                     //
                     if (!double.IsNaN(elemOnRow.Height))
                     {
-                        element.localScale = new Vector3(element.localScale.x, FromScreenToUnity((float)elemOnRow.Width) / element.GetComponent<MeshFilter>().mesh.bounds.size.y, element.localScale.z);
+                        element.localScale = new Vector3(element.localScale.x, FromScreenToUnity((float)elemOnRow.Height) / element.GetComponent<MeshFilter>().mesh.bounds.size.y, element.localScale.z);
                     }
                     else
                     {
@@ -826,7 +826,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.UnityGrid
                             var maxScaleX = sliceHeight / FindFullElementHeight(element, elemOnRow, false);
                             if ((double.IsNaN(elemOnRow.MinHeight) || (eleZ < maxScaleX)))
                             {
-                                if (double.IsNaN(MaxHeight) || eleZ > MaxHeight)
+                                if (double.IsNaN(elemOnRow.MaxHeight) || eleZ > maxScaleX)
                                 {
                                     // This branch changes only the Y scale. VerticalStretchLocked
                                     // below sets X and Y together.
@@ -871,7 +871,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.UnityGrid
                                 {
                                     if (double.IsNaN(elemOnRow.MinWidth) || (FromScreenToUnity((float)elemOnRow.MinWidth * RealScreenWidth * 0.01f) / FindFullElementWidth(element, elemOnRow, false) < newScale))
                                     {
-                                        if (double.IsNaN(elemOnRow.MaxWidth) || (FromScreenToUnity((float)elemOnRow.MaxHeight * _screenPersent) / FindFullElementHeight(element, elemOnRow, false) > newScale))
+                                        if (double.IsNaN(elemOnRow.MaxWidth) || (FromScreenToUnity((float)elemOnRow.MaxWidth * RealScreenWidth * 0.01f) / FindFullElementWidth(element, elemOnRow, false) > newScale))
                                         {
                                             // Scaling X and Y by the same value keeps the
                                             // element's aspect while it fills the slice.
