@@ -145,7 +145,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts
         private void OnAdminPanelClosePayload(AdminPanelClosePayload payload)
         {
             // OpenPanel toggles, so a close payload closes only an open panel.
-            OpenPanel();
+            if (_isOpen)
+            {
+                OpenPanel();
+            }
         }
         /// <summary>
         /// Flips the open state and slides both rects over MovementTime seconds. Opening with a
