@@ -111,13 +111,25 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
             // If the row is already initialized update its content. Otherwise initialize it for the first time.
             if (_isInitialized)
             {
-                // After the first call, only the first Count panels are refreshed. Panel
-                // visibility is set only in InitRow.
+                // After the first call, the first Count panels are refreshed and shown, and
+                // the remaining panels are hidden.
                 IList<SocialFriendDataObject> fridnesRow = (IList<SocialFriendDataObject>)data;
 
-                for (int i = 0; i < fridnesRow.Count; i++)
+                for (int i = 0; i < FriendsPanels.Length; i++)
                 {
-                    FriendsPanels[i].UpdateData2(fridnesRow[i]);
+                    if (i >= fridnesRow.Count)
+                    {
+                        FriendsPanels[i].gameObject.SetActive(false);
+                    }
+                    else if (!FriendsPanels[i].gameObject.activeSelf)
+                    {
+                        FriendsPanels[i].gameObject.SetActive(true);
+                        FriendsPanels[i].Initialize(fridnesRow[i]);
+                    }
+                    else
+                    {
+                        FriendsPanels[i].UpdateData2(fridnesRow[i]);
+                    }
                 }
             }
             else
