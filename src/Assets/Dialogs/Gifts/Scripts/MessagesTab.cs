@@ -83,10 +83,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 					i++;
 				}
 			}
-			if (i == 0)
-			{
-				NoMessagesLabel.gameObject.SetActive(true);
-			}
+			NoMessagesLabel.gameObject.SetActive(i == 0);
 		}
 	}
 }
