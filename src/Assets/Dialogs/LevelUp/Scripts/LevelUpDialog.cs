@@ -102,11 +102,15 @@ namespace cyreno.SlotsClub.Assets.Dialogs.LevelUp.Scripts
         };
 
             _levelUpBonusData = levelUpDialogData.LevelUpBonusEventData;
-            // With null or empty prizes, no layout is activated and _levelBonusObjs is left unset.
+            // With null or empty prizes, no layout is activated and _levelBonusObjs is left empty.
             if (!_levelUpBonusData.Prizes.IsNullOrEmpty())
             {
                 var bonusCount = _levelUpBonusData.Prizes.Count;
                 _actionsByBonusCount[bonusCount]();
+            }
+            else
+            {
+                _levelBonusObjs = new LevelBonusObj[0];
             }
 
             LevelText.text = _levelUpBonusData.Level.ToString(CultureInfo.InvariantCulture);
