@@ -160,6 +160,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
                 if (spriteRenderer.sprite == null)
                 {
                     Debug.LogWarning(">> spriteRenderer.sprite == NULL");
+                    continue;
                 }
 
                 // update piece size here
