@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using System.Xml.Linq;
+using System.Globalization;
 
 namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
 {
@@ -13,9 +14,8 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
     {
         public FrameStyle() { }
         /// <summary>
-        /// Every child element must be present, or .Element(...).Value throws. Single.Parse uses
-        /// the current culture, while XElement writes floats in invariant form, so reading back
-        /// needs '.' as the decimal separator.
+        /// Every child element must be present, or .Element(...).Value throws. Floats are parsed
+        /// with the invariant culture, matching the invariant form in which XElement writes them.
         /// </summary>
         public FrameStyle(XElement element)
         {
@@ -68,8 +68,8 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
 
         private static Vector3 DeserializeVector2(XElement element)
         {
-            float X = Single.Parse(element.Element("x").Value);
-            float Y = Single.Parse(element.Element("y").Value);
+            float X = Single.Parse(element.Element("x").Value, CultureInfo.InvariantCulture);
+            float Y = Single.Parse(element.Element("y").Value, CultureInfo.InvariantCulture);
 
             return new Vector2(X,Y);
         }
@@ -85,9 +85,9 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
 
         private static Vector3 DeserializeVector3(XElement element)
         {
-            float X = Single.Parse(element.Element("x").Value);
-            float Y = Single.Parse(element.Element("y").Value);
-            float Z = Single.Parse(element.Element("z").Value);
+            float X = Single.Parse(element.Element("x").Value, CultureInfo.InvariantCulture);
+            float Y = Single.Parse(element.Element("y").Value, CultureInfo.InvariantCulture);
+            float Z = Single.Parse(element.Element("z").Value, CultureInfo.InvariantCulture);
 
             return new Vector3(X, Y, Z);
         }
@@ -104,10 +104,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
 
         private Color DeserializeColor(XElement element)
         {
-            float R = Single.Parse(element.Element("r").Value);
-            float G = Single.Parse(element.Element("g").Value);
-            float B = Single.Parse(element.Element("b").Value);
-            float A = Single.Parse(element.Element("a").Value);
+            float R = Single.Parse(element.Element("r").Value, CultureInfo.InvariantCulture);
+            float G = Single.Parse(element.Element("g").Value, CultureInfo.InvariantCulture);
+            float B = Single.Parse(element.Element("b").Value, CultureInfo.InvariantCulture);
+            float A = Single.Parse(element.Element("a").Value, CultureInfo.InvariantCulture);
 
             return new Color(R, G, B,A);
         }
