@@ -35,7 +35,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs._Common.Scripts
             // caller gets a fresh document.
             if(StylesXml == null)
             {
-                TextAsset configXml = (TextAsset)Resources.LoadAssetAtPath(XmlPath, typeof(TextAsset));
+                TextAsset configXml = (TextAsset)Resources.Load(System.IO.Path.ChangeExtension(XmlPath, null), typeof(TextAsset));
                 StylesXml = configXml.text;
             }
 
