@@ -85,6 +85,7 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
                 case ButtonState.Normal:
                     _renderer.color = Color.white;
                     ButtonLabel.gameObject.SetActive(false);
+                    _buttonTrigger.enabled = true;
                     break;
                 // This state shows the label but does not set its text, so SetLevelNeeded supplies
                 // the text.
