@@ -57,7 +57,14 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 
                     if (i > 0)
                     {
-                        FinalTex[i - 1] = Images[i - Images.Count];
+                        if (FinalTex.Count >= i)
+                        {
+                            FinalTex[i - 1] = Images[i - Images.Count];
+                        }
+                        else
+                        {
+                            FinalTex.Add(Images[i - Images.Count]);
+                        }
                     }
                 }
             }
