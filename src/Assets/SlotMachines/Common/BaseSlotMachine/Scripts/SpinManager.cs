@@ -698,6 +698,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
         {
             _wildCounter = 0;
             _lightIndex = 0;
+            _hotSymbolsIndex = 0;
             StopAnim();
             StopNow = false;
             // Restores the line position changed by OnBetLinesChanged.
