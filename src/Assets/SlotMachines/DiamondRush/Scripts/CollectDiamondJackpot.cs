@@ -32,6 +32,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
 	    protected void Awake()
 	    {
 	        _pooler = IocManager.Default.Resolve<IPooler>();
+	        _originalScale = Barrel.localScale;
 	    }
 
 	    /// <summary>
