@@ -61,10 +61,11 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
                 {
                     _currentPosition = this.transform.position;
                 }
-		        // The descent uses the same timer as the ascent, with TotalAnimationTime as its
-		        // duration.
-		        x = _downEasingFunc.Invoke(_timer, (long)_currentPosition.x, (long)BarrelPosition.x, TotalAnimationTime);
-		        y = _downEasingFunc.Invoke(_timer, (long)_currentPosition.y, (long)BarrelPosition.y, TotalAnimationTime);
+		        // The descent starts at GoUpTime and ends at TotalAnimationTime, so its duration is
+		        // the remainder of TotalAnimationTime.
+		        float downTime = Mathf.Min(_timer, TotalAnimationTime) - GoUpTime;
+		        x = _downEasingFunc.Invoke(downTime, (long)_currentPosition.x, (long)BarrelPosition.x, TotalAnimationTime - GoUpTime);
+		        y = _downEasingFunc.Invoke(downTime, (long)_currentPosition.y, (long)BarrelPosition.y, TotalAnimationTime - GoUpTime);
 		        this.transform.position = new Vector3(x, y, this.transform.position.z);
 		    }
 		    _timer += Time.deltaTime;
