@@ -72,7 +72,7 @@ namespace cyreno.SlotsClub.Common.U3D.Data {
       var friendsList = GetAllGiftableFriends(giftType);
       var socialList = new List<SocialFriendDataObject>();
 
-      for (var i = 0; i < friendsList.Count; i++) {
+      for (var i = 0; friendsList != null && i < friendsList.Count; i++) {
         var clubFriend = friendsList[i];
         if (clubFriend == null) {
           continue;
