@@ -43,7 +43,7 @@ namespace cyreno.SlotsClub.Common.U3D.Data {
       get {
         return IsSandbox ? _sandboxServerServlet : _gameServerUrl;
       } set {
-        if (value != null && !value.ToUpper().StartsWith(UrlPrefix.ToUpper())) {
+        if (value != null && !value.ToUpper().StartsWith(UrlPrefix.ToUpper()) && !value.ToUpper().StartsWith("HTTPS://")) {
           _gameServerUrl = UrlPrefix + value;
         } else {
           _gameServerUrl = value;
