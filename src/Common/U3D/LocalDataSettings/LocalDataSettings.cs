@@ -55,12 +55,13 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings
             }
             set
             {
-                if (_accountType == value)
+                if (_isAccountTypeInitialized && _accountType == value)
                 {
                     return;
                 }
 
                 _accountType = value;
+                _isAccountTypeInitialized = true;
                 // Stored as the enum name, so the getter's Enum.Parse can read it back.
                 PlayerPrefs.SetString(LocalSettingsKeys.UserLastAccount, _accountType.ToString());
                 PlayerPrefs.Save();
