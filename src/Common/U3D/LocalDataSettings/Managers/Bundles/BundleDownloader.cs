@@ -95,9 +95,12 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                 {
                     BundleState = BundleDownloader.State.Error;
                     LogHelper.LogError(LogOperationType.Bundles, string.Format("The bundle at: {0} has timed out (over {1} seconds) with progress of {2} (download)", _url, TimeOut, _download.progress));
-                    // Only polling stops here. The DownloadBundle coroutine is still waiting on
-                    // the download.
+                    // Polling and the DownloadBundle coroutine stop here, and the download is
+                    // aborted.
+                    StopAllCoroutines();
+                    _download.Dispose();
                     _started = false;
+                    _bundleCallback.Invoke(null, BundleState);
                 }
 
                 // Grows only while the download is unfinished, so the finish log reports the
