@@ -218,7 +218,7 @@ namespace cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
                             // next URL build for this entry then finds no file and clears Local.
                             LogHelper.Log(LogOperationType.Bundles, "The local bundle with id " + _requestId + " was completed, removing local files", LogTarget.Console | LogTarget.File);
 
-                            var paths = GetLocalFilesPath(_requestId);
+                            var paths = GetLocalFilesPath(GetBundleIndexFromServerId(_requestId));
                             foreach (string path in paths)
                             {
                                 if (File.Exists(path))
