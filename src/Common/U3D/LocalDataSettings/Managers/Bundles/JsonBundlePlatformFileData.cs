@@ -83,7 +83,7 @@ namespace  cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
 
         public T[] LoadAll<T>(string astName) where T : UnityEngine.Object
         {
-               T[] arrayOfAssets = (T[])Bundle.LoadAll(typeof(T));
+               T[] arrayOfAssets = System.Array.ConvertAll<Object, T>(Bundle.LoadAll(typeof(T)), asset => (T)asset);
 
             return arrayOfAssets;
 
