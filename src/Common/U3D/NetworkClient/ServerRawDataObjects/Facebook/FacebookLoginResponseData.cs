@@ -32,7 +32,7 @@ namespace cyreno.SlotsClub.Common.U3D.NetworkClient.ServerRawDataObjects.Faceboo
             sb.AppendLine("[FacebookLoginResponseData]");
             sb.AppendLine("IsLoggedIn = " + IsLoggedIn);
             sb.AppendLine("UserId = " + UserId);
-            sb.AppendLine("AccessToken = " + AccessToken);
+            sb.AppendLine("AccessToken = " + (string.IsNullOrEmpty(AccessToken) ? "<empty>" : "<set>"));
             sb.AppendLine("AccessTokenExpiresAt = " + AccessTokenExpiresAt);
             return sb.ToString();
         }
