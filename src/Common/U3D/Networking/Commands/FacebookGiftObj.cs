@@ -54,7 +54,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 
         /// <summary>
         /// Takes only the first single digit in Data: "type=2" gives 2, and "12" gives 1. If Data
-        /// has no digit the parse fails and the type is 0. A null Data makes Regex.Match throw. The
+        /// has no digit the parse fails and the type is 0. A null Data also gives 0. The
         /// result is cached on first read, so later changes to Data are not seen.
         /// </summary>
         [JsonDataMemberIgnore]
@@ -64,7 +64,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
             {
                 if (!_reqTypeInt.HasValue)
                 {
-                    var reqMatch = Regex.Match(Data, ReqTypeRegex);
+                    var reqMatch = Regex.Match(Data ?? string.Empty, ReqTypeRegex);
                     int value;
                     int.TryParse(reqMatch.Value, out value);
                     _reqTypeInt = value;
