@@ -98,6 +98,7 @@ public class ExperienceFontAnimator : MonoBehaviour
     public void ShowExpUpText()
     {
         _lerpText = true;
+        _lerpDown = false;
         _lerpUp = true;
         _timer = 0;
     }
