@@ -65,7 +65,7 @@ namespace cyreno.Infr.Client.Common.Slots.BonusLevel
         public virtual int GetClicksCount()
         {
             var luckRange = MaxLuck - MinLuck;
-            var percentageInLuckRange = CurrentLuck/luckRange;
+            var percentageInLuckRange = (CurrentLuck - MinLuck)/luckRange;
 
             var clicksRange = MaxClicks - MinClicks;
             var result = MinClicks + percentageInLuckRange*clicksRange;
