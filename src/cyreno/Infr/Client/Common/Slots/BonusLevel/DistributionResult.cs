@@ -72,14 +72,14 @@ namespace cyreno.Infr.Client.Common.Slots.BonusLevel
             {
                 groupsKeyList.Add(pair.Key);
             }
-            var groupId = groupsKeyList[rnd.Next(0, groupsKeyList.Count - 1)];
+            var groupId = groupsKeyList[rnd.Next(0, groupsKeyList.Count)];
             var results = _resultsByGroup[groupId];
             if (results.Count <= 0)
             {
                 _resultsByGroup.Remove(groupId);
                 return GetNextRandomResult();
             }
-            var resultIndexInGroup = rnd.Next(0, results.Count - 1);
+            var resultIndexInGroup = rnd.Next(0, results.Count);
             var result = results[resultIndexInGroup];
             results.RemoveAt(resultIndexInGroup);
             if (results.Count <= 0)
