@@ -66,7 +66,7 @@ namespace cyreno.Infr.Client.Common.Slots.BonusLevel
                 }
                 // A leftover larger than the win count is split again with zero spread and added
                 // one share per win. A smaller leftover goes to the largest win.
-                if (bonusTotalWin > 0)
+                if (bonusTotalWin > 0 && returningList.Count > 0)
                 {
                     minWin = bonusTotalWin;
                     if (minWin > returningList.Count)
