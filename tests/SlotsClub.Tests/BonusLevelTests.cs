@@ -200,8 +200,17 @@ namespace SlotsClub.Tests
         [Fact]
         public void DiamondRush()
         {
+            // Hits 0.7 s apart, inside each hit's 0.8 s wait for its score: the score panel adds every diamond once,
+            // the whole bonus in bets.
             PlayLevel(18, "DiamondRushBonusLevel", () =>
-                UnityEngine.Object.FindObjectsOfType<WallStoneView>().FirstOrDefault(s => !s.IsBroken)?.gameObject, 1f);
+                UnityEngine.Object.FindObjectsOfType<WallStoneView>().FirstOrDefault(s => !s.IsBroken)?.gameObject, 0.7f,
+                atEnd: game =>
+                {
+                    var gameManager = IocManager.Default.Resolve<IGameManager>();
+                    var score = GameObject.Find("DiamondRushBonusLevel/ScorePanel/Score").GetComponent<BitMapLabel>();
+                    var bets = (gameManager.TotalBonusLevelWin / gameManager.LastBet).ToString(CultureInfo.InvariantCulture);
+                    game.WaitUntil(() => score.text == bets, 5, "the score at " + bets);
+                });
         }
 
         [Fact]
@@ -246,7 +255,7 @@ namespace SlotsClub.Tests
         /// grown by the bonus total, and the way back into the slot.
         /// </summary>
         internal static void PlayLevel(int machineId, string bonusScene, Func<GameObject> next, float pause,
-            string endMessage = "Bonus Round Over")
+            string endMessage = "Bonus Round Over", Action<GameSession> atEnd = null)
         {
             using (var game = new GameSession(o => { o.StartBalance = 100000; o.AdminUsers = true; }))
             {
@@ -296,6 +305,7 @@ namespace SlotsClub.Tests
                 // The level's end message was shown, and the whole bonus credited.
                 Assert.True(endLabel.enabled);
                 Assert.Equal(endMessage, endLabel.text);
+                atEnd?.Invoke(game);
                 game.Player.Wait(2.5f);
                 Assert.Equal(moneyBefore + total, userData.BasicUserData.UserMoney);
                 Assert.Equal("$" + total.ToString("N0", System.Globalization.CultureInfo.InvariantCulture),
