@@ -203,6 +203,24 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
+        public void AnOddLastFriendScrolledIntoARowShowsAlone()
+        {
+            using (var game = new GameSession(o => o.InvitableFriends = 7))
+            {
+                StartAsFacebookPlayer(game);
+
+                // Seven friends make four rows; dragged down, the first row takes the last friend alone.
+                game.Run("click ToolsScene/SidePanel/InviteFriendsManager/InviteButton");
+                string dialog = Dialogs + "InviteDialog(Clone)";
+                string row = dialog + "/Friends/ScrollView/Content/FriendRow(Clone)0";
+                game.WaitFor(row + "/Panel2/PanelButton");
+                game.Run("drag " + dialog + "/Friends/ScrollView 0 150");
+                Assert.Equal("Friend 7", Label(row + "/Panel1/PanelButton/FriendName"));
+                Assert.Null(GameObject.Find(row + "/Panel2"));
+            }
+        }
+
+        [Fact]
         public void WithNoFriendsLeftToInviteTheInviteButtonShowsTheGenericMessage()
         {
             using (var game = new GameSession(o => { o.StartBalance = 5000; o.InvitableFriends = 0; }))
