@@ -76,9 +76,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 		{
 			Publish(new ShowLoaderPayload(LoaderType.Boxes, false, true));
 			var responseData = appRequestEventPayload.AppRequestResponseData;
-			// A cancelled request, or one made for the other panel type, re-enables gift back so
-			// the player can retry. A completed request of this panel's type leaves it disabled.
-			if (responseData.IsCancelled || appRequestEventPayload.SocialRequestType != _panelType)
+			// A failed (no response data) or cancelled request, or one made for the other panel
+			// type, re-enables gift back so the player can retry. A completed request of this
+			// panel's type leaves it disabled.
+			if (responseData == null || responseData.IsCancelled || appRequestEventPayload.SocialRequestType != _panelType)
 			{
 				_giftBackButtonCommand.IsEnabled = true;
 			}
