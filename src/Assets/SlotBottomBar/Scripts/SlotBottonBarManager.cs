@@ -234,7 +234,7 @@ namespace cyreno.SlotsClub.Assets.SlotBottomBar.Scripts
 			var totalGiftSpins = userData.BasicUserData.GiftSpins;
 			// The gift spin bet is 1 unless rank data is initialised and the rank has a reward
 			// entry.
-			int giftSpinsBetForSet45 = 1;
+			int giftSpinsBet = 1;
 
 
 			if (userData.RankStatus.IsInitialized && userData.RankLadder.IsInitialized)
@@ -244,7 +244,7 @@ namespace cyreno.SlotsClub.Assets.SlotBottomBar.Scripts
 
 				if (rewardObject != null)
 				{
-					giftSpinsBetForSet45 = rewardObject.GiftSpinBet;
+					giftSpinsBet = rewardObject.GiftSpinBet;
 				}
 			}
 
@@ -260,7 +260,7 @@ namespace cyreno.SlotsClub.Assets.SlotBottomBar.Scripts
             // Saved here so DisableGiftSpinsComponent can restore the normal bet after the last
             // gift spin.
             _previousBet = _currentBet;
-			_currentBet = giftSpinsBetForSet45;
+			_currentBet = giftSpinsBet;
 			_currentLines = _userMaxLines;
 
 			UpdateCurrentBet(_currentBet, false, false, true);

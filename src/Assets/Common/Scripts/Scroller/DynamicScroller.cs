@@ -126,7 +126,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Scroller
             for (int i = _topDataIndex, count = 0; i < _topDataIndex + _viewElements.Length; i++, count++)
             {
                 var viewController = _viewElements[i % _viewElements.Length];
-                viewController.UpdateData2();
+                viewController.DeselectAll();
             }
         }
 
@@ -135,7 +135,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Scroller
             for (int i = _topDataIndex, count = 0; i < _topDataIndex + _viewElements.Length; i++, count++)
             {
                 var viewController = _viewElements[i % _viewElements.Length];
-                viewController.UpdateData3();
+                viewController.SelectAll();
             }
         }
 

@@ -54,7 +54,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
             {
                 _panelToggleButtonCommand.IsChecked = value;
                 // Also writes into FriendData, so it needs a non-null friend set through
-                // UpdateData2 first.
+                // UpdateData first.
                 FriendData.IsChecked = value;
             }
         }
@@ -82,11 +82,11 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 
         public void Initialize(SocialFriendDataObject friendData)
         {
-            UpdateData2(friendData);
+            UpdateData(friendData);
             IsInitialized = true;
         }
 
-        public void UpdateData2(SocialFriendDataObject friendData)
+        public void UpdateData(SocialFriendDataObject friendData)
         {
             // A null friend keeps the previous data and label. Initialize still marks the panel
             // initialized.

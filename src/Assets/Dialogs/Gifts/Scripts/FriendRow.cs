@@ -128,7 +128,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
                     }
                     else
                     {
-                        FriendsPanels[i].UpdateData2(fridnesRow[i]);
+                        FriendsPanels[i].UpdateData(fridnesRow[i]);
                     }
                 }
             }
@@ -141,7 +141,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         /// <summary>
         /// Unchecks every shown panel; the hidden one of a single-friend row holds no friend.
         /// </summary>
-        public void UpdateData2()
+        public void DeselectAll()
         {
             foreach (FriendPanel panel in FriendsPanels)
             {
@@ -155,7 +155,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         /// <summary>
         /// Checks every shown panel; the hidden one of a single-friend row holds no friend.
         /// </summary>
-        public void UpdateData3()
+        public void SelectAll()
         {
             foreach (FriendPanel panel in FriendsPanels)
             {

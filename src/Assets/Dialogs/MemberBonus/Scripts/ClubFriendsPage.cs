@@ -76,11 +76,11 @@ namespace cyreno.SlotsClub.Assets.Dialogs.MemberBonus.Scripts
             InitPage((IList<ClubFriendObj>)data);
         }
 
-        public void UpdateData2()
+        public void DeselectAll()
         {
         }
 
-        public void UpdateData3()
+        public void SelectAll()
         {
         }
 

@@ -28,9 +28,9 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.Scroller.Interfaces
         /// </summary>
         void UpdateData(object data);
 
-        void UpdateData2();
+        void DeselectAll();
 
-        void UpdateData3();
+        void SelectAll();
 
         void SetPosition(Vector3 position);
     }

@@ -71,11 +71,11 @@ namespace cyreno.Infr.Client.Common.Slots.BonusLevel
                     minWin = bonusTotalWin;
                     if (minWin > returningList.Count)
                     {
-                        var git = GetWinnings(minWin, returningList.Count, isTiered, 0.0);
-                        for (var i = 0; i < git.Count; i++)
+                        var leftoverShares = GetWinnings(minWin, returningList.Count, isTiered, 0.0);
+                        for (var i = 0; i < leftoverShares.Count; i++)
                         {
-                            if (i < returningList.Count) returningList[i] = returningList[i] + git[i];
-                            else returningList[0] = returningList[0] + git[i];
+                            if (i < returningList.Count) returningList[i] = returningList[i] + leftoverShares[i];
+                            else returningList[0] = returningList[0] + leftoverShares[i];
                         }
                     }
                     else
@@ -109,12 +109,12 @@ namespace cyreno.Infr.Client.Common.Slots.BonusLevel
                 }
             }
 
-            var gitWin = Math.Floor(bonusTotalWin*bigWinsFromTotal);
+            var bigWinsTotal = Math.Floor(bonusTotalWin*bigWinsFromTotal);
 
             var isTiered = true;
             var bigWins = new List<int>();
             if (validClicked > 0)
-                bigWins = GetWinnings((long) gitWin, validClicked, isTiered, 0.3f);
+                bigWins = GetWinnings((long) bigWinsTotal, validClicked, isTiered, 0.3f);
 
             return bigWins;
         }
