@@ -313,8 +313,8 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
             var initialPageNumber = lastActivePage - 1;
             // True when the lobby was visited before, in which case the page saved on entering a
             // slot replaces the last active page.
-            bool firstTimeInLobby = userData.StateDictionary.ContainsKey(FirstTimeInLobbyKey);
-            if (firstTimeInLobby)
+            bool visitedLobbyBefore = userData.StateDictionary.ContainsKey(FirstTimeInLobbyKey);
+            if (visitedLobbyBefore)
             {
                 var gameManager = Resolve<IGameManager>();
                 initialPageNumber = gameManager.LastLobbyPage;

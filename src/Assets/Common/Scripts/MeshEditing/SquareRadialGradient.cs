@@ -405,8 +405,8 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
             var sin = radius * Mathf.Sin(angleRad);
             var newSin = sin * sin;
             var lastSin = Mathf.Sin(90 - angleRad);
-            var sinDefrence = newSin / lastSin;
-            var posRate = sinDefrence / radius;
+            var sinRatio = newSin / lastSin;
+            var posRate = sinRatio / radius;
             var negRate = 1 - posRate;
             Color posColor = new Color(InColorInternal.r * posRate, InColorInternal.g * posRate, InColorInternal.b * posRate);
             Color negColor = new Color(OutColorInternal.r * negRate, OutColorInternal.g * negRate, OutColorInternal.b * negRate);

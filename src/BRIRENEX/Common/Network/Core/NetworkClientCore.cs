@@ -133,18 +133,18 @@ namespace BRIRENEX.Common.Network.Core
         {
             // Starts at DefaultTimeoutSec (30) and is replaced unchanged by a per-command entry,
             // so a stored 5 yields 5.
-            var timeOutMS = DefaultTimeoutSec;
+            var timeOutSec = DefaultTimeoutSec;
             try
             {
                 if (CommandTimeoutDic.ContainsKey(requestCommand))
                 {
-                    timeOutMS = CommandTimeoutDic[requestCommand];
+                    timeOutSec = CommandTimeoutDic[requestCommand];
                 }
             }
             catch (Exception)
             {
             }
-            return timeOutMS;
+            return timeOutSec;
         }
 
         private void LogRequest(BaseServerRequest serverRequest, string servlet)

@@ -10,29 +10,28 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.Even
 	public class WallStoneClickedEventArgs : EventArgs
 	{
 		/// <summary>
-		/// Despite its name, this holds the clicked stone's controller, stored as given, including
-		/// null.
+		/// The clicked stone's controller, stored as given, including null.
 		/// </summary>
-		private readonly IWallStoneController _view;
+		private readonly IWallStoneController _controller;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="WallStoneClickedEventArgs"/> class.
 		/// </summary>
-		/// <param name="clickedView">clicked wall stone controller</param>
-		public WallStoneClickedEventArgs(IWallStoneController clickedView)
+		/// <param name="clickedController">clicked wall stone controller</param>
+		public WallStoneClickedEventArgs(IWallStoneController clickedController)
 		{
-			_view = clickedView;
+			_controller = clickedController;
 		}
 
 		/// <summary>
 		/// Gets the clicked wall stone controller.
 		/// </summary>
-		public IWallStoneController ClickedView
+		public IWallStoneController ClickedController
         {
             get 
             {
                 // Returns the same controller instance that was passed to the constructor.
-                return _view;
+                return _controller;
             }
         }
 	}

@@ -164,18 +164,17 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         /// <returns>total win amount for all fake diamonds</returns>
         private int GenerateTotalWinForFakes()
         {
-            const int minFactorInPercents = 5;
-            const int maxFactorInPercents = 8;
-            // Next(5, 8) yields 5, 6 or 7. Times 0.1, the factor is 0.5, 0.6 or 0.7, although the
-            // constants are named in percents.
-            const double percentDivider = 0.1;
+            const int minFactorInTenths = 5;
+            const int maxFactorInTenths = 8;
+            // Next(5, 8) yields 5, 6 or 7 tenths, so the factor is 0.5, 0.6 or 0.7.
+            const double tenthsToFactor = 0.1;
 
             // Truncated to int before scaling.
             int wonForBonusLevel = (int) Randomizer.TotalWon;
 
-            var randomNumberGeneartor = new System.Random();
+            var randomNumberGenerator = new System.Random();
             
-            double factorForTotalWinForFakes = randomNumberGeneartor.Next(minFactorInPercents, maxFactorInPercents) * percentDivider;
+            double factorForTotalWinForFakes = randomNumberGenerator.Next(minFactorInTenths, maxFactorInTenths) * tenthsToFactor;
             // Truncates again. Example: TotalWon 999 with factor 0.7 gives 699.3, so 699.
             int fakeTotalWin = (int) (wonForBonusLevel * factorForTotalWinForFakes);
 

@@ -32,7 +32,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         /// </summary>
         private void OnWallStoneClicked(object sender, WallStoneClickedEventArgs e)
         {
-            _controller.HandleWallStoneHitting(e.ClickedView);
+            _controller.HandleWallStoneHitting(e.ClickedController);
         }
 
         /// <summary>

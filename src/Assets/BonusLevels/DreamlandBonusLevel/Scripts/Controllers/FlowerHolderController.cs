@@ -129,7 +129,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DreamlandBonusLevel.Scripts.Contro
             }
 
             // The view ends the blinking after blinkingTime seconds.
-            _view.StopBlinkingAfterDelay(blinkingTime);
+            _view.GoToNextCheckpointAfterDelay(blinkingTime);
         }
 
         public void StopBlinkingWiningFlowers()

@@ -51,10 +51,10 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DreamlandBonusLevel.Scripts.Views
         #region IFlowerHolderView implementation
 
         /// <summary>
-        /// Despite the name, this schedules GoToNextCheckpoint, which stops the blinking and then
-        /// publishes GoToNextCheckpointPayload.
+        /// Schedules GoToNextCheckpoint, which stops the blinking and then publishes
+        /// GoToNextCheckpointPayload.
         /// </summary>
-        public void StopBlinkingAfterDelay(float delay)
+        public void GoToNextCheckpointAfterDelay(float delay)
         {
             Invoke("GoToNextCheckpoint", delay);
         }

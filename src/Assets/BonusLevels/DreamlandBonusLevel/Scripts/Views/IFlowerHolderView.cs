@@ -11,6 +11,6 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DreamlandBonusLevel.Scripts.Views
         /// <summary>
         /// Delayed counterpart of IFlowerHolderController.StopBlinkingWiningFlowers.
         /// </summary>
-        void StopBlinkingAfterDelay(Single delay);
+        void GoToNextCheckpointAfterDelay(Single delay);
     }
 }
