@@ -39,7 +39,7 @@ namespace SlotsClub.Tests
             };
 
             var addressProvider = new SlotsClubServletAddressProvider();
-            addressProvider.SetGameServerAdderss("http://127.0.0.1:" + _port);
+            addressProvider.SetGameServerAddress("http://127.0.0.1:" + _port);
 
             _client = new NetworkClientCore(new SlotsClubCommandHandlingMapper(handlers), addressProvider,
                 new SlotsClubPrimaryServerResponseHandler(), new Dictionary<string, float>());

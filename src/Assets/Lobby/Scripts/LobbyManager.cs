@@ -236,14 +236,14 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
                 }
 
                 GameObject currentPage = (GameObject)Instantiate(LobbyPagePrefab);
-                var currentPageComonent = currentPage.GetComponent<LobbyPageObject>();
+                var currentPageComponent = currentPage.GetComponent<LobbyPageObject>();
                 // Pages stay inactive until all are built, then they are activated together.
                 currentPage.SetActive(false);
                 var initialMachineOrder = i + 1;
                 bool isPageActive = IsMachinesPageActive(lobbyData, slotMachinesLocalData, i);
                 if (isPageActive)
                 {
-                    bool isSomeMachineActive = currentPageComonent.InitPage(initialMachineOrder);
+                    bool isSomeMachineActive = currentPageComponent.InitPage(initialMachineOrder);
                     if (isSomeMachineActive)
                     {
                         lastActivePage = pageNumber;
@@ -251,8 +251,8 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
                 }
                 else
                 {
-                    currentPageComonent.InitComingSoonPage(pageNumber, initialMachineOrder);
-                    currentPageComonent.SpecialSlotFrame.gameObject.SetActive(false);
+                    currentPageComponent.InitComingSoonPage(pageNumber, initialMachineOrder);
+                    currentPageComponent.SpecialSlotFrame.gameObject.SetActive(false);
                 }
 
                 currentPage.transform.parent = ScrollView.Content;
@@ -407,9 +407,9 @@ namespace cyreno.SlotsClub.Assets.Lobby.Scripts
                 var configurationManager = Resolve<IConfigurationManager>();
                 if (configurationManager.ConfigurationData.RemoteAppDataConfig.IsPopupBuyDialog)
                 {
-                    var mertrics = Resolve<IMetricsData>();
-                    mertrics.BuyDialogTrigger = "Lobby Pop Up";
-                    mertrics.BuyDialogInitialTrigger = "Lobby Pop Up";
+                    var metrics = Resolve<IMetricsData>();
+                    metrics.BuyDialogTrigger = "Lobby Pop Up";
+                    metrics.BuyDialogInitialTrigger = "Lobby Pop Up";
                     Publish(new BuyButtonPayload());
                 }
             }

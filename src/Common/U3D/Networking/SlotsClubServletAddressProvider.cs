@@ -93,7 +93,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking
         /// Until this is called GameServerAddress is null, and concatenating with null leaves just
         /// the servlet path.
         /// </summary>
-        public void SetGameServerAdderss(string address)
+        public void SetGameServerAddress(string address)
         {
             GameServerAddress = address;
         }

@@ -140,9 +140,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.RockHeroBonusLevel.Scripts
             musicalInstrumentManager.PlayWinAmountAnimation();
         }
 
-        private void PlayHittingAnimation(int holdedGuitarNimber, bool lose)
+        private void PlayHittingAnimation(int holdedGuitarNumber, bool lose)
         {
-            var triggerName = GetAccordingTriggerName(holdedGuitarNimber, lose);
+            var triggerName = GetAccordingTriggerName(holdedGuitarNumber, lose);
             RockheadAnimator.SetTrigger(triggerName);
         }
 

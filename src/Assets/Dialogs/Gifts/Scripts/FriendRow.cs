@@ -113,22 +113,22 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
             {
                 // After the first call, the first Count panels are refreshed and shown, and
                 // the remaining panels are hidden.
-                IList<SocialFriendDataObject> fridnesRow = (IList<SocialFriendDataObject>)data;
+                IList<SocialFriendDataObject> friendsRow = (IList<SocialFriendDataObject>)data;
 
                 for (int i = 0; i < FriendsPanels.Length; i++)
                 {
-                    if (i >= fridnesRow.Count)
+                    if (i >= friendsRow.Count)
                     {
                         FriendsPanels[i].gameObject.SetActive(false);
                     }
                     else if (!FriendsPanels[i].gameObject.activeSelf)
                     {
                         FriendsPanels[i].gameObject.SetActive(true);
-                        FriendsPanels[i].Initialize(fridnesRow[i]);
+                        FriendsPanels[i].Initialize(friendsRow[i]);
                     }
                     else
                     {
-                        FriendsPanels[i].UpdateData(fridnesRow[i]);
+                        FriendsPanels[i].UpdateData(friendsRow[i]);
                     }
                 }
             }

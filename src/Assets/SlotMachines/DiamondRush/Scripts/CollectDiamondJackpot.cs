@@ -74,9 +74,9 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.DiamondRush.Scripts
 			    new Vector3(DiamondPosition.x, DiamondPosition.y, Barrel.position.z + 15),
 			    Quaternion.identity);
 
-			var diamondMvment = _diamond.GetComponent<DiamondMovement>();
-			diamondMvment.BarrelPosition = Barrel.position;
-			diamondMvment.UpperPosition = UpperDiamondPosition.position;
+			var diamondMovement = _diamond.GetComponent<DiamondMovement>();
+			diamondMovement.BarrelPosition = Barrel.position;
+			diamondMovement.UpperPosition = UpperDiamondPosition.position;
 			var diamondAnim = _diamond.transform.GetChild(0).GetComponent<Animator>();
 
 			diamondAnim.Play("DiamondAnimation");

@@ -11,6 +11,6 @@ namespace BRIRENEX.Common.Network.Interfaces
         /// Sets the game server that servlet paths are appended to: the scheme and host, with no
         /// trailing "/".
         /// </summary>
-        void SetGameServerAdderss(string address);
+        void SetGameServerAddress(string address);
     }
 }

@@ -7,9 +7,9 @@ namespace cyreno.SlotsClub.Common.U3D.InGamePayloads.GameFlowPayloads
     /// </summary>
     public class LobbyPagesInitComplete
     {
-        public LobbyPagesInitComplete(int numderOfPages)
+        public LobbyPagesInitComplete(int numberOfPages)
         {
-            NumberOfPages = numderOfPages;
+            NumberOfPages = numberOfPages;
         }
 
         public int NumberOfPages { get; private set; }

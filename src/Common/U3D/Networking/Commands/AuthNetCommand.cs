@@ -108,7 +108,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                 var globalNetworkData = IocManager.Default.Resolve<IGlobalNetworkData>();
                 globalNetworkData.GameServerUrl = authResponseObj.RequestServer;
                 var networkClientCore = IocManager.Default.Resolve<INetworkClientCore>();
-                networkClientCore.ServletAddressProvider.SetGameServerAdderss(globalNetworkData.GameServerUrl);
+                networkClientCore.ServletAddressProvider.SetGameServerAddress(globalNetworkData.GameServerUrl);
 
                 // The pending guest sync is consumed here. The flag is cleared first, so the next
                 // auth response takes the normal login path.
@@ -157,11 +157,11 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
         /// </summary>
         private static void HandleMixpanel(AuthResponseObj authResponseObj)
         {
-            var mixapnel = IocManager.Default.Resolve<IMixpanelManager>();
+            var mixpanel = IocManager.Default.Resolve<IMixpanelManager>();
             var notificationManager = IocManager.Default.Resolve<INotificationManager>();
             var notificationToken = notificationManager != null ? notificationManager.NotificationToken : string.Empty;
             var encCId = !authResponseObj.EncryptedCid.IsNullOrEmpty() ? authResponseObj.EncryptedCid : string.Empty;
-            mixapnel.OnLogin(authResponseObj.IsNewPlayer, encCId, notificationToken);
+            mixpanel.OnLogin(authResponseObj.IsNewPlayer, encCId, notificationToken);
         }
     }
 }

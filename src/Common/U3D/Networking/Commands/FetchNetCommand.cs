@@ -69,11 +69,11 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                     allFbRequestsGifts.AddRange(fbRequestsGiftsEnumerable);
                 }
 
-                var eventArgx = new FacebookGifts(allFbRequestsGifts);
+                var eventArgs = new FacebookGifts(allFbRequestsGifts);
 
-                LogHelper.Log(LogOperationType.ServerRespose, eventArgx.ToString());
+                LogHelper.Log(LogOperationType.ServerRespose, eventArgs.ToString());
 
-                Singleton<IMessenger, Messenger>.Default.Publish<FacebookGifts>(eventArgx);
+                Singleton<IMessenger, Messenger>.Default.Publish<FacebookGifts>(eventArgs);
 
             }
             catch (Exception ex)

@@ -61,7 +61,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
 				// URL is GameServerUrl followed by the returned servlet path.
 				globalNetData.GameServerUrl = host;
 				var networkClientCore = IocManager.Default.Resolve<INetworkClientCore>();
-				networkClientCore.ServletAddressProvider.SetGameServerAdderss(globalNetData.GameServerUrl);
+				networkClientCore.ServletAddressProvider.SetGameServerAddress(globalNetData.GameServerUrl);
 				var request = dataObj["request"];
 				var cmd = (string)request["cmd"];
 				var servlet = globalNetData.GameServerUrl + (string)dataObj["servlet"];

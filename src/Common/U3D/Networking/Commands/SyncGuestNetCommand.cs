@@ -145,7 +145,7 @@ namespace cyreno.SlotsClub.Common.U3D.Networking.Commands
                 var networkClientCore = IocManager.Default.Resolve<INetworkClientCore>();
                 // The host must be set before the Login call below, so the new login goes to the
                 // server named in the sync reply.
-                networkClientCore.ServletAddressProvider.SetGameServerAdderss(globalNetworkData.GameServerUrl);
+                networkClientCore.ServletAddressProvider.SetGameServerAddress(globalNetworkData.GameServerUrl);
                 // The id and signature from the reply replace the current ones before logging in
                 // again.
                 usrData.UserId = syncGuestObj.Uid;

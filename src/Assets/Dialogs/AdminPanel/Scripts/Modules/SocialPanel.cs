@@ -41,9 +41,9 @@ namespace cyreno.SlotsClub.Assets.Dialogs.AdminPanel.Scripts.Modules
 		public void SendGift()
 		{
 			// The recipient list is always this single fixed identifier. No input field feeds it.
-			var userFbIdenfitiers = new List<string> { "123456789" };
+			var userFbIdentifiers = new List<string> { "123456789" };
 
-			Messenger.Default.Publish(new SocialRequestPayload(userFbIdenfitiers, SocialRequestType.CoinsGift));
+			Messenger.Default.Publish(new SocialRequestPayload(userFbIdentifiers, SocialRequestType.CoinsGift));
 		}
 	}
 

@@ -85,16 +85,16 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
             // make ToDictionary throw.
             _slotMachineSoundsDic = slotMachineRegularSounds.ToDictionary(a => a.name, a =>
                                                                          {
-                                                                             var newAaudioSource = createChildAudioSource(a.name);
-                                                                             newAaudioSource.clip = a;
-                                                                             return CustomAudioSource.CreateCustomAudioSource(newAaudioSource);
+                                                                             var newAudioSource = createChildAudioSource(a.name);
+                                                                             newAudioSource.clip = a;
+                                                                             return CustomAudioSource.CreateCustomAudioSource(newAudioSource);
                                                                          }
                                                      );
             _slotMachineMusicDic = slotMachineMusics.ToDictionary(a => a.name, a =>
                                                                                {
-                                                                                   var newAaudioSource = createChildAudioSource(a.name);
-                                                                                   newAaudioSource.clip = a;
-                                                                                   return CustomAudioSource.CreateCustomAudioSource(newAaudioSource);
+                                                                                   var newAudioSource = createChildAudioSource(a.name);
+                                                                                   newAudioSource.clip = a;
+                                                                                   return CustomAudioSource.CreateCustomAudioSource(newAudioSource);
                                                                                }
                                                     );
         }

@@ -482,13 +482,13 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                         if (changedSyms.Contains(symKey) == false)
                             changedSyms.Add(symKey);
 
-                        List<Transform> curretHotSym = new List<Transform>();
+                        List<Transform> currentHotSym = new List<Transform>();
                         foreach (int index in _graphicParams.Lines.LineByIndex[line.LineNumber].Indices)
                         {
                             Transform cellIndex = GetReelByIndex(index).GetCellByIndex(index);
                             var cell = LightHotSymbol(cellIndex, index);
                             HotSymbolSum(cell);
-                            curretHotSym.Add(cellIndex);
+                            currentHotSym.Add(cellIndex);
                         }
 
                         foreach (var reel in Reels)
@@ -504,7 +504,7 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
                                 // Substring throw.
                                 if (iconName.Substring(iconName.Length - 2, 2) != symKey)
                                     continue;
-                                if (curretHotSym.Contains(reel.Cells[i]))
+                                if (currentHotSym.Contains(reel.Cells[i]))
                                     continue;
 
                                 var cell = LightHotSymbol(reel.Cells[i], reel.GetIndexByCell(reel.Cells[i]));

@@ -45,7 +45,7 @@ namespace  cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
         [JsonDataMemberIgnore]
         public float Progress;
         private System.Action _downloadRepeatCallback;
-        private BundleDownloader _dowlnloader;
+        private BundleDownloader _downloader;
 
         public override string ToString()
         {
@@ -151,14 +151,14 @@ namespace  cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
             // Android and version 3 give "base/v_3/Reels_Scene_HD_Android_3.unity3d".
             // InvariantCulture keeps the version digits independent of the device locale.
             string url = string.Format("{0}{1}_{2}{3}_{4}_{5}.unity3d", urlPart, FileName, FileType, sufix, platform, version.ToString(CultureInfo.InvariantCulture));
-            _dowlnloader = go.AddComponent<BundleDownloader>();
+            _downloader = go.AddComponent<BundleDownloader>();
             uint passedChecksum;
             // If the checksum text is not a valid unsigned number, TryParse leaves passedChecksum
             // at 0.
             uint.TryParse(fileHashingKey, out passedChecksum);
             // Only FileType "Scene" is downloaded as a scene bundle. Every other type is
             // downloaded as an asset bundle.
-            _dowlnloader.StartBundleDownload(url,
+            _downloader.StartBundleDownload(url,
                                              version,
                                              passedChecksum,
                                              FileName,
@@ -169,12 +169,12 @@ namespace  cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Bundles
 
         public void StopDownlaod(bool unloadBundle)
         {
-            if (_dowlnloader != null)
+            if (_downloader != null)
             {
                 // Both branches reset the state to Unknown, so a later StartDownload treats this
                 // file as unfinished.
                 BundleState = BundleDownloader.State.Unknown;
-                _dowlnloader.ClearDownload(unloadBundle);
+                _downloader.ClearDownload(unloadBundle);
             }
             else
             {
