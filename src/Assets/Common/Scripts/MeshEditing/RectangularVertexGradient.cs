@@ -426,8 +426,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
             ColorAtVert otherColorAtVert = (ColorAtVert)obj;
 
             //inverted because we want to sort by descent
-            int temp = otherColorAtVert.TheVertPos.CompareTo(TheVertPos);
-            return temp;
+            return otherColorAtVert.TheVertPos.CompareTo(TheVertPos);
         }
     }
 }
