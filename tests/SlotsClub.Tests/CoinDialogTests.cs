@@ -416,6 +416,19 @@ namespace SlotsClub.Tests
                     .Where(path => GameObject.Find(path) != null).Select(Label).ToArray();
                 Assert.Equal(3, shown.Length);
                 game.Run("click " + dialog + "/Friend2/PanelButton");
+
+                // Signed out of Facebook the request fails: nothing throws and the dialog stays open to send again.
+                var exceptions = new List<string>();
+                LogCallback record = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+                Application.logMessageReceived += record;
+                FB.Logout();
+                game.Run("click " + dialog + "/SendButton");
+                game.Run("wait 1");
+                Application.logMessageReceived -= record;
+                Assert.Empty(exceptions);
+                Assert.NotNull(GameObject.Find(dialog));
+                FB.Login(string.Empty, null);
+
                 game.Run("click " + dialog + "/SendButton");
                 game.WaitUntil(() => FB.AppRequests.Count > requests, 5, "the app request");
                 string[] expected = shown.Where(name => name != shown[1]).Select(name => Catalog.ClubFriendIds[Array.IndexOf(Catalog.ClubFriendNames, name)]).ToArray();
