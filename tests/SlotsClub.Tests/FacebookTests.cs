@@ -9,6 +9,7 @@ using cyreno.SlotsClub.Common.U3D.NetworkClient.Responses;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.SocialPayloads;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Interfaces;
 using cyreno.SlotsClub.Common.U3D.LocalDataSettings.Managers.Interfaces;
+using cyreno.SlotsClub.Common.U3D.Social.Facebook;
 using Facebook;
 using GameServer;
 using UnityEngine;
@@ -156,6 +157,7 @@ namespace SlotsClub.Tests
         public void AfterFreeSpinsGiftSpinsGoToTheFriendsAndAreReportedAsSpins()
         {
             using (var game = new GameSession(o => { o.StartBalance = 5000; o.AdminUsers = true; }))
+            using (var answers = new Heard<AppRequestEventPayload>())
             {
                 string uid = StartAsFacebookPlayer(game);
                 int requests = FB.AppRequests.Count;
@@ -176,6 +178,13 @@ namespace SlotsClub.Tests
                 string[] shown = Enumerable.Range(1, 6).Select(i => dialog + "/Friend" + i + "/PanelButton/FriendName")
                     .Where(path => GameObject.Find(path) != null).Select(Label).ToArray();
                 Assert.NotEmpty(shown);
+
+                // Signed out of Facebook the request fails, and the failure is the spin gift's.
+                FB.Logout();
+                game.Run("click " + dialog + "/SendButton");
+                game.WaitUntil(() => answers.Items.Count == 1, 5, "the failed request");
+                Assert.Equal(SocialRequestType.SpinGift, answers.Items[0].SocialRequestType);
+                FB.Login(string.Empty, null);
                 game.Run("click " + dialog + "/SendButton");
 
                 // One request for spins to them all, reported to the server as spins.
