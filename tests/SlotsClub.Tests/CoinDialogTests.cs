@@ -333,6 +333,14 @@ namespace SlotsClub.Tests
                 game.Run("wait 1");
                 Assert.Null(GameObject.Find("Managers/AdminPanel/Panel"));
 
+                // A second tap while the panel slides out leaves it closed, and the game still takes input.
+                game.Run("click " + AdminButton);
+                game.Run("click Cheat 1");
+                game.Run("click Cheat 1");
+                game.Run("wait 1");
+                Assert.Null(GameObject.Find("Managers/AdminPanel/Panel"));
+                Assert.NotNull(GameObject.Find("Managers/InputDispatcher"));
+
                 game.TurnLobbyTo(0);
                 game.Run("click " + FirstLobbyButton);
                 game.WaitFor("MedievalCrown/BottomBar/SpinButton");
