@@ -203,6 +203,24 @@ namespace SlotsClub.Tests
         }
 
         [Fact]
+        public void AnOddLastFriendScrolledIntoARowShowsAlone()
+        {
+            using (var game = new GameSession(o => o.InvitableFriends = 7))
+            {
+                StartAsFacebookPlayer(game);
+
+                // Seven friends make four rows; dragged down, the first row takes the last friend alone.
+                game.Run("click ToolsScene/SidePanel/InviteFriendsManager/InviteButton");
+                string dialog = Dialogs + "InviteDialog(Clone)";
+                string row = dialog + "/Friends/ScrollView/Content/FriendRow(Clone)0";
+                game.WaitFor(row + "/Panel2/PanelButton");
+                game.Run("drag " + dialog + "/Friends/ScrollView 0 150");
+                Assert.Equal("Friend 7", Label(row + "/Panel1/PanelButton/FriendName"));
+                Assert.Null(GameObject.Find(row + "/Panel2"));
+            }
+        }
+
+        [Fact]
         public void WithNoFriendsLeftToInviteTheInviteButtonShowsTheGenericMessage()
         {
             using (var game = new GameSession(o => { o.StartBalance = 5000; o.InvitableFriends = 0; }))
@@ -315,6 +333,14 @@ namespace SlotsClub.Tests
                 game.Run("wait 1");
                 Assert.Null(GameObject.Find("Managers/AdminPanel/Panel"));
 
+                // A second tap while the panel slides out leaves it closed, and the game still takes input.
+                game.Run("click " + AdminButton);
+                game.Run("click Cheat 1");
+                game.Run("click Cheat 1");
+                game.Run("wait 1");
+                Assert.Null(GameObject.Find("Managers/AdminPanel/Panel"));
+                Assert.NotNull(GameObject.Find("Managers/InputDispatcher"));
+
                 game.TurnLobbyTo(0);
                 game.Run("click " + FirstLobbyButton);
                 game.WaitFor("MedievalCrown/BottomBar/SpinButton");
@@ -398,6 +424,19 @@ namespace SlotsClub.Tests
                     .Where(path => GameObject.Find(path) != null).Select(Label).ToArray();
                 Assert.Equal(3, shown.Length);
                 game.Run("click " + dialog + "/Friend2/PanelButton");
+
+                // Signed out of Facebook the request fails: nothing throws and the dialog stays open to send again.
+                var exceptions = new List<string>();
+                LogCallback record = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+                Application.logMessageReceived += record;
+                FB.Logout();
+                game.Run("click " + dialog + "/SendButton");
+                game.Run("wait 1");
+                Application.logMessageReceived -= record;
+                Assert.Empty(exceptions);
+                Assert.NotNull(GameObject.Find(dialog));
+                FB.Login(string.Empty, null);
+
                 game.Run("click " + dialog + "/SendButton");
                 game.WaitUntil(() => FB.AppRequests.Count > requests, 5, "the app request");
                 string[] expected = shown.Where(name => name != shown[1]).Select(name => Catalog.ClubFriendIds[Array.IndexOf(Catalog.ClubFriendNames, name)]).ToArray();

@@ -111,13 +111,25 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
             // If the row is already initialized update its content. Otherwise initialize it for the first time.
             if (_isInitialized)
             {
-                // After the first call, only the first Count panels are refreshed. Panel
-                // visibility is set only in InitRow.
-                IList<SocialFriendDataObject> fridnesRow = (IList<SocialFriendDataObject>)data;
+                // After the first call, the first Count panels are refreshed and shown, and
+                // the remaining panels are hidden.
+                IList<SocialFriendDataObject> friendsRow = (IList<SocialFriendDataObject>)data;
 
-                for (int i = 0; i < fridnesRow.Count; i++)
+                for (int i = 0; i < FriendsPanels.Length; i++)
                 {
-                    FriendsPanels[i].UpdateData2(fridnesRow[i]);
+                    if (i >= friendsRow.Count)
+                    {
+                        FriendsPanels[i].gameObject.SetActive(false);
+                    }
+                    else if (!FriendsPanels[i].gameObject.activeSelf)
+                    {
+                        FriendsPanels[i].gameObject.SetActive(true);
+                        FriendsPanels[i].Initialize(friendsRow[i]);
+                    }
+                    else
+                    {
+                        FriendsPanels[i].UpdateData(friendsRow[i]);
+                    }
                 }
             }
             else
@@ -129,7 +141,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         /// <summary>
         /// Unchecks every shown panel; the hidden one of a single-friend row holds no friend.
         /// </summary>
-        public void UpdateData2()
+        public void DeselectAll()
         {
             foreach (FriendPanel panel in FriendsPanels)
             {
@@ -143,7 +155,7 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         /// <summary>
         /// Checks every shown panel; the hidden one of a single-friend row holds no friend.
         /// </summary>
-        public void UpdateData3()
+        public void SelectAll()
         {
             foreach (FriendPanel panel in FriendsPanels)
             {

@@ -107,9 +107,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         private IDiamondRushBonusLevelController Controller;
 
         /// <summary>
-        /// Last win amount.
+        /// Win amounts waiting for their delayed score panel update, in hit order.
         /// </summary>
-        private int _lastWinAmount;
+        private readonly Queue<int> _pendingWinAmounts = new Queue<int>();
 
         #region Logic
 
@@ -164,18 +164,17 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         /// <returns>total win amount for all fake diamonds</returns>
         private int GenerateTotalWinForFakes()
         {
-            const int minFactorInPercents = 5;
-            const int maxFactorInPercents = 8;
-            // Next(5, 8) yields 5, 6 or 7. Times 0.1, the factor is 0.5, 0.6 or 0.7, although the
-            // constants are named in percents.
-            const double percentDivider = 0.1;
+            const int minFactorInTenths = 5;
+            const int maxFactorInTenths = 8;
+            // Next(5, 8) yields 5, 6 or 7 tenths, so the factor is 0.5, 0.6 or 0.7.
+            const double tenthsToFactor = 0.1;
 
             // Truncated to int before scaling.
             int wonForBonusLevel = (int) Randomizer.TotalWon;
 
-            var randomNumberGeneartor = new System.Random();
+            var randomNumberGenerator = new System.Random();
             
-            double factorForTotalWinForFakes = randomNumberGeneartor.Next(minFactorInPercents, maxFactorInPercents) * percentDivider;
+            double factorForTotalWinForFakes = randomNumberGenerator.Next(minFactorInTenths, maxFactorInTenths) * tenthsToFactor;
             // Truncates again. Example: TotalWon 999 with factor 0.7 gives 699.3, so 699.
             int fakeTotalWin = (int) (wonForBonusLevel * factorForTotalWinForFakes);
 
@@ -232,9 +231,9 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
             // Invariant culture keeps the label text independent of device locale.
             _bonusTextEffects.UpdateWinText(winAmount.ToString(CultureInfo.InvariantCulture));
             _bonusTextEffects.ShowWinText(true, false);
-            // UpdateScorePanelWinAmount reads this 0.8 s later. A second hit inside that window
-            // overwrites it, so both delayed updates use the newer amount.
-            _lastWinAmount = winAmount;
+            // Each amount is queued, and UpdateScorePanelWinAmount takes it 0.8 s later, in hit
+            // order.
+            _pendingWinAmounts.Enqueue(winAmount);
 
             // Called by name, like ShowEndMsg, so renaming UpdateScorePanelWinAmount is not caught
             // by the compiler.
@@ -246,7 +245,7 @@ namespace cyreno.SlotsClub.Assets.BonusLevels.DiamondRushBonusLevel.Scripts.View
         /// </summary>
         private void UpdateScorePanelWinAmount()
         {
-            UpdateScorePanel(_lastWinAmount);
+            UpdateScorePanel(_pendingWinAmounts.Dequeue());
         }
 
         /// <summary>
