@@ -18,7 +18,6 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         /// flat.
         /// </summary>
         private Vector3 _sizeForBounds;
-        private bool _isInitialized;
 
         public int ElementId { get; set; }
 
@@ -82,8 +81,6 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
 
                 FriendsPanels[i].Initialize(socialFriendData);
             }
-
-            _isInitialized = true;
         }
 
         public void Deselect()
@@ -108,34 +105,9 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         /// <param name="data">The relevant packed data.</param>
         public void UpdateData(object data)
         {
-            // If the row is already initialized update its content. Otherwise initialize it for the first time.
-            if (_isInitialized)
-            {
-                // After the first call, the first Count panels are refreshed and shown, and
-                // the remaining panels are hidden.
-                IList<SocialFriendDataObject> friendsRow = (IList<SocialFriendDataObject>)data;
-
-                for (int i = 0; i < FriendsPanels.Length; i++)
-                {
-                    if (i >= friendsRow.Count)
-                    {
-                        FriendsPanels[i].gameObject.SetActive(false);
-                    }
-                    else if (!FriendsPanels[i].gameObject.activeSelf)
-                    {
-                        FriendsPanels[i].gameObject.SetActive(true);
-                        FriendsPanels[i].Initialize(friendsRow[i]);
-                    }
-                    else
-                    {
-                        FriendsPanels[i].UpdateData(friendsRow[i]);
-                    }
-                }
-            }
-            else
-            {
-                InitRow((IList<SocialFriendDataObject>)data);
-            }
+            // A recycled row may take one friend or two, so every call lays it out as the first one
+            // did: the first Count panels shown and filled, the others hidden.
+            InitRow((IList<SocialFriendDataObject>)data);
         }
 
         /// <summary>
