@@ -237,8 +237,9 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
 
                 // Pinning runs before the sort and applies to the entries with the lowest and
                 // highest TheVertPos.
-                ColorsAtVertsInternal.OrderBy(c => c.TheVertPos).First().TheVertPos = -1;
-                ColorsAtVertsInternal.OrderBy(c => c.TheVertPos).Last().TheVertPos = 1;
+                var byPosition = ColorsAtVertsInternal.OrderBy(c => c.TheVertPos).ToList();
+                byPosition[0].TheVertPos = -1;
+                byPosition[byPosition.Count - 1].TheVertPos = 1;
 
                 //sort by the value
                 ColorsAtVertsInternal.Sort(ListSortDirection.Ascending, false);
