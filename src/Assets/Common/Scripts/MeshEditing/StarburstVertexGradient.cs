@@ -23,7 +23,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
         public int NumberOfFins
         {
             get { return _numberOfFins; }
-            // Values under 3 become 3. Any change rebuilds the mesh at once.
+            // Values under 3 become 3. Any change rebuilds the mesh and its colours at once.
             set
             {
                 if (_numberOfFins != value)
@@ -31,7 +31,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
                     _numberOfFins = value;
                     if (_numberOfFins < 3)
                         _numberOfFins = 3;
-                    CreateMeshIfNeeded();
+                    UpdateColors();
                 }
                 else
                     _numberOfFins = value;
@@ -45,7 +45,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
                 if (_repeat != value)
                 {
                     _repeat = value;
-                    CreateMeshIfNeeded();
+                    UpdateColors();
                 }
                 else
                     _repeat = value;
@@ -72,7 +72,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
 
         public void Recreate()
         {
-            CreateMeshIfNeeded();
+            UpdateColors();
         }
 
         protected override void CreateMeshIfNeeded()
