@@ -87,7 +87,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         {
             foreach (FriendPanel panel in FriendsPanels)
             {
-                panel.Uncheck();
+                if (panel.gameObject.activeSelf)
+                {
+                    panel.Uncheck();
+                }
             }
         }
 
@@ -95,7 +98,10 @@ namespace cyreno.SlotsClub.Assets.Dialogs.Gifts.Scripts
         {
             foreach (FriendPanel panel in FriendsPanels)
             {
-                panel.Check();
+                if (panel.gameObject.activeSelf)
+                {
+                    panel.Check();
+                }
             }
         }
 
