@@ -239,7 +239,13 @@ namespace SlotsClub.Tests
                 DismissDialog(game, "HotSymbolDialogue(Clone)/StartButton");
                 game.WaitFor("MedievalCrown/HotSymbols/HotSymbolSlotComponent(Clone)", 5);
 
-                // Each spin counts it down and adds to its pot, until the pot is collected.
+                // Each spin counts it down and adds to its pot, until the pot is collected; a tap on the panel shows
+                // the pot so far.
+                Cheat("4");
+                Spin(game, log, "MedievalCrown");
+                game.Run("click MedievalCrown/HotSymbols/HotSymbolSlotComponent(Clone)");
+                Assert.Equal(hotSymbols.MachineHotSymbolById(1).BonusPot, log.WaitFor<StatusHotSymbolsOpenDialogPayload>(game, p => true, 10).Bonus);
+                DismissDialog(game, "HotSymbolPanel(Clone)/ContinueButton");
                 while (hotSymbols.MachineHotSymbolById(1).SpinsLeft > 0)
                 {
                     Cheat("4");

@@ -113,7 +113,8 @@ namespace cyreno.SlotsClub.Assets.HotSymbols.Scripts
 				_hotSymbolSlotComponent.AddIcon(iconSprite);
 			}
 
-			// _currentBonus changes only here; the status dialog opened on press shows it.
+			// The status dialog opened on press shows _currentBonus; each stopped spin brings it up
+			// to the pot.
 			_currentBonus = machineHotSymbol.BonusPot;
 			_hotSymbolSlotComponent.UpdateSpinsLeftLabel(machineHotSymbol.SpinsLeft);
 			_hotSymbolSlotComponent.UpdateCurrentBonusLabel(_currentBonus);
@@ -140,6 +141,7 @@ namespace cyreno.SlotsClub.Assets.HotSymbols.Scripts
 			var machineHotSymbol = hotSymbolsManager.MachineHotSymbolById(gameManager.CurrentMachineId);
 						
 			_hotSymbolSlotComponent.UpdateSpinsLeftLabel(machineHotSymbol.SpinsLeft);
+			_currentBonus = machineHotSymbol.BonusPot;
 			_hotSymbolSlotComponent.UpdateCurrentBonusLabel(machineHotSymbol.BonusPot); // because we used it when we start our spin...
 		}
 		
