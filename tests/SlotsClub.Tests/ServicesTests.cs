@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using BRIRENEX.Common.Logger;
 using BRIRENEX.Common.Messaging;
 using BRIRENEX.Common.Modularity;
+using cyreno.SlotsClub.Common.U3D.Configuration;
 using cyreno.SlotsClub.Common.U3D.Data.Interfaces;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads;
 using cyreno.SlotsClub.Common.U3D.InGamePayloads.DialogPayloads.Base;
@@ -36,6 +37,8 @@ namespace SlotsClub.Tests
                 var post = game.Server.AnalyticsEvents.First(e => e.Command == "CMD_MIXPANEL");
                 Assert.Equal("track", post.Get("endpoint"));
                 Assert.Contains("\"$create_alias\"", post.Get("json"));
+                string deviceId = IocManager.Default.Resolve<IConfigurationManager>().SysInfo.DeviceUniqueIdentifier;
+                Assert.Contains("\"distinct_id\":\"" + deviceId + "\"", post.Get("json"));
             }
         }
 

@@ -97,9 +97,10 @@ namespace cyreno.SlotsClub.Common.U3D.Mixpanel
 
     public void SetAlias(string encryptedUserId)
     {
+      // OnLogin has already identified the user, so the id it replaced is the one aliased.
       JsonData propertiesJsonData = new JsonData
       {
-        [DistinctIdMpPropery] = _distinctId,
+        [DistinctIdMpPropery] = _originalDistinctId,
         [AliasMpPropery] = encryptedUserId,
         [TokenMpPropery] = _mixpanelToken
       };
