@@ -74,9 +74,9 @@ namespace SlotsClub.Tests
                 Assert.Equal(layout, result.ListSymbols);
                 Assert.Equal(layout.Select(s => "Icon" + s).ToArray(), VisibleSymbols());
 
-                // The machine's first spin was reported with its name and unlock level.
+                // The machine's first spin was reported with the lobby tap that opened it, its name and unlock level.
                 var firstSpin = game.Server.AnalyticsEvents.Single(e => e.Get("data") == ((int) MixPanelEvent.MACHINE_FIRST_SPIN).ToString());
-                Assert.Contains("\"Machine Name\":\"MedievalCrown\",\"Machine Unlock Level\":1,", firstSpin.Fields[1].Value);
+                Assert.Contains("\"Trigger\":\"Machine Logo Button\",\"Machine Name\":\"MedievalCrown\",\"Machine Unlock Level\":1,", firstSpin.Fields[1].Value);
 
                 // The win is the server's, its lines show in turn, and the balance and experience follow.
                 long win = SlotEngine.EvaluateLines(layout, 20, 1).Sum(l => l.Amount);

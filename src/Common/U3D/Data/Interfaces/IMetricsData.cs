@@ -38,8 +38,10 @@ namespace cyreno.SlotsClub.Common.U3D.Data.Interfaces
         string NewMachineName { get; set; }
         string ReasonForNewMachine { get; set; }
         string InteractionChoice { get; set; }
+        string MachineFsTrigger { get; set; }
         string MachineFsName { get; set; }
         int MachineFsUnlockLevel { get; set; }
+        bool MachineFsIsFeatured { get; set; }
         string MachineClickedTrigger { get; set; }
         string MachineClickedName { get; set; }
         int MachineClickedUnlockLevel { get; set; }

@@ -421,8 +421,11 @@ namespace cyreno.SlotsClub.Assets.SlotMachines.Common.BaseSlotMachine.Scripts
 			try
 			{
 				var metricsData = Resolve<IMetricsData>();
+				// The trigger and featured flag are those of the click that opened this machine.
+				metricsData.MachineFsTrigger = metricsData.MachineClickedTrigger;
 	    		metricsData.MachineFsName = _currentMachineName;
 				metricsData.MachineFsUnlockLevel = machine.UnlockedLevel;
+				metricsData.MachineFsIsFeatured = metricsData.MachineClickedIsFeatured;
 				metricsData.SendMachineFirstSpinMetric();
 			}
 			catch (Exception e)
