@@ -76,7 +76,7 @@ namespace cyreno.SlotsClub.Assets.Common.Scripts.MeshEditing
             // For example, 3 entries give 12 vertices, of which CreateMeshIfNeeded fills 2 bands
             // (8 vertices).
             vertCount = ColorsAtVertsInternal.Count * 4;
-            CreateMeshIfNeeded();
+            UpdateColors();
         }
         #endregion Public Methods
 
